@@ -43,8 +43,8 @@ namespace NEO2_lcd
 		        if(ip.Length == 0)
 		            ip = IDT_Device._ip;
 	        }
-	        IDT_DeviceType type = IDT_Device.getDeviceType();
-	        IDT_ConnectionType connType = IDT_Device.getConnectionType();
+	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
+	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
 			IDTechComm u1 = Profile.getComm(type, connType, ip);
 			// With no communication channel for this device type, connection type and address, the
 			// method returns BAD_PARAMETER without sending anything.
@@ -104,8 +104,8 @@ namespace NEO2_lcd
 		        if(ip.Length == 0)
 		            ip = IDT_Device._ip;
 	        }
-	        IDT_DeviceType type = IDT_Device.getDeviceType();
-	        IDT_ConnectionType connType = IDT_Device.getConnectionType();
+	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
+	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
 			IDTechComm u1 = Profile.getComm(type, connType, ip);
 			if(u1 == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
@@ -145,8 +145,8 @@ namespace NEO2_lcd
 		        if(ip.Length == 0)
 		            ip = IDT_Device._ip;
 	        }
-	        IDT_DeviceType type = IDT_Device.getDeviceType();
-	        IDT_ConnectionType connType = IDT_Device.getConnectionType();
+	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
+	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
 			IDTechComm u1 = Profile.getComm(type, connType, ip);
 			if(u1 == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
@@ -195,8 +195,8 @@ namespace NEO2_lcd
 		        if(ip.Length == 0)
 		            ip = IDT_Device._ip;
 	        }
-	        IDT_DeviceType type = IDT_Device.getDeviceType();
-	        IDT_ConnectionType connType = IDT_Device.getConnectionType();
+	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
+	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
 			IDTechComm u1 = Profile.getComm(type, connType, ip);
 			if(u1 == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
@@ -246,8 +246,8 @@ namespace NEO2_lcd
 		        if(ip.Length == 0)
 		            ip = IDT_Device._ip;
 	        }
-	        IDT_DeviceType type = IDT_Device.getDeviceType();
-	        IDT_ConnectionType connType = IDT_Device.getConnectionType();
+	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
+	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
 			IDTechComm u1 = Profile.getComm(type, connType, ip);
 			if(u1 == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
@@ -297,8 +297,8 @@ namespace NEO2_lcd
 		        if(ip.Length == 0)
 		            ip = IDT_Device._ip;
 	        }
-	        IDT_DeviceType type = IDT_Device.getDeviceType();
-	        IDT_ConnectionType connType = IDT_Device.getConnectionType();
+	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
+	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
 			IDTechComm u1 = Profile.getComm(type, connType, ip);
 			if(u1 == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;

@@ -6,7 +6,7 @@ namespace NEO2_lcd
     /// Static wrappers for the reader's display. Each one sends a single command through IDTechComm
     /// and turns the reply into a RETURN_CODE; none of them throws for a device error.
     /// </summary>
-    class IDTech_lcd
+    partial class IDTech_lcd
     {
         /// <summary>
         /// Raised only while lcd_clearDisplay is sending and reading. It gates that method's

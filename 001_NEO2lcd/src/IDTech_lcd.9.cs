@@ -9,7 +9,7 @@ namespace NEO2_lcd
     /// Static wrappers, one per screen command. Each sends through IDTechComm.sendCommand and hands
     /// back a RETURN_CODE instead of throwing.
     /// </summary>
-    class IDTech_lcd
+    partial class IDTech_lcd
     {
     /// <summary> 
     /// Display an alphanumeric string on the device's LCD.
@@ -295,7 +295,7 @@ namespace NEO2_lcd
         if ((dataBody).Length < IDTechComm.MIN_COMMAND_BUFF_SIZE)
             return RETURN_CODE.INTERNAL_ERROR;
 
-        RETURN_CODE rtn = IDTechComm.sendCommand(dataBody, ref request, (IDTechComm.IS_HID != 0), "", "");
+        RETURN_CODE rtn = IDTechComm.sendCommand(dataBody, ref request, (IDTechComm.IS_HID != 0), "");
         if (rtn != RETURN_CODE.SUCCESS)
             return rtn;
 
@@ -376,7 +376,7 @@ namespace NEO2_lcd
         if ((dataBody).Length < IDTechComm.MIN_COMMAND_BUFF_SIZE)
             return RETURN_CODE.INTERNAL_ERROR;
 
-        RETURN_CODE rtn = IDTechComm.sendCommand(dataBody, ref request, (IDTechComm.IS_HID != 0), "", "");
+        RETURN_CODE rtn = IDTechComm.sendCommand(dataBody, ref request, (IDTechComm.IS_HID != 0), "");
         if (rtn != RETURN_CODE.SUCCESS)
             return rtn;
 

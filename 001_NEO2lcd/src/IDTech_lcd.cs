@@ -9,7 +9,6 @@ namespace NEO2_lcd
     {
         static Dictionary<string, IDTech_lcd> _classDict;
         static object dictLock = new object();
-        static bool clearFlag = false;
 
         public IDTech_lcd() { ;}
 
@@ -68,7 +67,7 @@ namespace NEO2_lcd
             {
                 // The enable flag is passed where the other commands pass true, which is how this
                 // call switches custom mode on or off.
-                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, out response, enable, 1000, "");
+                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, ref response, enable, 1000, "");
 
                 if (rc != RETURN_CODE.EXC_SUCCESS)
                 {
@@ -101,7 +100,7 @@ namespace NEO2_lcd
 
             if (cmdBuffer.Length >= Common.PACKET_MIN)
             {
-                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, out response, true, 5000, "");
+                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, ref response, true, 5000, "");
 
                 if (rc != RETURN_CODE.EXC_SUCCESS)
                 {
@@ -142,7 +141,7 @@ namespace NEO2_lcd
             {
                 // The timeout is in seconds and scaled to milliseconds here, e.g. 30 becomes 30 *
                 // MSEC_PER_SEC.
-                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, out response, true, (uint)timeout * Common.MSEC_PER_SEC, "");
+                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, ref response, true, timeout * Common.MSEC_PER_SEC, "");
 
                 // A device that is already open is reported as already monitoring, since a second
                 // event request is then in progress.
@@ -207,7 +206,7 @@ namespace NEO2_lcd
                 // signature packet that follows the first reply is routed as a signature event.
                 IDTechComm.waitForAdditionalData(true, "");
                 IDT_Device.sigEvent = true;
-                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, out response, true, 60000, "");
+                RETURN_CODE rc = IDTechComm.sendCommand(cmdBuffer, ref response, true, 60000, "");
 
                 if (rc != RETURN_CODE.EXC_SUCCESS)
                 {
@@ -262,7 +261,7 @@ namespace NEO2_lcd
             if (cmd.Length >= Common.PACKET_MIN)
             {
                 // A timeout of 0 is passed, leaving the wait length to executeCommand.
-                RETURN_CODE rc = comm.executeCommand(cmd, out response, true, 0);
+                RETURN_CODE rc = comm.executeCommand(cmd, ref response, true, 0);
                 if (rc != RETURN_CODE.EXC_SUCCESS)
                 {
                     return rc;
@@ -329,7 +328,7 @@ namespace NEO2_lcd
 
             if (cmd.Length >= Common.PACKET_MIN)
             {
-                RETURN_CODE rc = comm.executeCommand(cmd, out response, true, 0);
+                RETURN_CODE rc = comm.executeCommand(cmd, ref response, true, 0);
                 if (rc != RETURN_CODE.EXC_SUCCESS)
                 {
                     return rc;
@@ -396,7 +395,7 @@ namespace NEO2_lcd
 
             if (cmd.Length >= Common.PACKET_MIN)
             {
-                RETURN_CODE rc = comm.executeCommand(cmd, out response, true, 0);
+                RETURN_CODE rc = comm.executeCommand(cmd, ref response, true, 0);
                 if (rc != RETURN_CODE.EXC_SUCCESS)
                 {
                     return rc;

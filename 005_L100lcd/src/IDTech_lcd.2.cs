@@ -3,7 +3,7 @@ using IDTechSDK;
 
 namespace L100_lcd
 {
-    class IDTech_lcd
+    partial class IDTech_lcd
     {
         /// <summary>
         /// Stores text under prompt numbers 1 to 9999 so lcd_displayPrompt can show it later by

@@ -370,8 +370,8 @@ namespace L100_pin
             // are not cleared.
             if (comm != null)
             {
-                comm.msrCallback = cb;
-                comm.msrTimeoutCallback = tcb;
+                comm.msrCallback = cb == null ? null : new MSRCallBack((card, msrIp) => cb(msrIp, card));
+                comm.msrTimeoutCallback = tcb == null ? null : new MSRTimeoutCallBack(tcb);
                 comm.msrCancelPromptCallback = cbc;
             }
 

@@ -1,7 +1,5 @@
 using System;
 using IDTechSDK;
-using IDTechSDK.Enumerations;
-using IDTechSDK.Logger;
 
 namespace L100_pin{
 	partial class IDTech_pin{

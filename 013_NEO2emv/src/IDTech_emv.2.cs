@@ -45,7 +45,7 @@ namespace NEO2_emv
             // "9F06" appended to the TLV.
             if (IDTechSDK.Profile.getComm(IDT_DEVICE_Types.NEO2, DEVICE_INTERFACE_Types.HID) != null)
             {
-                if (IDTechSDK.Profile.getComm(IDT_DEVICE_Types.NEO2, DEVICE_INTERFACE_Types.HID).isAlternate != true)
+                if (IDTechSDK.Profile.getComm(IDT_DEVICE_Types.NEO2, DEVICE_INTERFACE_Types.HID).isAlternate != 0x01)
                 {
                     updatedTLV = Common.getByteArray(Common.getHexStringFromBytes(updatedTLV) + "9F06");
                     cmd = Common.grsiP2Command(0xFF, 0x01, Common.getByteArray(amountHex + timeoutHex + Common.getHexStringFromBytes(updatedTLV)));

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Net.Sockets;
 using System.Diagnostics;
 using IDTechSDK;
-using IDTechSDK.Tasks;
 
 namespace USDKDemo
 {

@@ -1,0 +1,10 @@
+using System;
+using IDTechSDK;
+
+namespace L100_lcd
+{
+    partial class IDTech_lcd
+    {
+        static bool clearFlag;
+    }
+}

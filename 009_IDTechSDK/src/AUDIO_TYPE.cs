@@ -1,0 +1,8 @@
+namespace IDTechSDK
+{
+    public enum AUDIO_TYPE
+    {
+        MUSIC,
+        PATTERNS,
+    }
+}

@@ -1,0 +1,9 @@
+namespace IDTechSDK
+{
+    public enum CAPTURE_ENCRYPT_TYPE
+    {
+        ENHANCED,
+        NORMAL,
+        PLAINTEXT,
+    }
+}

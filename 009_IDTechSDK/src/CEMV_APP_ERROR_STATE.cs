@@ -1,0 +1,6 @@
+namespace IDTechSDK
+{
+    public enum CEMV_APP_ERROR_STATE
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace IDTechSDK
+{
+    public enum CTLS_APPLICATION
+    {
+        MAGSTRIPE,
+    }
+}

@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public delegate bool Data_In_ProcessPacketDelegate(byte[] data);
+}

@@ -1,0 +1,7 @@
+namespace IDTechSDK
+{
+    public enum EMV_CALLBACK_TYPE
+    {
+        EMV_CALLBACK_TYPE_PINPAD,
+    }
+}

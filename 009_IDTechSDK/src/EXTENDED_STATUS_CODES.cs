@@ -1,0 +1,6 @@
+namespace IDTechSDK
+{
+    public enum EXTENDED_STATUS_CODES
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public delegate void FailureCallback(string ip, RETURN_CODE errorCode);
+}

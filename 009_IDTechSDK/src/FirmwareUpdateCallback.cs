@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public delegate void FirmwareUpdateCallback(byte[] data, RETURN_CODE transactionResultCode, string ip);
+}

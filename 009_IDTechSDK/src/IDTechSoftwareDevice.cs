@@ -1,0 +1,7 @@
+namespace IDTechSDK
+{
+    public static partial class IDTechSoftwareDevice
+    {
+        public static EmvCallbackInfo emvCallbackInfo;
+    }
+}

@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public delegate void MSRCallBack(IDTTransactionData card, string ip);
+}

@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public delegate void MSRDecodeErrorCallBack(string ip);
+}

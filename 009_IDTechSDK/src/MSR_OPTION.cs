@@ -1,0 +1,12 @@
+namespace IDTechSDK
+{
+    public enum MSR_OPTION
+    {
+        MSR_ENCRYPTED_OUTPUT_ENABLED,
+        MSR_PAN_MOD10_CHECK_ENABLED,
+        MSR_REQUEST_ADR_DATA,
+        MSR_REQUEST_CARD_SEC_CODE,
+        MSR_REQUEST_EXP_DATA,
+        MSR_REQUEST_ZIP_DATA,
+    }
+}

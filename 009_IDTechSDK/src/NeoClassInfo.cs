@@ -1,0 +1,7 @@
+namespace IDTechSDK
+{
+    public class NeoClassInfo
+    {
+        public string Product;
+    }
+}

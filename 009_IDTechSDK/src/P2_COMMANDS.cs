@@ -1,0 +1,8 @@
+namespace IDTechSDK
+{
+    public enum P2_COMMANDS
+    {
+        LCD_OBJECT_ADD,
+        LCD_OBJECT_UPDATE,
+    }
+}

@@ -1,0 +1,8 @@
+namespace IDTechSDK
+{
+    public class ProfileSettings
+    {
+        public int connectionMethod;
+        public int commTimeout;
+    }
+}

@@ -1,0 +1,6 @@
+namespace IDTechSDK
+{
+    public enum RF_STATE
+    {
+    }
+}

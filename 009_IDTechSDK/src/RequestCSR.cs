@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public partial class RequestCSR { }
+}

@@ -1,0 +1,7 @@
+namespace IDTechSDK
+{
+    public partial class SigningRequest
+    {
+        public string errorMessage;
+    }
+}

@@ -1,0 +1,4 @@
+namespace IDTechSDK
+{
+    public delegate void SwipeCallback(string ip, IDTTransactionData transactionData);
+}
