@@ -5,5 +5,14 @@ namespace IDTechSDK
         public enum grsiP2 { request }
         public enum grsiP2CODE { _1A_Set_Backlight = 0x1A, _78_Query_Screen_Properties_by_ScreenID = 0x78, _79_Query_Objects_by_ObjectID = 0x79 }
         public enum grsiP2respCODE { _16_Send_Time_Base_Data_Response = 0x16 }
+
+        // The core's own command codes, for work that no device-command class covers.
+        // The connection: a raw payload sent as given, and data the reader sends unasked.
+        internal const byte RAW_DATA = 0xC5;
+        internal const byte DEVICE_EVENT = 0xC6;
+
+        // IDT_NEO2: commands 0xB0 to 0xBF.
+
+        // IDT_Device and IDT_L100: commands 0xC0 to 0xC4 and 0xC7 to 0xCF.
     }
 }

@@ -36,18 +36,18 @@ namespace IDTechSDK
         public static int lastStatus;
         public static string SingleClassKey;
         public static string EmptyClassKey;
-        public static readonly int PACKET_MIN = 0;
-        public static readonly int CMDRSP_OFFSET = 0;
+        public static readonly int PACKET_MIN = 5;
+        public static readonly int CMDRSP_OFFSET = 1;
         public static readonly int RSP_OFFSET = 0;
-        public static readonly byte GRSiCmd = 0;
-        public static readonly byte CF800_CMD = 0;
-        public static readonly byte SUCCESS = 0;
-        public static readonly int IDGP2S_BUFFER_SIZE = 0;
+        public static readonly byte GRSiCmd = 0x60;
+        public static readonly byte CF800_CMD = 0xF8;
+        public static readonly byte SUCCESS = 0x00;
+        public static readonly int IDGP2S_BUFFER_SIZE = 1024;
         public static readonly int IDGP2R_HEADER_LEGNTH = 0;
-        public static readonly int IDGP2R_RESULT_BYTE_2 = 0;
-        public static readonly int MSEC_PER_SEC = 0;
+        public static readonly int IDGP2R_RESULT_BYTE_2 = 1;
+        public static readonly int MSEC_PER_SEC = 1000;
         public static readonly int RC_DEV_AlreadyOpen = 0;
-        public static class device_type { public static readonly IDT_DEVICE_Types DYNAMAX_USB = default; }
-        public static class PARSE_OPTIONS { public static readonly int RESPONSE_NO_WAIT = 0; }
+        public static class device_type { public static readonly IDT_DEVICE_Types DYNAMAX_USB = (IDT_DEVICE_Types)100; }
+        public static class PARSE_OPTIONS { public static readonly int RESPONSE_NO_WAIT = -1; }
     }
 }

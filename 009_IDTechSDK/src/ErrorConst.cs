@@ -2,6 +2,6 @@ namespace IDTechSDK
 {
     public static partial class ErrorConst
     {
-        public static readonly byte COMM_ERROR = 0;
+        public static readonly byte COMM_ERROR = 0x15;
     }
 }

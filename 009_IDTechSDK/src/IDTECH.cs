@@ -2,7 +2,7 @@ namespace IDTechSDK
 {
     public static partial class IDTECH
     {
-        public static readonly int STATUS = 0;
-        public static readonly int CODE = 0;
+        public static readonly int STATUS = 1;
+        public static readonly int CODE = 2;
     }
 }

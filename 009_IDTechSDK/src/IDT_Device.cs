@@ -16,21 +16,21 @@ namespace IDTechSDK
         public static DEVICE_PROTOCOL_Types _protocolType;
         public static string _ip;
         public static int _timeout;
-        public static class connectionType { public static readonly DEVICE_INTERFACE_Types COM = default; }
+        public static class connectionType { public static readonly DEVICE_INTERFACE_Types COM = DEVICE_INTERFACE_Types.DEVICE_INTERFACE_SERIAL; }
         public static bool singleClassInstance;
         public static int getSerialPort() { throw new NotImplementedException(); }
         public static bool useSerialPort(IDT_DEVICE_Types deviceType, DEVICE_PROTOCOL_Types protocol, int portNumber, int baud) { throw new NotImplementedException(); }
         public static int getBaudChoice() { throw new NotImplementedException(); }
         public static int getRecvTimeout() { throw new NotImplementedException(); }
         public static int getPinCanclelPurgeTime() { throw new NotImplementedException(); }
-        public static readonly int BAUD_RATE_9600 = 0;
-        public static readonly int BAUD_RATE_14400 = 0;
-        public static readonly int BAUD_RATE_19200 = 0;
-        public static readonly int BAUD_RATE_28800 = 0;
-        public static readonly int BAUD_RATE_38400 = 0;
-        public static readonly int BAUD_RATE_57600 = 0;
-        public static readonly int BAUD_RATE_115200 = 0;
-        public static readonly int BAUD_RATE_230400 = 0;
+        public static readonly int BAUD_RATE_9600 = 9600;
+        public static readonly int BAUD_RATE_14400 = 14400;
+        public static readonly int BAUD_RATE_19200 = 19200;
+        public static readonly int BAUD_RATE_28800 = 28800;
+        public static readonly int BAUD_RATE_38400 = 38400;
+        public static readonly int BAUD_RATE_57600 = 57600;
+        public static readonly int BAUD_RATE_115200 = 115200;
+        public static readonly int BAUD_RATE_230400 = 230400;
         public static List<string> ip_getSocketList() { throw new NotImplementedException(); }
         public static void ip_closeSocket(string ip, IDT_DEVICE_Types deviceType, DEVICE_PROTOCOL_Types protocol) { throw new NotImplementedException(); }
         public static void startUSBMonitoring() { throw new NotImplementedException(); }

@@ -24,16 +24,16 @@ namespace IDTechSDK
         public static bool calcNextNGA;
         public static bool calcNextITP;
         public static bool emvTerminate;
-        public static readonly int PACKET_LENGTH = 0;
-        public static readonly int MIN_COMMAND_BUFF_SIZE = 0;
-        public static readonly int IS_HID = 0;
-        public static readonly int MIN_IDG_PACKET_SIZE = 0;
-        public static readonly int IDG_HEADER_SZ = 0;
-        public static readonly int STX_ETX = 0;
+        public static readonly int PACKET_LENGTH = 1024;
+        public static readonly int MIN_COMMAND_BUFF_SIZE = 10;
+        public static readonly int IS_HID = 1;
+        public static readonly int MIN_IDG_PACKET_SIZE = 2;
+        public static readonly int IDG_HEADER_SZ = 1;
+        public static readonly int STX_ETX = 1;
         public static readonly int IDTECH_HEADER_LENGTH = 0;
         public static readonly int CTYPE = 0;
-        public static readonly byte CTYPE_COMMAND_STATUS = 0;
-        public static readonly byte CTYPE_INTERFACE_STATUS = 0;
+        public static readonly byte CTYPE_COMMAND_STATUS = 0x43;
+        public static readonly byte CTYPE_INTERFACE_STATUS = 0x49;
 
         public RETURN_CODE executeCommand(byte[] command, ref byte[] response, bool waitForResponse, int timeout = 0) { throw new NotImplementedException(); }
         public IDT_DEVICE_Types getDeviceType() { throw new NotImplementedException(); }

@@ -17,6 +17,6 @@ namespace IDTechSDK
         public static IDTechComm KioskIIIComm;
         public static NeoClassInfo currentNeoClass;
         public static ProfileSettings _profile;
-        public static readonly int CONNECTION_OPTION_WAIT_FOR = 0;
+        public static readonly int CONNECTION_OPTION_WAIT_FOR = 1;
     }
 }
