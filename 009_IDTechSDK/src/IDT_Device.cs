@@ -40,7 +40,13 @@ namespace IDTechSDK
         public static void sendCallback(DeviceState state, byte[] data, IDTTransactionData cardData, object arg4AlwaysNull, RETURN_CODE rc, string ip) { throw new NotImplementedException(); }
         public static void sendDataSentCallback(IDT_DEVICE_Types deviceType, byte[] data, string ip) { throw new NotImplementedException(); }
         public static void sendFirmwareUpdateCallback(IDT_DEVICE_Types deviceType, byte[] dataAlwaysNull, RETURN_CODE rc, string ip) { throw new NotImplementedException(); }
-        public static void logXML(string xml) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Shows a key-injection stage's result: the text goes to the registered callback as a message.
+        /// </summary>
+        public static void logXML(string xml)
+        {
+            sendCallback(DeviceState.Message, System.Text.Encoding.ASCII.GetBytes(xml), null, null, RETURN_CODE.RETURN_CODE_DO_SUCCESS, "");
+        }
         public static void resetSDKStatus(string ip) { throw new NotImplementedException(); }
         public static void cancelSP() { throw new NotImplementedException(); }
         public static void cancelKIII() { throw new NotImplementedException(); }

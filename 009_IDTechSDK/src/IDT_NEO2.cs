@@ -15,7 +15,14 @@ namespace IDTechSDK
         public RETURN_CODE device_setMerchantRecord(int index, bool enabled, string merchantID, object arg4OnlyNull) { throw new NotImplementedException(); }
         public RETURN_CODE device_getMerchantRecord(int index, ref byte[] record) { throw new NotImplementedException(); }
         public RETURN_CODE emv_setTerminalMajorConfiguration(int configuration) { throw new NotImplementedException(); }
-        public RETURN_CODE device_startRKI(bool isTest, string IP) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Starts public-key remote key injection with the demo (isTest) or the production entry
+        /// of the program's key-injection settings.
+        /// </summary>
+        public RETURN_CODE device_startRKI(bool isTest, string IP)
+        {
+            return NEO2_ws.IDTech_ws.ws_processRKI_TWS(rkiRecord(isTest, "PKI"), IP);
+        }
         public RETURN_CODE lcd_startScreenSaver(string name, string ip) { throw new NotImplementedException(); }
         public RETURN_CODE lcd_playAudio(string name, int type, string ip) { throw new NotImplementedException(); }
         public RETURN_CODE lcd_stopAudio(string ip) { throw new NotImplementedException(); }
@@ -24,7 +31,38 @@ namespace IDTechSDK
         public RETURN_CODE lcd_startCameraCapture(ushort timeout, string ip) { throw new NotImplementedException(); }
         public RETURN_CODE lcd_stopCameraCapture(string ip) { throw new NotImplementedException(); }
         public RETURN_CODE ctls_nfcCommand(byte[] data2, ref byte[] output, string IP) { throw new NotImplementedException(); }
-        public RETURN_CODE device_SymmetricRKI(int type, string ip) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Starts symmetric remote key injection: type 0 is Rev A demo, 1 Rev A production, 2 Rev B
+        /// demo and 3 Rev B production.
+        /// </summary>
+        public RETURN_CODE device_SymmetricRKI(int type, string ip)
+        {
+            return NEO2_ws.IDTech_ws.ws_processRKI_TWS(rkiRecord(type % 2 == 0, type < 2 ? "RevA" : "RevB"), ip);
+        }
+
+        /// <summary>
+        /// The key-injection record of the program's settings: appSettings "RKI.Demo.*" or
+        /// "RKI.Production.*", the application profile named by the record type ("PKIProfile",
+        /// "RevAProfile", "RevBProfile").
+        /// </summary>
+        private static twsRecord rkiRecord(bool isTest, string type)
+        {
+            System.Collections.Specialized.NameValueCollection settings = System.Configuration.ConfigurationManager.AppSettings;
+            string entry = isTest ? "RKI.Demo." : "RKI.Production.";
+            twsRecord record = new twsRecord();
+            record.remoteKeyInjectionURL = settings[entry + "URL"];
+            record.remoteKeyInjectionDiscoveryURL = settings[entry + "DiscoveryURL"];
+            record.connectionTimeout = Convert.ToInt32(settings[entry + "ConnectionTimeout"]);
+            record.useToken = Convert.ToBoolean(settings[entry + "UseToken"]);
+            record.useCSS = Convert.ToBoolean(settings[entry + "UseCSS"]);
+            record.token = settings[entry + "Token"];
+            record.key = settings[entry + "Key"];
+            record.application = settings[entry + "Application"];
+            record.applicationProfile = settings[entry + type + "Profile"];
+            record.kioskNumber = settings[entry + "KioskNumber"] ?? "";
+            record.kioskLocation = settings[entry + "KioskLocation"] ?? "";
+            return record;
+        }
         public RETURN_CODE msr_setMSRTrack(int trackChoice, string IP) { throw new NotImplementedException(); }
         public RETURN_CODE ctls_activateTransaction(int timeout, byte[] tags, bool flag1, bool flag2) { throw new NotImplementedException(); }
         public RETURN_CODE device_listenForNotifications(bool enable, string ip) { throw new NotImplementedException(); }
