@@ -42,12 +42,14 @@ namespace Reader
             addL100Replies();
             addNeo2FacadeReplies();
             addDeviceFacadeReplies();
+            addRkiReplies();
         }
 
         partial void addNeo2Replies();
         partial void addL100Replies();
         partial void addNeo2FacadeReplies();
         partial void addDeviceFacadeReplies();
+        partial void addRkiReplies();
 
         public static void Main(string[] args)
         {
