@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace Reader
@@ -152,6 +153,65 @@ namespace Reader
         internal static byte[] Success(byte cmd, byte sub)
         {
             return new byte[32];
+        }
+
+        /// <summary>Joins byte arrays, ASCII strings and single bytes into one array.</summary>
+        internal static byte[] Cat(params object[] parts)
+        {
+            List<byte> all = new List<byte>();
+            foreach (object p in parts)
+            {
+                if (p is byte[] b)
+                    all.AddRange(b);
+                else if (p is string t)
+                    all.AddRange(Encoding.ASCII.GetBytes(t));
+                else if (p is byte one)
+                    all.Add(one);
+            }
+            return all.ToArray();
+        }
+
+        internal static byte[] Hex(string hex)
+        {
+            hex = hex.Replace(" ", "");
+            byte[] b = new byte[hex.Length / 2];
+            for (int i = 0; i < b.Length; i++)
+                b[i] = Convert.ToByte(hex.Substring(2 * i, 2), 16);
+            return b;
+        }
+
+        internal static byte[] BerLength(int length)
+        {
+            if (length < 0x80)
+                return new byte[] { (byte)length };
+            if (length < 0x100)
+                return new byte[] { 0x81, (byte)length };
+            return new byte[] { 0x82, (byte)(length >> 8), (byte)length };
+        }
+
+        internal static byte[] Tlv(string tag, byte[] value)
+        {
+            return Cat(Hex(tag), BerLength(value.Length), value);
+        }
+
+        internal static int IndexOf(byte[] data, byte[] part)
+        {
+            for (int i = 0; i + part.Length <= data.Length; i++)
+            {
+                int j = 0;
+                while (j < part.Length && data[i + j] == part[j])
+                    j++;
+                if (j == part.Length)
+                    return i;
+            }
+            return -1;
+        }
+
+        /// <summary>Fills a buffer with the device's own bytes for one kind of secret (the same each start).</summary>
+        internal static byte[] Fill(byte[] buffer, int kind)
+        {
+            new Random(0x5EED + kind).NextBytes(buffer);
+            return buffer;
         }
 
         internal static void Remove(Device device, Session session)
