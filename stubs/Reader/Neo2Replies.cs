@@ -16,8 +16,6 @@ namespace Reader
         {
             byte[] uid = new byte[12];
             new Random().NextBytes(uid);
-            byte[] csk = Fill(new byte[66], 0);
-            csk[1] = 0x00;
 
             On(0x05, 0x00, (s, d) => Cat(new byte[2], ProductType, new byte[8]));
             On(0x05, 0x01, (s, d) => Cat(new byte[2], ProcessorType, new byte[8]));
@@ -69,10 +67,6 @@ namespace Reader
 
             On(0x04, 0x24, (s, d) => { KeepAid(d); return new byte[12]; });
             On(0x04, 0x34, (s, d) => Cat(new byte[10], AidGroups()));
-
-            On(0x20, 0x11, (s, d) => Cat(new byte[8], csk, new byte[2]));
-            On(0x20, 0x41, (s, d) => Cat(new byte[8], KeyRequest(), new byte[2]));
-            On(0x4F, 0x11, (s, d) => VerifyKeys());
         }
 
         /// <summary>[x, status 0, y, length (little-endian), data] as the NEO II device information reads it.</summary>
@@ -163,28 +157,6 @@ namespace Reader
             foreach (string aid in seen)
                 groups.Add(Tlv("FFE4", Cat(Tlv("9F06", Hex(aid)), Tlv("DF69", new byte[] { 0x01 }), Tlv("DF4D", new byte[] { 0x00 }))));
             return Cat(groups.ToArray());
-        }
-
-        /// <summary>Keys remaining, device nonce and signature, each behind the little-endian length at the place the caller reads it.</summary>
-        private static byte[] KeyRequest()
-        {
-            int keys = 3, nonce = 16, sign = 16;
-            byte[] b = Fill(new byte[2 + keys + nonce + sign], 1);
-            b[0] = (byte)keys;
-            b[1] = 0;
-            b[keys] = (byte)nonce;
-            b[keys + 1] = 0;
-            b[keys + nonce] = (byte)sign;
-            b[keys + nonce + 1] = 0;
-            return b;
-        }
-
-        /// <summary>Status 0, then key verification string, signature and nonce, each behind a little-endian length.</summary>
-        private static byte[] VerifyKeys()
-        {
-            byte[] kvs = Fill(new byte[8], 2);
-            kvs[1] = 0;
-            return Cat(new byte[6], new byte[] { (byte)kvs.Length, 0 }, kvs, new byte[] { 16, 0 }, Fill(new byte[16], 3), new byte[] { 16, 0 }, Fill(new byte[16], 4));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Reader
 
         partial void addRkiReplies()
         {
-            On(0x20, 0x11, (s, d) => RkiReply(0x20, 0x11, RkiBody(RkiCat(RkiLength(rkiOwnKey.Length), rkiOwnKey))));
+            On(0x20, 0x11, (s, d) => RkiReply(0x20, 0x11, RkiBody(Cat(RkiLength(rkiOwnKey.Length), rkiOwnKey))));
             On(0x20, 0x10, (s, d) => RkiReply(0x20, 0x10, RkiSendCertificates(d)));
             On(0x20, 0x41, (s, d) => RkiReply(0x20, 0x41, RkiKeyRequest(d)));
             On(0x4F, 0x01, (s, d) => RkiReply(0x4F, 0x01, RkiKeyLoading(d)));
@@ -70,8 +70,8 @@ namespace Reader
                 byte[] nonce = RkiRandom(16);
                 byte[] token = RkiSha(hostNonce, nonce);
                 byte[] flags = Enumerable.Range(0, RKI_SLOTS - 2).Select(i => (byte)(i < rkiKeys.Count ? 1 : 0)).ToArray();
-                rkiDeviceNonce = RkiCat(nonce, RkiLength(token.Length));
-                return RkiBody(RkiCat(new byte[] { RKI_SLOTS, 0x00 }, flags, RkiLength(nonce.Length + 2), rkiDeviceNonce, token));
+                rkiDeviceNonce = Cat(nonce, RkiLength(token.Length));
+                return RkiBody(Cat(new byte[] { RKI_SLOTS, 0x00 }, flags, RkiLength(nonce.Length + 2), rkiDeviceNonce, token));
             }
         }
 
@@ -114,17 +114,17 @@ namespace Reader
             {
                 if (rkiKeys.Count == 0)
                     return RkiStatus(RKI_OUT_OF_ORDER);
-                byte[] kvs = RkiCat(RkiLength(rkiKeys.Count), RkiCat(rkiKeys.Select(k => RkiSha(k).Take(3).ToArray()).ToArray()));
+                byte[] kvs = Cat(RkiLength(rkiKeys.Count), Cat(rkiKeys.Select(k => RkiSha(k).Take(3).ToArray()).ToArray()));
                 byte[] nonce = RkiRandom(16);
                 byte[] sign = RkiSha(rkiOwnKey, kvs, nonce);
-                return RkiCat(RkiLength(kvs.Length), kvs, RkiLength(sign.Length), sign, RkiLength(nonce.Length), nonce);
+                return Cat(RkiLength(kvs.Length), kvs, RkiLength(sign.Length), sign, RkiLength(nonce.Length), nonce);
             }
         }
 
         /// <summary>"ViVO", command, sub-command, body and the CRC of all of them, low byte first.</summary>
         private static byte[] RkiReply(byte cmd, byte sub, byte[] body)
         {
-            byte[] frame = RkiCat(new byte[] { 0x56, 0x69, 0x56, 0x4F, cmd, sub }, body, new byte[2]);
+            byte[] frame = Cat("ViVO", cmd, sub, body, new byte[2]);
             ushort crc = Envelope.Crc(frame, frame.Length - 2);
             frame[frame.Length - 2] = (byte)crc;
             frame[frame.Length - 1] = (byte)(crc >> 8);
@@ -134,7 +134,7 @@ namespace Reader
         /// <summary>A body the caller reads from its third byte on: [length BE][data].</summary>
         private static byte[] RkiBody(byte[] data)
         {
-            return RkiCat(new byte[] { (byte)(data.Length >> 8), (byte)data.Length }, data);
+            return Cat(new byte[] { (byte)(data.Length >> 8), (byte)data.Length }, data);
         }
 
         /// <summary>A body carrying only a status, which the caller reads at its fourth byte.</summary>
@@ -148,15 +148,10 @@ namespace Reader
             return new byte[] { (byte)length, (byte)(length >> 8) };
         }
 
-        private static byte[] RkiCat(params byte[][] parts)
-        {
-            return parts.SelectMany(p => p).ToArray();
-        }
-
         private static byte[] RkiSha(params byte[][] parts)
         {
             using (SHA256 sha = SHA256.Create())
-                return sha.ComputeHash(RkiCat(parts));
+                return sha.ComputeHash(Cat(parts));
         }
 
         private static byte[] RkiRandom(int count)
