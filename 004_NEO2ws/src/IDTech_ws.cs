@@ -736,6 +736,7 @@ namespace NEO2_ws
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                    httpResponse.Close();
                     if (result.Contains("url") == true)
                     {
                         // Convert to XML
@@ -897,6 +898,7 @@ namespace NEO2_ws
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     String result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                    httpResponse.Close();
                     char[] sep = { '<', '>' };
                     String[] arrayStringResult = result.Split(sep);
                     if (arrayStringResult.Length < 5)
@@ -1032,6 +1034,7 @@ namespace NEO2_ws
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     parseXML2(new StreamReader(httpResponse.GetResponseStream()).ReadToEnd());
+                    httpResponse.Close();
                     return token;
                 }
 
@@ -1157,6 +1160,7 @@ namespace NEO2_ws
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                    httpResponse.Close();
                     if (result.Contains("<response>") == true)
                     {
                         return result;
