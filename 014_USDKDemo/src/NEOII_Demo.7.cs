@@ -110,7 +110,8 @@ namespace USDKDemo
 
         /// <summary>
         /// Prints every field of the transaction data that is set: text and byte arrays that are
-        /// not empty (arrays in hex), flags that are true and numbers that are not zero.
+        /// not empty (arrays in hex), flags that are true, numbers and enum values that are not
+        /// zero.
         /// </summary>
         private void displayCardData(IDTTransactionData data)
         {
@@ -151,10 +152,6 @@ namespace USDKDemo
                         continue;
                     }
                     text = "True";
-                }
-                else if (value is Enum)
-                {
-                    text = value.ToString();
                 }
                 else
                 {
