@@ -14,5 +14,9 @@ namespace IDTechSDK
         // IDT_NEO2: commands 0xB0 to 0xBF.
 
         // IDT_Device and IDT_L100: commands 0xC0 to 0xC4 and 0xC7 to 0xCF.
+        internal const byte DEVICE_INFO = 0xC0;
+        internal const byte DEVICE_CONTROL = 0xC1;
+        internal const byte DEVICE_CLOCK = 0xC2;
+        internal const byte FIRMWARE_UPDATE = 0xC7;
     }
 }

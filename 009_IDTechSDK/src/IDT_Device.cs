@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Text;
 
 namespace IDTechSDK
 {
@@ -72,43 +75,426 @@ namespace IDTechSDK
 
     public partial class IDT_Device
     {
-        public RETURN_CODE config_getSerialNumber(ref string sNumber, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE device_sendDataCommand_ext(string command, bool calcLRC_or_NGA, ref byte[] response, int timeout, bool noResponse, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE emv_authenticateTransaction(byte[] updatedTLV) { throw new NotImplementedException(); }
-        public RETURN_CODE emv_completeTransaction(bool commError, byte[] authCode, byte[] iad, byte[] tlvScripts, byte[] tlv) { throw new NotImplementedException(); }
-        public RETURN_CODE emv_retrieveTransactionResult(byte[] tags, ref IDTTransactionData tlv) { throw new NotImplementedException(); }
-        public RETURN_CODE emv_callbackResponseMSR(byte[] MSR) { throw new NotImplementedException(); }
-        public RETURN_CODE device_pingDevice() { throw new NotImplementedException(); }
-        public RETURN_CODE device_controlLED_ICC(int mode, int interval) { throw new NotImplementedException(); }
-        public RETURN_CODE device_listenForCardRemoval() { throw new NotImplementedException(); }
-        public RETURN_CODE emv_cancelTransaction() { throw new NotImplementedException(); }
-        public RETURN_CODE msr_cancelMSRSwipe(string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE device_sendDataCommand(string command, bool calcLRC, ref byte[] response) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getFirmwareVersion(ref string version, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE device_cancelTransaction() { throw new NotImplementedException(); }
-        public RETURN_CODE pin_promptForInput(int messageID, short timeout, string ip, SwipeCallback inputCallback, SwipeCallback swipeCallback, FailureCallback failureCallback, TimeoutCallback timeoutCallback, CancelPromptCallback cancelPromptCallback) { throw new NotImplementedException(); }
-        public RETURN_CODE pin_getFunctionKey(int timeout, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getProductType(ref byte[] type) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getProcessorType(ref byte[] type) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getHardwareInfor(ref string ascii) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getUIDofMCU(ref string uid) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getModuleVer(ref string moduleVer) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getUsbBootLoader(ref string ver) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getDrlReaderRiskPara(byte index, ref byte[] outData) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getMsrSecurePar(bool flag1, bool flag2, bool flag3, bool flag4, ref byte[] outData) { throw new NotImplementedException(); }
-        public RETURN_CODE device_terminalInfo(ref byte[] data) { throw new NotImplementedException(); }
-        public RETURN_CODE device_getBatteryVoltage(ref string voltage) { throw new NotImplementedException(); }
-        public RETURN_CODE checkSDKStatus(string IP) { throw new NotImplementedException(); }
-        public RETURN_CODE device_updateFirmwareIP(string fileName, int type, FirmwareUpdateCallback callback, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE lcd_addImage(string screenName, string objectName, byte alignment, ushort xCord, ushort yCord, string filename, ref lcdItem returnItem, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE config_getSwipeandDone(ref byte swipeVal, ref byte doneVal, ref byte delay) { throw new NotImplementedException(); }
+        private const int FIRMWARE_BLOCK_SIZE = 1024;
+
+        /// <summary>
+        /// The NEO II family (NEO2_* device commands) against every other reader (L100_* ones).
+        /// </summary>
+        private static bool isNEO2Family()
+        {
+            return Profile.isNEO2(getDeviceType());
+        }
+
+        /// <summary>
+        /// Sends one of the facades' own commands (Commands.DEVICE_INFO and on) and waits for the
+        /// reply, whose data is [status, code, payload...]. A non-zero status gives the reader's
+        /// error code; on success payload holds the bytes after the two.
+        /// </summary>
+        internal static RETURN_CODE facadeCommand(byte command, byte subCommand, byte[] data, ref byte[] payload, string ip = "", int timeout = 0)
+        {
+            byte[] response = null;
+            RETURN_CODE rc = IDTechComm.sendCommand(Common.grsiP2Command(command, subCommand, data), ref response, true, timeout, ip);
+            if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                return rc;
+            }
+            if (response == null || response.Length < 2)
+            {
+                return RETURN_CODE.RETURN_CODE_NG_DEVICE_NOT_RESPOND;
+            }
+            if (response[0] != 0)
+            {
+                return Common.getIDGError(response[0], response[1]);
+            }
+            payload = new byte[response.Length - 2];
+            Array.Copy(response, 2, payload, 0, payload.Length);
+            return rc;
+        }
+
+        /// <summary>
+        /// Sends a hex string as it is. The connection wraps it as IDTechComm.calcNextNGA or
+        /// calcNextITP ask; a wrap asked for here with neither flag set is the ITP one (LRC).
+        /// With noResponse the command is only sent.
+        /// </summary>
+        internal static RETURN_CODE sendDataCommand(string command, bool wrap, ref byte[] response, int timeout, bool noResponse, string ip)
+        {
+            if (command == null || command.Replace(" ", "").Length == 0)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_INPUT;
+            }
+            if (wrap && !IDTechComm.calcNextNGA)
+            {
+                IDTechComm.calcNextITP = true;
+            }
+            return IDTechComm.sendCommand(Common.getByteArray(command.Replace(" ", "")), ref response, !noResponse, timeout, ip);
+        }
+
+        /// <summary>
+        /// Sends the firmware in blocks on a worker and reports each stage through callback:
+        /// DEVICE_TIMEOUT entering the boot loader, DEVICE_SET_MAX_PAYLOAD_FAIL starting,
+        /// DEVICE_ERROR_DEVICE_MSG_STATUS with block and count (two big-endian 16-bit values) after
+        /// each block, DEVICE_BUSY applying, then DEVICE_SUCCESS or the error that ended it.
+        /// </summary>
+        private static void updateFirmware(byte[] firmware, byte type, FirmwareUpdateCallback callback, string ip)
+        {
+            if (ip != null && ip.Length == 0)
+            {
+                ip = _ip;
+            }
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += delegate
+            {
+                IDTechComm comm = IDTechComm.currentComm(ip);
+                if (comm != null)
+                {
+                    comm.firmwareUpdate = true;
+                }
+                int blocks = (firmware.Length + FIRMWARE_BLOCK_SIZE - 1) / FIRMWARE_BLOCK_SIZE;
+                byte[] payload = null;
+                callback(null, RETURN_CODE.DEVICE_TIMEOUT, ip);
+                RETURN_CODE rc = facadeCommand(Commands.FIRMWARE_UPDATE, 0x01, new byte[] { type, (byte)(blocks >> 8), (byte)blocks }, ref payload, ip);
+                if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+                {
+                    callback(null, RETURN_CODE.DEVICE_SET_MAX_PAYLOAD_FAIL, ip);
+                }
+                for (int i = 0; rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS && i < blocks; i++)
+                {
+                    int length = Math.Min(FIRMWARE_BLOCK_SIZE, firmware.Length - i * FIRMWARE_BLOCK_SIZE);
+                    byte[] block = new byte[2 + length];
+                    block[0] = (byte)(i >> 8);
+                    block[1] = (byte)i;
+                    Array.Copy(firmware, i * FIRMWARE_BLOCK_SIZE, block, 2, length);
+                    rc = facadeCommand(Commands.FIRMWARE_UPDATE, 0x02, block, ref payload, ip);
+                    if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+                    {
+                        callback(new byte[] { (byte)((i + 1) >> 8), (byte)(i + 1), (byte)(blocks >> 8), (byte)blocks }, RETURN_CODE.DEVICE_ERROR_DEVICE_MSG_STATUS, ip);
+                    }
+                }
+                if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+                {
+                    callback(null, RETURN_CODE.DEVICE_BUSY, ip);
+                    rc = facadeCommand(Commands.FIRMWARE_UPDATE, 0x03, null, ref payload, ip);
+                }
+                if (comm != null)
+                {
+                    comm.firmwareUpdate = false;
+                }
+                callback(null, rc, ip);
+            };
+            worker.RunWorkerAsync();
+        }
+
+        public RETURN_CODE config_getSerialNumber(ref string sNumber, string ip)
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_config.IDTech_config.config_getSerialNumber(ref sNumber, ip);
+            }
+            return L100_config.IDTech_config.config_getSerialNumber(ref sNumber, ip);
+        }
+
+        public RETURN_CODE device_sendDataCommand_ext(string command, bool calcLRC_or_NGA, ref byte[] response, int timeout, bool noResponse, string ip)
+        {
+            return sendDataCommand(command, calcLRC_or_NGA, ref response, timeout, noResponse, ip);
+        }
+
+        public RETURN_CODE emv_authenticateTransaction(byte[] updatedTLV)
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_emv.IDTech_emv.emv_authenticateTransaction(updatedTLV);
+            }
+            return L100_emv.IDTech_emv.emv_authenticateTransaction(updatedTLV);
+        }
+
+        public RETURN_CODE emv_completeTransaction(bool commError, byte[] authCode, byte[] iad, byte[] tlvScripts, byte[] tlv)
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_emv.IDTech_emv.emv_completeTransaction(commError, authCode, iad, tlvScripts, tlv);
+            }
+            return L100_emv.IDTech_emv.emv_completeTransaction(commError, authCode, iad, tlvScripts, tlv);
+        }
+
+        public RETURN_CODE emv_retrieveTransactionResult(byte[] tags, ref IDTTransactionData tlv)
+        {
+            return L100_emv.IDTech_emv.emv_retrieveTransactionResult(tags, ref tlv);
+        }
+
+        public RETURN_CODE emv_callbackResponseMSR(byte[] MSR)
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_emv.IDTech_emv.emv_callbackResponseMSR(MSR);
+            }
+            return L100_emv.IDTech_emv.emv_callbackResponseMSR(MSR);
+        }
+
+        public RETURN_CODE device_pingDevice()
+        {
+            byte[] payload = null;
+            return facadeCommand(Commands.DEVICE_INFO, 0x01, null, ref payload);
+        }
+
+        /// <summary>
+        /// Sets the ICC LED: mode as the parser passes it (0x00 off, 0x02 blinking) and the blink
+        /// interval in milliseconds, sent big-endian.
+        /// </summary>
+        public RETURN_CODE device_controlLED_ICC(int mode, int interval)
+        {
+            byte[] payload = null;
+            return facadeCommand(Commands.DEVICE_CONTROL, 0x01, new byte[] { (byte)mode, (byte)(interval >> 8), (byte)interval }, ref payload);
+        }
+
+        /// <summary>
+        /// Returns once the reader reports the card removed, or with the error that ended the wait.
+        /// </summary>
+        public RETURN_CODE device_listenForCardRemoval()
+        {
+            byte[] payload = null;
+            return facadeCommand(Commands.DEVICE_CONTROL, 0x02, null, ref payload);
+        }
+
+        public RETURN_CODE emv_cancelTransaction()
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_emv.IDTech_emv.emv_cancelTransaction();
+            }
+            return L100_emv.IDTech_emv.emv_cancelTransaction();
+        }
+
+        public RETURN_CODE msr_cancelMSRSwipe(string ip)
+        {
+            return L100_msr.IDTech_msr.msr_cancelMSRSwipe(ip);
+        }
+
+        public RETURN_CODE device_sendDataCommand(string command, bool calcLRC, ref byte[] response)
+        {
+            return sendDataCommand(command, calcLRC, ref response, 0, false, "");
+        }
+
+        public RETURN_CODE device_getFirmwareVersion(ref string version, string ip)
+        {
+            if (!isNEO2Family())
+            {
+                return L100_device.IDTech_device.device_getVersion(0, ref version);
+            }
+            byte[] payload = null;
+            RETURN_CODE rc = facadeCommand(Commands.DEVICE_INFO, 0x02, null, ref payload, ip);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                version = Encoding.ASCII.GetString(payload);
+            }
+            return rc;
+        }
+
+        public RETURN_CODE device_cancelTransaction()
+        {
+            byte[] payload = null;
+            RETURN_CODE rc = facadeCommand(Commands.DEVICE_CONTROL, 0x03, null, ref payload);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                IDTechComm.cancelWaitForAdditionalData("");
+            }
+            return rc;
+        }
+
+        public RETURN_CODE pin_promptForInput(int messageID, short timeout, string ip, SwipeCallback inputCallback, SwipeCallback swipeCallback, FailureCallback failureCallback, TimeoutCallback timeoutCallback, CancelPromptCallback cancelPromptCallback)
+        {
+            return L100_pin.IDTech_pin.pin_promptForInput(messageID, timeout, ip, inputCallback, swipeCallback, failureCallback, timeoutCallback, cancelPromptCallback);
+        }
+
+        public RETURN_CODE pin_getFunctionKey(int timeout, string ip)
+        {
+            return L100_pin.IDTech_pin.pin_getFunctionKey(timeout, ip, null, null, null, null);
+        }
+
+        public RETURN_CODE device_getProductType(ref byte[] type)
+        {
+            return NEO2_device.IDTech_device.device_getProductType(ref type);
+        }
+
+        public RETURN_CODE device_getProcessorType(ref byte[] type)
+        {
+            return NEO2_device.IDTech_device.device_getProcessorType(ref type);
+        }
+
+        public RETURN_CODE device_getHardwareInfor(ref string ascii)
+        {
+            return NEO2_device.IDTech_device.device_getHardwareInfor(ref ascii);
+        }
+
+        public RETURN_CODE device_getUIDofMCU(ref string uid)
+        {
+            return NEO2_device.IDTech_device.device_getUIDofMCU(ref uid);
+        }
+
+        public RETURN_CODE device_getModuleVer(ref string moduleVer)
+        {
+            return NEO2_device.IDTech_device.device_getModuleVer(ref moduleVer);
+        }
+
+        public RETURN_CODE device_getUsbBootLoader(ref string ver)
+        {
+            byte[] payload = null;
+            RETURN_CODE rc = facadeCommand(Commands.DEVICE_INFO, 0x05, null, ref payload);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                ver = Encoding.ASCII.GetString(payload);
+            }
+            return rc;
+        }
+
+        public RETURN_CODE device_getDrlReaderRiskPara(byte index, ref byte[] outData)
+        {
+            return facadeCommand(Commands.DEVICE_INFO, 0x06, new byte[] { index }, ref outData);
+        }
+
+        /// <summary>
+        /// Asks for the MSR secure parameters the four flags select; flag1 is bit 0 of the one
+        /// byte sent, flag4 bit 3.
+        /// </summary>
+        public RETURN_CODE device_getMsrSecurePar(bool flag1, bool flag2, bool flag3, bool flag4, ref byte[] outData)
+        {
+            byte flags = (byte)((flag1 ? 1 : 0) | (flag2 ? 2 : 0) | (flag3 ? 4 : 0) | (flag4 ? 8 : 0));
+            return facadeCommand(Commands.DEVICE_INFO, 0x07, new byte[] { flags }, ref outData);
+        }
+
+        /// <summary>
+        /// The terminal information as the reader's TLV data.
+        /// </summary>
+        public RETURN_CODE device_terminalInfo(ref byte[] data)
+        {
+            return facadeCommand(Commands.DEVICE_INFO, 0x03, null, ref data);
+        }
+
+        /// <summary>
+        /// The battery voltage as a decimal string of the reader's big-endian 16-bit value, in
+        /// hundredths of a volt (thousandths for idtech_neo2_115792), e.g. 0x019C gives "412".
+        /// </summary>
+        public RETURN_CODE device_getBatteryVoltage(ref string voltage)
+        {
+            byte[] payload = null;
+            RETURN_CODE rc = facadeCommand(Commands.DEVICE_INFO, 0x04, null, ref payload);
+            if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                return rc;
+            }
+            if (payload.Length < 2)
+            {
+                return RETURN_CODE.RETURN_CODE_RESPONSE_PARSING_FAILURE;
+            }
+            voltage = ((payload[0] << 8) + payload[1]).ToString();
+            return rc;
+        }
+
+        /// <summary>
+        /// DEVICE_SUCCESS when the connection of IP is open and idle; DEVICE_BUSY while a firmware
+        /// update, transaction or PIN entry is running on it.
+        /// </summary>
+        public RETURN_CODE checkSDKStatus(string IP)
+        {
+            IDTechComm comm = IDTechComm.currentComm(IP);
+            if (comm == null)
+            {
+                return RETURN_CODE.RETURN_CODE_NO_COMMS_ERROR;
+            }
+            if (comm.firmwareUpdate || comm.processingEMV || comm.emvEvent || comm.ctlsEvent || comm.pinpadEvent)
+            {
+                return RETURN_CODE.DEVICE_BUSY;
+            }
+            return RETURN_CODE.DEVICE_SUCCESS;
+        }
+
+        /// <summary>
+        /// Reads the firmware file and starts its update (type 0 = K81, 1 = 1050RT); progress
+        /// and result come through callback.
+        /// </summary>
+        public RETURN_CODE device_updateFirmwareIP(string fileName, int type, FirmwareUpdateCallback callback, string ip)
+        {
+            if (callback == null || type < 0 || type > 1 || !File.Exists(fileName))
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_INPUT;
+            }
+            byte[] firmware = File.ReadAllBytes(fileName);
+            if (firmware.Length == 0)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_INPUT;
+            }
+            updateFirmware(firmware, (byte)type, callback, ip);
+            return RETURN_CODE.DEVICE_SUCCESS;
+        }
+
+        public RETURN_CODE lcd_addImage(string screenName, string objectName, byte alignment, ushort xCord, ushort yCord, string filename, ref lcdItem returnItem, string ip)
+        {
+            return NEO2_lcd.IDTech_lcd.lcd_addImage(screenName, objectName, alignment, xCord, yCord, filename, ref returnItem, ip);
+        }
+
+        public RETURN_CODE config_getSwipeandDone(ref byte swipeVal, ref byte doneVal, ref byte delay)
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_config.IDTech_config.config_getSwipeandDone(ref swipeVal, ref doneVal, ref delay);
+            }
+            return L100_config.IDTech_config.config_getSwipeandDone(ref swipeVal, ref doneVal, ref delay);
+        }
+
         public RETURN_CODE ip_monitorSocketConnectionStatus(bool enable, bool flag, int interval, int value) { throw new NotImplementedException(); }
         public RETURN_CODE ip_autoConnectToSocket() { throw new NotImplementedException(); }
         public bool ip_connectToSocket(string ipAddress, bool useSSL, int value, IDT_DEVICE_Types deviceType, DEVICE_PROTOCOL_Types protocol) { throw new NotImplementedException(); }
-        public RETURN_CODE lcd_clearAllLines() { throw new NotImplementedException(); }
-        public RETURN_CODE device_updateDeviceFirmware(byte[] firmware, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE lcd_addEthernet(string screenName, string objectName, byte alignment, ushort xCord, ushort yCord, ref lcdItem returnItem, string ip) { throw new NotImplementedException(); }
-        public RETURN_CODE device_setTransArmorEncryption(byte[] cert) { throw new NotImplementedException(); }
-        public RETURN_CODE lcd_destroyScreen(string screenName, string ip) { throw new NotImplementedException(); }
+
+        public RETURN_CODE lcd_clearAllLines()
+        {
+            if (isNEO2Family())
+            {
+                return NEO2_lcd.IDTech_lcd.lcd_clearAllLines();
+            }
+            return L100_lcd.IDTech_lcd.lcd_clearAllLines();
+        }
+
+        /// <summary>
+        /// Starts the update of the current reader with firmware; progress and result go to
+        /// sendFirmwareUpdateCallback.
+        /// </summary>
+        public RETURN_CODE device_updateDeviceFirmware(byte[] firmware, string ip)
+        {
+            if (firmware == null || firmware.Length == 0)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_INPUT;
+            }
+            if (!isNEO2Family())
+            {
+                return L100_device.IDTech_device.device_updateFirmware(firmware);
+            }
+            updateFirmware(firmware, 0, delegate (byte[] data, RETURN_CODE rc, string deviceIP)
+            {
+                sendFirmwareUpdateCallback(getDeviceType(), data, rc, deviceIP);
+            }, ip);
+            return RETURN_CODE.DEVICE_SUCCESS;
+        }
+
+        public RETURN_CODE lcd_addEthernet(string screenName, string objectName, byte alignment, ushort xCord, ushort yCord, ref lcdItem returnItem, string ip)
+        {
+            return NEO2_lcd.IDTech_lcd.lcd_addEthernet(screenName, objectName, alignment, xCord, yCord, ref returnItem, ip);
+        }
+
+        /// <summary>
+        /// Sends the TransArmor certificate (the PEM text the form reads) to the reader.
+        /// </summary>
+        public RETURN_CODE device_setTransArmorEncryption(byte[] cert)
+        {
+            if (cert == null || cert.Length == 0)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_INPUT;
+            }
+            byte[] payload = null;
+            return facadeCommand(Commands.DEVICE_CONTROL, 0x04, cert, ref payload);
+        }
+
+        public RETURN_CODE lcd_destroyScreen(string screenName, string ip)
+        {
+            return NEO2_lcd.IDTech_lcd.lcd_destroyScreen(screenName, ip);
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace L100_pin{
 		/// Example: messageID 3 with any languageID from 0 to 3 selects "0:0010452002123456".
 		/// MessageID 2 with languageID 0 selects nothing and returns the converted fallback array.
 		/// </summary>
-		private static String pin_getSecureMessage(int messageID, int languageID){
+		internal static String pin_getSecureMessage(int messageID, int languageID){
 			// Fallback value only. Every matching case replaces this reference with the array from
 			// Common.getByteArray, so the length 500 puts no limit on table entries. The length
 			// matters only when languageID or messageID has no case.
