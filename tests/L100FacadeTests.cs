@@ -1,0 +1,51 @@
+using IDTechSDK;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("reader")]
+    public class L100FacadeTests
+    {
+        [Fact]
+        public void ClockAndSleepTimeAreKeptAndKeyStatusRead()
+        {
+            using (new FacadeReader("127.0.7.4"))
+            {
+                IDT_L100 pad = IDT_L100.SharedController;
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, pad.device_setSleepModeTime(5));
+                Assert.Equal(RETURN_CODE.RETURN_CODE_INVALID_INPUT, pad.device_setSleepModeTime(-1));
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, pad.device_setDateTime());
+                byte[] clock = null;
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, pad.device_getDateTime(ref clock));
+                Assert.Equal(6, clock.Length);
+                Assert.Equal((System.DateTime.Now.Year % 100) / 10, clock[0] >> 4);
+                byte[] keys = null;
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, pad.device_getKeyStatus(ref keys));
+                Assert.Equal(6, keys.Length);
+            }
+        }
+
+        [Fact]
+        public void BacklightSetThroughThePadIsReadBack()
+        {
+            using (new FacadeReader("127.0.7.5"))
+            {
+                bool enabled = true;
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.lcd_enableBacklight(false));
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.lcd_getBacklightStatus(ref enabled));
+                Assert.False(enabled);
+            }
+        }
+
+        [Fact]
+        public void PinPromptsReachThePad()
+        {
+            using (new FacadeReader("127.0.7.6"))
+            {
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_promptForAmountInput(1, 2, 1, 9));
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_promptForKeyInput(3, 0, true, 4, 12));
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_cancelPINEntry());
+            }
+        }
+    }
+}
