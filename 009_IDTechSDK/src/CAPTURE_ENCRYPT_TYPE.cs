@@ -2,8 +2,8 @@ namespace IDTechSDK
 {
     public enum CAPTURE_ENCRYPT_TYPE
     {
-        ENHANCED,
-        NORMAL,
-        PLAINTEXT,
+        PLAINTEXT = 0,
+        NORMAL = 1,
+        ENHANCED = 2,
     }
 }

@@ -1,11 +1,33 @@
-using System;
-
 namespace IDTechSDK
 {
     public partial class IDTTransactionData
     {
         public IDTTransactionData() { }
-        public static void setTransactionAttributes(byte attributeByte, ref IDTTransactionData cData, byte attribute2) { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// Reads the card's attribute bytes: bit 0x01 of the first marks a contactless read, bit
+        /// 0x04 a card in the contact slot; bit 0x01 of the second marks a contact L2 capture.
+        /// </summary>
+        public static void setTransactionAttributes(byte attributeByte, ref IDTTransactionData cData, byte attribute2)
+        {
+            if (cData == null)
+            {
+                return;
+            }
+            if ((attributeByte & 0x01) == 0x01)
+            {
+                cData.isCTLS = 1;
+            }
+            if ((attributeByte & 0x04) == 0x04)
+            {
+                cData.iccPresent = 1;
+            }
+            if ((attribute2 & 0x01) == 0x01)
+            {
+                cData.captureCardType = CAPTURE_CARD_TYPE.CONTACT_L2;
+            }
+        }
+
         public CAPTURE_ENCRYPT_TYPE captureEncryptType;
         public CAPTURE_CARD_TYPE captureCardType;
         public CAPTURE_ENCODE_TYPE msr_cardType;
