@@ -6,14 +6,10 @@ namespace IDTechSDK
 
         /// <summary>
         /// Reads the card's attribute bytes: bit 0x01 of the first marks a contactless read, bit
-        /// 0x04 a card in the contact slot; bit 0x01 of the second marks a contact L2 capture.
+        /// 0x04 a card in the contact slot. The second byte carries nothing read here.
         /// </summary>
         public static void setTransactionAttributes(byte attributeByte, ref IDTTransactionData cData, byte attribute2)
         {
-            if (cData == null)
-            {
-                return;
-            }
             if ((attributeByte & 0x01) == 0x01)
             {
                 cData.isCTLS = 1;
@@ -21,10 +17,6 @@ namespace IDTechSDK
             if ((attributeByte & 0x04) == 0x04)
             {
                 cData.iccPresent = 1;
-            }
-            if ((attribute2 & 0x01) == 0x01)
-            {
-                cData.captureCardType = CAPTURE_CARD_TYPE.CONTACT_L2;
             }
         }
 
