@@ -1,4 +1,7 @@
 namespace IDTechSDK
 {
-    public partial class SpectrumInfo { }
+    public partial class SpectrumInfo
+    {
+        public string GUID;
+    }
 }
