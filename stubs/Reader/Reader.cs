@@ -40,12 +40,14 @@ namespace Reader
             this.address = address;
             this.port = port;
             addNeo2Replies();
+            addLcdReplies();
             addL100Replies();
             addNeo2FacadeReplies();
             addDeviceFacadeReplies();
         }
 
         partial void addNeo2Replies();
+        partial void addLcdReplies();
         partial void addL100Replies();
         partial void addNeo2FacadeReplies();
         partial void addDeviceFacadeReplies();
@@ -324,7 +326,7 @@ namespace Reader
                     Write(Envelope.Build(frame[10], 0x00, reply));
                     foreach (byte[] e in events.ToArray())
                     {
-                        Thread.Sleep(100);
+                        Thread.Sleep(300);
                         Write(Envelope.Build(Device.DEVICE_EVENT, 0x00, e));
                     }
                 }

@@ -1,0 +1,122 @@
+// Stand-in for the card reader (not part of the product): its answers to the L100 PIN pad commands
+// that reach it as RAW_DATA (ASCII strings, hex-built commands, NGA or ITP packets), each in the
+// layout its caller reads, and the key entries it sends after a prompt.
+using System;
+using System.Text;
+
+namespace Reader
+{
+    public partial class Device
+    {
+        private const byte ACK = 0x06;
+        private const byte NO_TIMEOUT = 0x7F;
+        private const int VERSION_REQUEST_LENGTH = 2932;
+
+        partial void addL100Replies()
+        {
+            OnRaw((s, d) => l100Reply(s, Unwrap(d)));
+        }
+
+        /// <summary>The data of an NGA packet (STX, length, data, XOR, sum, ETX) or an ITP packet (STX, data, ETX, LRC); anything else as it is.</summary>
+        internal static byte[] Unwrap(byte[] d)
+        {
+            if (d.Length >= 6 && d[0] == 0x02 && d[d.Length - 1] == 0x03 && d[1] + d[2] * 256 == d.Length - 6)
+            {
+                byte[] data = new byte[d.Length - 6];
+                Array.Copy(d, 3, data, 0, data.Length);
+                if (Nga(data)[d.Length - 3] == d[d.Length - 3])
+                    return data;
+            }
+            if (d.Length >= 4 && d[0] == 0x02 && d[d.Length - 2] == 0x03)
+            {
+                byte lrc = 0;
+                for (int i = 0; i < d.Length - 1; i++)
+                    lrc ^= d[i];
+                if (lrc == d[d.Length - 1])
+                {
+                    byte[] data = new byte[d.Length - 3];
+                    Array.Copy(d, 1, data, 0, data.Length);
+                    return data;
+                }
+            }
+            return d;
+        }
+
+        private byte[] l100Reply(Session s, byte[] d)
+        {
+            string text = Encoding.ASCII.GetString(d);
+            if (text.StartsWith("CRQMODL"))
+                return modelReply("L100-PINPAD");
+            if (text.StartsWith("CSBR="))
+            {
+                Keep("baud", Encoding.ASCII.GetBytes(text.Substring(5)));
+                return Cat(ACK, "CSC", "BR=", text.Substring(5));
+            }
+            if (text.StartsWith("[41]"))
+                return Cat(new byte[] { 0x00, 0x00, 0x00, 0x01 }, "L100 GUID ", Fill(new byte[16], 5));
+            if (d.Length == VERSION_REQUEST_LENGTH && Array.TrueForAll(d, b => b == 0))
+                return Cat(new byte[] { 0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }, "L100 FW v2.01.004", new byte[1]);
+            if (d.Length < 2)
+                return null;
+            if (d[0] == 0x01 && d[1] == 0x2A && d.Length > 2)
+                return lcdReply(d);
+            if (d[0] == 0x70 && d[1] == 0x00)
+                return new byte[6];
+            if (d[0] == 0x03 && d[1] == 0x00)
+            {
+                s.Event(KeyEvent("5"));
+                return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
+            }
+            if (d[0] == 0x03 && (d[1] == 0x01 || d[1] == 0x02))
+                return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
+            if (d[0] == 0x03 && d[1] == 0x09)
+            {
+                s.Event(AmountEvent("2500"));
+                return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
+            }
+            if (d[0] == 0x12 && d[1] == 0x05)
+            {
+                s.Event(AmountEvent("1500"));
+                return new byte[] { 0x00, 0x00, 0x00, 0x00 };
+            }
+            if (d[0] == 0x90 && (d[1] == 0x41 || d[1] == 0x42))
+            {
+                s.Event(KeyEvent("42"));
+                return new byte[] { 0x00, 0x00, 0x00 };
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 'C' at offset 2, then the model's characters at every second byte from offset 7 and six
+        /// bytes after them, as config_getModelNumber reads it.
+        /// </summary>
+        private static byte[] modelReply(string model)
+        {
+            byte[] r = new byte[7 + 2 * model.Length + 6];
+            Array.Copy(Encoding.ASCII.GetBytes("\u0006\u0000CRQMO"), r, 7);
+            for (int i = 0; i < model.Length; i++)
+                r[7 + 2 * i] = (byte)model[i];
+            r[r.Length - 1] = 0x03;
+            return r;
+        }
+
+        /// <summary>ACK first; the backlight kept by 2A 61 comes back at offset 5 for 2A 60; images get their status at offset 7.</summary>
+        private byte[] lcdReply(byte[] d)
+        {
+            switch (d[2])
+            {
+                case 0x61:
+                    Keep("backlight", new byte[] { (byte)(d.Length > 3 && d[3] != 0 ? 1 : 0) });
+                    return new byte[] { ACK, 0x00, 0x00, 0x00, 0x00, 0x00 };
+                case 0x60:
+                    return new byte[] { ACK, 0x00, 0x00, 0x00, 0x00, Kept("backlight", new byte[] { 0x01 })[0] };
+                case 0x6D:
+                    Keep("image:" + Encoding.ASCII.GetString(d, 3, d.Length - 3), d);
+                    return new byte[] { ACK, 0x00, 0x00, 0x00, 0x00, 0x2A, 0x00, 0x00 };
+                default:
+                    return new byte[] { ACK, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            }
+        }
+    }
+}

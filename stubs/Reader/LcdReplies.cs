@@ -1,0 +1,160 @@
+// Stand-in for the card reader (not part of the product): its screens and objects for the NEO II
+// LCD commands, kept as they are created, and the button press it sends once a screen with
+// buttons is shown.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace Reader
+{
+    public partial class Device
+    {
+        private class ScreenObject
+        {
+            internal string Screen;
+            internal string Name;
+            internal ushort ID;
+            internal byte Type;
+            internal ushort X;
+            internal ushort Y;
+        }
+
+        private const byte LCD_TYPE_BUTTON = 0;
+        private const byte LCD_TYPE_LED_BUTTON = 1;
+
+        private readonly Dictionary<string, ushort> screens = new Dictionary<string, ushort>();
+        private readonly List<ScreenObject> objects = new List<ScreenObject>();
+        private ushort nextID = 0x0101;
+        private byte[] pendingButton;
+
+        partial void addLcdReplies()
+        {
+            On(0x10, 0x00, (s, d) =>
+            {
+                ushort id = screenID(CString(d, 0), true);
+                return new byte[] { 0x00, 0x00, 0x00, 0x01, (byte)(id >> 8), (byte)id, 0x00, 0x00, 0x00, 0x00 };
+            });
+            On(0x10, 0x02, (s, d) =>
+            {
+                string name = CString(d, 0);
+                lock (screens)
+                {
+                    screens.Remove(name);
+                    objects.RemoveAll(o => o.Screen == name);
+                }
+                return new byte[10];
+            });
+            On(0x17, 0x02, (s, d) =>
+            {
+                byte[] press = firstButton(CString(d, 0));
+                if (press != null)
+                    s.Event(press);
+                return new byte[8];
+            });
+            On(0x00, 0xA1, (s, d) => addObject(d));
+            On(0xD1, 0x02, (s, d) =>
+            {
+                string screen = CString(d, 0);
+                string name = CString(d, screen.Length + 1);
+                lock (screens)
+                    objects.RemoveAll(o => o.Screen == screen && o.Name == name);
+                return new byte[8];
+            });
+            On(0xD1, 0x03, (s, d) =>
+            {
+                byte[] press;
+                lock (screens)
+                {
+                    press = pendingButton;
+                    pendingButton = null;
+                }
+                return press ?? new byte[] { 0x00, 0x00 };
+            });
+            On(0x00, 0x78, (s, d) =>
+            {
+                ushort id = (ushort)(d.Length > 1 ? d[0] * 256 + d[1] : 0);
+                string name = null;
+                lock (screens)
+                    foreach (KeyValuePair<string, ushort> kv in screens)
+                        if (kv.Value == id)
+                            name = kv.Key;
+                return Cat(new byte[10], (byte)(name != null ? 1 : 0), name ?? "");
+            });
+            On(0x00, 0x79, (s, d) =>
+            {
+                ushort id = (ushort)(d.Length > 1 ? d[0] * 256 + d[1] : 0);
+                ScreenObject o;
+                lock (screens)
+                    o = objects.Find(x => x.ID == id);
+                byte[] items = o == null ? new byte[0] : Cat(o.Screen, (byte)0, o.Name, (byte)0, "type " + o.Type, (byte)0);
+                return Cat(new byte[9], new byte[] { (byte)(items.Length >> 8), (byte)items.Length }, items);
+            });
+        }
+
+        private ushort screenID(string name, bool create)
+        {
+            lock (screens)
+            {
+                if (!screens.TryGetValue(name, out ushort id) && create)
+                {
+                    id = nextID++;
+                    screens[name] = id;
+                }
+                return id;
+            }
+        }
+
+        /// <summary>
+        /// Keeps an object (screen name, object name, type, then for buttons alignment and
+        /// coordinates low byte first) and answers with status, screen and object IDs and its
+        /// corners, high byte first.
+        /// </summary>
+        private byte[] addObject(byte[] d)
+        {
+            ScreenObject o = new ScreenObject();
+            o.Screen = CString(d, 0);
+            int i = Encoding.UTF8.GetByteCount(o.Screen) + 1;
+            o.Name = CString(d, i);
+            i += Encoding.UTF8.GetByteCount(o.Name) + 1;
+            o.Type = i < d.Length ? d[i] : (byte)0;
+            if (o.Type == LCD_TYPE_BUTTON && i + 5 < d.Length)
+            {
+                o.X = (ushort)(d[i + 2] | d[i + 3] << 8);
+                o.Y = (ushort)(d[i + 4] | d[i + 5] << 8);
+            }
+            ushort sid = screenID(o.Screen, true);
+            lock (screens)
+            {
+                o.ID = nextID++;
+                objects.Add(o);
+            }
+            ushort right = (ushort)(o.X + 100), bottom = (ushort)(o.Y + 40);
+            return new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, (byte)(sid >> 8), (byte)sid, (byte)(o.ID >> 8), (byte)o.ID,
+                (byte)(o.X >> 8), (byte)o.X, (byte)(o.Y >> 8), (byte)o.Y, 0x00, (byte)(right >> 8), (byte)right, (byte)(bottom >> 8), (byte)bottom, 0x00 };
+        }
+
+        /// <summary>The press of the first button of a screen, kept for the next button-event poll; null when it has none.</summary>
+        private byte[] firstButton(string screen)
+        {
+            lock (screens)
+            {
+                ScreenObject o = objects.Find(x => x.Screen == screen && (x.Type == LCD_TYPE_BUTTON || x.Type == LCD_TYPE_LED_BUTTON));
+                if (o == null)
+                    return null;
+                pendingButton = ButtonEvent(screenID(screen, false), o.ID, o.Screen, o.Name, false);
+                return pendingButton;
+            }
+        }
+
+        /// <summary>The NUL-ended UTF-8 string at an offset.</summary>
+        internal static string CString(byte[] d, int offset)
+        {
+            if (offset >= d.Length)
+                return "";
+            int end = Array.IndexOf(d, (byte)0, offset);
+            if (end < 0)
+                end = d.Length;
+            return Encoding.UTF8.GetString(d, offset, end - offset);
+        }
+    }
+}
