@@ -41,7 +41,7 @@ namespace Reader
         private static byte[] CardTags(string pan, string expiry, string name, string aid)
         {
             return Cat(Tlv("5A", Hex(pan)), Tlv("5F24", Hex(expiry + "31")), Tlv("5F20", Encoding.ASCII.GetBytes(name)),
-                Tlv("57", Hex(pan + "D" + expiry + "2011000000000F")), Tlv("4F", Hex(aid)), Tlv("9F02", Hex("000000001500")),
+                Tlv("57", Hex(pan + "D" + expiry + "20110000000000F")), Tlv("4F", Hex(aid)), Tlv("9F02", Hex("000000001500")),
                 Tlv("5F2A", Hex("0840")), Tlv("9A", Hex(DateTime.Now.ToString("yyMMdd"))));
         }
 
@@ -70,17 +70,16 @@ namespace Reader
         }
 
         /// <summary>
-        /// The swiped card after an MSR swipe is started: DFEE23 carrying the swipe packet
-        /// (STX, length, card data, check bytes, ETX); the card data is the encode type 0x80, the
-        /// tracks present, the three track lengths, then the tracks in clear.
+        /// The swiped card after an MSR swipe is started: DFEE23 carrying the swipe packet (STX,
+        /// length, card data, check bytes, ETX). The card data: card type 0x80, track status, the
+        /// three track lengths, clear tracks 1 and 2 present, nothing encrypted, then the tracks.
         /// </summary>
         internal static byte[] MsrEvent()
         {
             string track1 = "%B" + MsrPan + "^TEST/CARD THREE^2909101000000000000000?";
             string track2 = ";" + MsrPan + "=29091010000000000000?";
-            byte[] card = Cat(new byte[] { 0x80, 0x03, (byte)track1.Length, (byte)track2.Length, 0x00 }, track1, track2);
-            byte[] packet = Nga(card);
-            return Nga(Cat(new byte[] { 0x00, 0x00, 0x00, 0x01 }, Tlv("DFEE23", packet)));
+            byte[] card = Cat(new byte[] { 0x80, 0x1F, (byte)track1.Length, (byte)track2.Length, 0x00, 0x03, 0x00 }, track1, track2);
+            return Nga(Cat(new byte[] { 0x00, 0x00, 0x00, 0x01 }, Tlv("DFEE23", Nga(card))));
         }
 
         /// <summary>One or two keys pressed after a key prompt (read from offset 4 of the packet).</summary>

@@ -21,6 +21,7 @@ namespace Reader
 
         private const byte LCD_TYPE_BUTTON = 0;
         private const byte LCD_TYPE_LED_BUTTON = 1;
+        private const byte LCD_CLASS = 0xD2;
 
         private readonly Dictionary<string, ushort> screens = new Dictionary<string, ushort>();
         private readonly List<ScreenObject> objects = new List<ScreenObject>();
@@ -70,6 +71,32 @@ namespace Reader
                 }
                 return press ?? new byte[] { 0x00, 0x00 };
             });
+            On(LCD_CLASS, 0x51, (s, d) =>
+            {
+                lock (screens)
+                {
+                    screens.Clear();
+                    objects.Clear();
+                }
+                return new byte[8];
+            });
+            On(LCD_CLASS, 0x52, (s, d) =>
+            {
+                byte[] entries = new byte[0];
+                lock (screens)
+                    foreach (KeyValuePair<string, ushort> kv in screens)
+                        entries = Cat(entries, new byte[] { (byte)(kv.Value >> 8), (byte)kv.Value }, kv.Key, (byte)0);
+                return lcdList(entries);
+            });
+            On(LCD_CLASS, 0x53, (s, d) => objectList(CString(d, 0)));
+            On(LCD_CLASS, 0x54, (s, d) =>
+            {
+                bool found;
+                lock (screens)
+                    found = screens.ContainsKey(CString(d, 0));
+                return new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, (byte)(found ? 1 : 0), 0x00 };
+            });
+            On(LCD_CLASS, 0x55, (s, d) => objectList(CString(d, 0)));
             On(0x00, 0x78, (s, d) =>
             {
                 ushort id = (ushort)(d.Length > 1 ? d[0] * 256 + d[1] : 0);
@@ -89,6 +116,21 @@ namespace Reader
                 byte[] items = o == null ? new byte[0] : Cat(o.Screen, (byte)0, o.Name, (byte)0, "type " + o.Type, (byte)0);
                 return Cat(new byte[9], new byte[] { (byte)(items.Length >> 8), (byte)items.Length }, items);
             });
+        }
+
+        /// <summary>Status, then the byte count and the entries (ID high byte first, NUL-ended name), as the LCD list replies read them.</summary>
+        private static byte[] lcdList(byte[] entries)
+        {
+            return Cat(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, (byte)(entries.Length >> 8), (byte)entries.Length }, entries);
+        }
+
+        private byte[] objectList(string screen)
+        {
+            byte[] entries = new byte[0];
+            lock (screens)
+                foreach (ScreenObject o in objects.FindAll(x => x.Screen == screen))
+                    entries = Cat(entries, new byte[] { (byte)(o.ID >> 8), (byte)o.ID }, o.Name, (byte)0);
+            return lcdList(entries);
         }
 
         private ushort screenID(string name, bool create)
