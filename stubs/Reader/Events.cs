@@ -100,13 +100,15 @@ namespace Reader
         }
 
         /// <summary>
-        /// A button pressed, in the layout lcd_getButtonEvent reads: status, screen ID, object ID,
-        /// name data length, a byte before each name, the NUL-ended names, the long-press flag and
-        /// one byte after it.
+        /// A button pressed: status, screen ID, object ID, name data length, the NUL-ended screen
+        /// and object names, the long-press flag and one byte after it. The event (status byte
+        /// BUTTON_EVENT) has the names from offset 11; the polled reply (lcd_getButtonEvent) reads
+        /// each name from one byte further on, so there a byte goes before each.
         /// </summary>
-        internal static byte[] ButtonEvent(ushort screenID, ushort objectID, string screenName, string objectName, bool longPress)
+        internal static byte[] ButtonEvent(ushort screenID, ushort objectID, string screenName, string objectName, bool longPress, bool polled)
         {
-            byte[] names = Cat(new byte[] { 0x20 }, screenName, new byte[] { 0x00, 0x20 }, objectName, new byte[] { 0x00 });
+            byte[] pad = polled ? new byte[] { 0x20 } : new byte[0];
+            byte[] names = Cat(pad, screenName, new byte[1], pad, objectName, new byte[1]);
             return Cat(new byte[] { 0x00, 0x00, 0x00, (byte)(screenID >> 8), (byte)screenID, (byte)(objectID >> 8), (byte)objectID, 0x00, 0x00, (byte)(names.Length >> 8), (byte)names.Length }, names, new byte[] { (byte)(longPress ? 1 : 0), 0x00 });
         }
     }

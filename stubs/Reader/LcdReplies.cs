@@ -20,8 +20,8 @@ namespace Reader
         }
 
         private const byte LCD_TYPE_BUTTON = 0;
-        private const byte LCD_TYPE_LED_BUTTON = 1;
         private const byte LCD_CLASS = 0xD2;
+        private const byte BUTTON_EVENT = 0x01;
 
         private readonly Dictionary<string, ushort> screens = new Dictionary<string, ushort>();
         private readonly List<ScreenObject> objects = new List<ScreenObject>();
@@ -49,7 +49,7 @@ namespace Reader
             {
                 byte[] press = firstButton(CString(d, 0));
                 if (press != null)
-                    s.Event(press);
+                    s.Event(press, BUTTON_EVENT);
                 return new byte[8];
             });
             On(0x00, 0xA1, (s, d) => addObject(d));
@@ -175,17 +175,24 @@ namespace Reader
                 (byte)(o.X >> 8), (byte)o.X, (byte)(o.Y >> 8), (byte)o.Y, 0x00, (byte)(right >> 8), (byte)right, (byte)(bottom >> 8), (byte)bottom, 0x00 };
         }
 
-        /// <summary>The press of the first button of a screen, kept for the next button-event poll; null when it has none.</summary>
+        /// <summary>The press of the first button of a screen (kept for the next button-event poll as well); null when it has none.</summary>
         private byte[] firstButton(string screen)
         {
             lock (screens)
             {
-                ScreenObject o = objects.Find(x => x.Screen == screen && (x.Type == LCD_TYPE_BUTTON || x.Type == LCD_TYPE_LED_BUTTON));
+                ScreenObject o = objects.Find(x => x.Screen == screen && isButton(x.Type));
                 if (o == null)
                     return null;
-                pendingButton = ButtonEvent(screenID(screen, false), o.ID, o.Screen, o.Name, false);
-                return pendingButton;
+                ushort sid = screenID(screen, false);
+                pendingButton = ButtonEvent(sid, o.ID, o.Screen, o.Name, false, true);
+                return ButtonEvent(sid, o.ID, o.Screen, o.Name, false, false);
             }
+        }
+
+        /// <summary>The types lcd_addButton sends (1 to 4) that the library keeps a button callback for (1 and 3).</summary>
+        private static bool isButton(byte type)
+        {
+            return type == 1 || type == 3;
         }
 
         /// <summary>The NUL-ended UTF-8 string at an offset.</summary>

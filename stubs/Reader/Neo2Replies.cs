@@ -128,12 +128,15 @@ namespace Reader
             return Cat(new byte[] { 0x00, 0x01, 0x00 }, serial);
         }
 
-        /// <summary>Status 0, then EE 07 08 and the kept list with a BER length.</summary>
+        /// <summary>
+        /// Status 0, then EE 07 08 and the kept list with a BER length. The device's own list is
+        /// one key-only entry: a byte other than DF, the entry length, seven bytes, the key length
+        /// and the key.
+        /// </summary>
         private byte[] WhiteList()
         {
             byte[] key = Hex("A000000003");
-            byte[] value = Hex("0101");
-            byte[] own = Cat(new byte[] { 0xDF, (byte)(1 + key.Length + value.Length) }, new byte[8], new byte[] { (byte)key.Length }, key, value);
+            byte[] own = Cat(new byte[] { 0x01, (byte)(8 + key.Length) }, new byte[7], new byte[] { (byte)key.Length }, key);
             byte[] list = Kept("whitelist", own);
             return Cat(new byte[] { 0x00, 0x00, 0xEE, 0x07, 0x08 }, BerLength(list.Length), list);
         }

@@ -296,6 +296,7 @@ namespace Reader
         private readonly TcpClient client;
         private readonly NetworkStream stream;
         private readonly List<byte[]> events = new List<byte[]>();
+        private readonly List<byte> statuses = new List<byte>();
 
         internal Session(Device device, TcpClient client)
         {
@@ -304,10 +305,11 @@ namespace Reader
             stream = client.GetStream();
         }
 
-        /// <summary>Queues an unsolicited event DATA, sent after the reply to the current request.</summary>
-        internal void Event(byte[] data)
+        /// <summary>Queues an unsolicited event DATA (with its status byte), sent after the reply to the current request.</summary>
+        internal void Event(byte[] data, byte status = 0x00)
         {
             events.Add(data);
+            statuses.Add(status);
         }
 
         internal void Run()
@@ -322,12 +324,13 @@ namespace Reader
                     byte[] data = new byte[frame.Length - 16];
                     Array.Copy(frame, 14, data, 0, data.Length);
                     events.Clear();
+                    statuses.Clear();
                     byte[] reply = device.Answer(this, frame[10], frame[11], data);
                     Write(Envelope.Build(frame[10], 0x00, reply));
-                    foreach (byte[] e in events.ToArray())
+                    for (int i = 0; i < events.Count; i++)
                     {
                         Thread.Sleep(300);
-                        Write(Envelope.Build(Device.DEVICE_EVENT, 0x00, e));
+                        Write(Envelope.Build(Device.DEVICE_EVENT, statuses[i], events[i]));
                     }
                 }
             }
