@@ -682,9 +682,23 @@ namespace IDTechSDK
             return L100_config.IDTech_config.config_getSwipeandDone(ref swipeVal, ref doneVal, ref delay);
         }
 
-        public RETURN_CODE ip_monitorSocketConnectionStatus(bool enable, bool flag, int interval, int value) { throw new NotImplementedException(); }
-        public RETURN_CODE ip_autoConnectToSocket() { throw new NotImplementedException(); }
-        public bool ip_connectToSocket(string ipAddress, bool useSSL, int value, IDT_DEVICE_Types deviceType, DEVICE_PROTOCOL_Types protocol) { throw new NotImplementedException(); }
+        /// <summary>Starts or stops checking the IP readers every interval seconds.</summary>
+        public RETURN_CODE ip_monitorSocketConnectionStatus(bool enable, bool flag, int interval, int value)
+        {
+            return Profile.monitorSockets(enable, interval);
+        }
+
+        /// <summary>Connects to every reader listed in NEO2_Devices.xml.</summary>
+        public RETURN_CODE ip_autoConnectToSocket()
+        {
+            return Profile.autoConnect();
+        }
+
+        /// <summary>Connects to the reader at ipAddress and makes it the current device.</summary>
+        public bool ip_connectToSocket(string ipAddress, bool useSSL, int value, IDT_DEVICE_Types deviceType, DEVICE_PROTOCOL_Types protocol)
+        {
+            return IDTechComm.connectSocket(ipAddress, useSSL, deviceType, protocol);
+        }
 
         public RETURN_CODE lcd_clearAllLines()
         {
