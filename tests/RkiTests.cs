@@ -6,8 +6,10 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("reader")]
     public class RkiTests : IDisposable
     {
+        private readonly FacadeReader reader = new FacadeReader("127.0.9.1");
         private readonly KeyServer.Server server = new KeyServer.Server(7192);
         private readonly BlockingCollection<string> logged = new BlockingCollection<string>();
 
@@ -24,6 +26,7 @@ namespace Tests
         public void Dispose()
         {
             server.Stop();
+            reader.Dispose();
         }
 
         private string nextStageResult()
