@@ -12,6 +12,17 @@ namespace IDTechSDK
         internal const byte DEVICE_EVENT = 0xC6;
 
         // IDT_NEO2: commands 0xB0 to 0xBF.
+        internal const byte NEO2_LED = 0xB0;
+        internal const byte NEO2_SELF_CHECK = 0xB1;
+        internal const byte NEO2_FILE = 0xB2;
+        internal const byte NEO2_LOG = 0xB3;
+        internal const byte NEO2_MSR_TRACK = 0xB4;
+        internal const byte NEO2_TRANSARMOR = 0xB5;
+        internal const byte NEO2_MERCHANT = 0xB6;
+        internal const byte NEO2_PASS_THROUGH = 0xB7;
+        internal const byte NEO2_POWER = 0xB8;
+        internal const byte NEO2_NFC = 0xB9;
+        internal const byte NEO2_VERSION = 0xBA;
 
         // IDT_Device and IDT_L100: commands 0xC0 to 0xC4 and 0xC7 to 0xCF.
     }
