@@ -86,9 +86,10 @@ namespace IDTechSDK
 
         /// <summary>
         /// Sends one of the library's own commands to the reader at ip ("" = the current device)
-        /// and hands back the payload after the status and code bytes.
+        /// and hands back the payload after the status and code bytes, which must hold at least
+        /// minLength bytes.
         /// </summary>
-        private static RETURN_CODE neo2Command(byte command, byte subCommand, byte[] data, ref byte[] payload, string ip)
+        private static RETURN_CODE neo2Command(byte command, byte subCommand, byte[] data, ref byte[] payload, string ip, int minLength = 0)
         {
             if (ip != null && ip.Length == 0)
             {
@@ -112,6 +113,10 @@ namespace IDTechSDK
             if (response[0] != Common.SUCCESS)
             {
                 return Common.getIDGError(response[0], response[1]);
+            }
+            if (response.Length < 2 + minLength)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_RESPONSE_ERR;
             }
             payload = Common.subBytes(response, 2, response.Length - 2);
             return rc;
@@ -301,17 +306,12 @@ namespace IDTechSDK
         public RETURN_CODE device_getSelfCheckTime(ref byte hour, ref byte minute, string IP)
         {
             byte[] time = new byte[0];
-            RETURN_CODE rc = neo2Command(Commands.NEO2_SELF_CHECK, 0x02, null, ref time, IP);
-            if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            RETURN_CODE rc = neo2Command(Commands.NEO2_SELF_CHECK, 0x02, null, ref time, IP, 2);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
-                return rc;
+                hour = time[0];
+                minute = time[1];
             }
-            if (time.Length < 2)
-            {
-                return RETURN_CODE.RETURN_CODE_INVALID_RESPONSE_ERR;
-            }
-            hour = time[0];
-            minute = time[1];
             return rc;
         }
 
@@ -529,16 +529,11 @@ namespace IDTechSDK
         public RETURN_CODE msr_getMSRTrack(ref int tracks, string ipVal)
         {
             byte[] choice = new byte[0];
-            RETURN_CODE rc = neo2Command(Commands.NEO2_MSR_TRACK, 0x02, null, ref choice, ipVal);
-            if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            RETURN_CODE rc = neo2Command(Commands.NEO2_MSR_TRACK, 0x02, null, ref choice, ipVal, 1);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
-                return rc;
+                tracks = choice[0];
             }
-            if (choice.Length < 1)
-            {
-                return RETURN_CODE.RETURN_CODE_INVALID_RESPONSE_ERR;
-            }
-            tracks = choice[0];
             return rc;
         }
 
@@ -655,16 +650,11 @@ namespace IDTechSDK
         public RETURN_CODE device_getLightSensorVal(ref ushort sensorValue, string ip)
         {
             byte[] value = new byte[0];
-            RETURN_CODE rc = neo2Command(Commands.NEO2_LED, 0x06, null, ref value, ip);
-            if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            RETURN_CODE rc = neo2Command(Commands.NEO2_LED, 0x06, null, ref value, ip, 2);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
-                return rc;
+                sensorValue = (ushort)((value[0] << 8) | value[1]);
             }
-            if (value.Length < 2)
-            {
-                return RETURN_CODE.RETURN_CODE_INVALID_RESPONSE_ERR;
-            }
-            sensorValue = (ushort)((value[0] << 8) | value[1]);
             return rc;
         }
 
