@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -8,24 +7,15 @@ using Xunit;
 
 namespace Tests
 {
-    [Collection("Reader")]
+    [Collection("reader")]
     public class Neo2FacadeTests : IDisposable
     {
-        private const string IP = "127.0.0.62";
-        private readonly Reader.Device reader = new Reader.Device(IPAddress.Parse(IP));
+        private readonly FacadeReader reader = new FacadeReader("127.0.6.2");
         private readonly IDT_NEO2 neo2 = IDT_NEO2.SharedController;
-
-        public Neo2FacadeTests()
-        {
-            reader.Start();
-            Assert.True(IDT_Device.SharedController.ip_connectToSocket(IP, false, 1, IDT_DEVICE_Types.IDT_DEVICE_NEO_II, DEVICE_PROTOCOL_Types.DEVICE_PROTOCOL_SSI));
-            IDT_Device.setDeviceType(IDT_DEVICE_Types.IDT_DEVICE_NEO_II, DEVICE_INTERFACE_Types.DEVICE_INTERFACE_IP, DEVICE_PROTOCOL_Types.DEVICE_PROTOCOL_SSI, IP);
-        }
 
         public void Dispose()
         {
-            IDT_Device.ip_closeSocket(IP, IDT_DEVICE_Types.IDT_DEVICE_NEO_II, DEVICE_PROTOCOL_Types.DEVICE_PROTOCOL_SSI);
-            reader.Stop();
+            reader.Dispose();
         }
 
         [Fact]
