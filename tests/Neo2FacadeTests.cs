@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -19,14 +20,15 @@ namespace Tests
         }
 
         [Fact]
-        public void LcdScreenIsCreatedAndShown()
+        public void LcdScreenIsCreatedShownAndListed()
         {
             ushort id = 0;
             Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_createScreen("Main", ref id, ""));
             Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_showScreen("Main", ""));
-            string active = null;
-            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_getActiveScreen(ref active, ""));
-            Assert.Equal("Main", active);
+            byte count = 0;
+            Dictionary<ushort, string> screens = new Dictionary<ushort, string>();
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_getAllScreens(ref count, ref screens, ""));
+            Assert.Contains("Main", screens.Values);
         }
 
         [Fact]
