@@ -63,6 +63,7 @@ namespace Reader
             On(NEO2_POWER, 0x01, (s, d) => setting("power", new byte[] { 1 }, "standby"));
             On(NEO2_POWER, 0x02, (s, d) => setting("power", d, (d[0] != 0 ? "stop" : "sleep") + " mode"));
             On(NEO2_NFC, 0x01, (s, d) => ok(NFC_TAG_UID.Concat(new byte[] { 0x90, 0x00 }).ToArray()));
+            On(NEO2_NFC, 0x02, (s, d) => d.Length < 1 ? failed(CODE_BAD_DATA) : ok(new byte[16 * d[0]].Concat(NFC_TAG_UID).ToArray()));
             On(NEO2_VERSION, 0x01, (s, d) => ok(Encoding.ASCII.GetBytes("BL 1.02")));
         }
 
