@@ -293,10 +293,10 @@ namespace L100_pin
                 return RETURN_CODE.RETURN_CODE_AB_FAIL;
             }
 
-            // Indexes 0 to 3 are read from each of these arrays, so each conversion must yield at
-            // least four bytes. For example, 1000 is formatted as "3e8" before conversion.
-            byte[] freqBytes = Common.getByteArray(Common.stringToHexString(frequency.ToString("x")));
-            byte[] durBytes = Common.getByteArray(Common.stringToHexString(duration.ToString("x")));
+            // Indexes 0 to 3 are read from each of these arrays, so each value is written as four
+            // hex digits. For example, 1000 is formatted as "03e8" before conversion.
+            byte[] freqBytes = Common.getByteArray(Common.stringToHexString(frequency.ToString("x4")));
+            byte[] durBytes = Common.getByteArray(Common.stringToHexString(duration.ToString("x4")));
             // The command is 12 bytes: the beep code, three fixed bytes, four frequency bytes and
             // four duration bytes.
             command = new byte[] { (byte)PIN_CONSTANTS.PIN_PINPAD_BEEP, 0x04, 0x56, 0x54, freqBytes[0],
