@@ -365,7 +365,7 @@ namespace NEO2_ws
             if (cmd.Length < 4)
                 return (IDTechSDK.RETURN_CODE)(-5);
 
-            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, true, 2000, "");
+            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, false, 2000, "");
             if (error != IDTechSDK.RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return error;
@@ -401,7 +401,7 @@ namespace NEO2_ws
             if (cmd.Length < 4)
                 return (IDTechSDK.RETURN_CODE)(-3);
 
-            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, true, 2000, "");
+            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, false, 2000, "");
             if (error != IDTechSDK.RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return error;
@@ -493,7 +493,7 @@ namespace NEO2_ws
             if (cmd.Length < 4)
                 return (IDTechSDK.RETURN_CODE)(-3);
 
-            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, true, 2000, "");
+            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, false, 2000, "");
             if (error != IDTechSDK.RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return error;
@@ -595,7 +595,7 @@ namespace NEO2_ws
             if (cmd.Length < 4)
                 return (IDTechSDK.RETURN_CODE)(-3);
 
-            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, true, 2000, "");
+            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, false, 2000, "");
             if (error != IDTechSDK.RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return error;
@@ -638,7 +638,7 @@ namespace NEO2_ws
             if (cmd.Length < 4)
                 return (IDTechSDK.RETURN_CODE)(-3);
 
-            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, true, 2000, "");
+            IDTechSDK.RETURN_CODE error = (IDTechSDK.RETURN_CODE)IDTechSDK.IDTechComm.sendCommand(cmd, ref receivedData, false, 2000, "");
             if (error != IDTechSDK.RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return error;

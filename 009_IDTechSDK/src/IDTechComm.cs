@@ -324,6 +324,12 @@ namespace IDTechSDK
             }
         }
 
+        /// <summary>
+        /// Sends a command and hands back the data of its reply. Every command waits for its reply
+        /// within the timeout, whatever the flag says: callers pass it with other meanings
+        /// (logging, HID, an ACK expected) and read the reply after passing false. A negative
+        /// timeout (Common.PARSE_OPTIONS.RESPONSE_NO_WAIT) sends without waiting.
+        /// </summary>
         public RETURN_CODE executeCommand(byte[] command, ref byte[] response, bool waitForResponse, int timeout = 0)
         {
             if (!connected)
@@ -335,7 +341,7 @@ namespace IDTechSDK
                 return awaitFrame(ANY_REPLY, toMilliseconds(timeout), ref response);
             }
             byte[] frame = envelope(command);
-            bool wait = waitForResponse && timeout >= 0;
+            bool wait = timeout >= 0;
             lock (commandLock)
             {
                 lock (waitLock)
