@@ -94,7 +94,7 @@ namespace Tests
                 Assert.True(done.WaitOne(20000));
                 File.Delete(file);
                 Assert.Equal(new[] { RETURN_CODE.DEVICE_TIMEOUT, RETURN_CODE.DEVICE_SET_MAX_PAYLOAD_FAIL, RETURN_CODE.DEVICE_ERROR_DEVICE_MSG_STATUS,
-                    RETURN_CODE.DEVICE_ERROR_DEVICE_MSG_STATUS, RETURN_CODE.DEVICE_ERROR_DEVICE_MSG_STATUS, RETURN_CODE.DEVICE_BUSY, RETURN_CODE.DEVICE_SUCCESS }, codes);
+                    RETURN_CODE.DEVICE_ERROR_DEVICE_MSG_STATUS, RETURN_CODE.DEVICE_ERROR_DEVICE_MSG_STATUS, RETURN_CODE.DEVICE_BUSY, RETURN_CODE.DEVICE_SUCCESS }, codes.ToArray());
                 Assert.Equal(new byte[] { 0, 3, 0, 3 }, last);
             }
         }

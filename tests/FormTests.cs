@@ -8,6 +8,10 @@ using System.Windows.Forms;
 using IDTechSDK;
 using Xunit;
 
+// The forms' GDI+ text layout and the library's process-wide callback and current device allow
+// one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     public class FormTests

@@ -368,7 +368,7 @@ namespace IDTechSDK
             {
                 IDTechComm.calcNextITP = true;
             }
-            return IDTechComm.sendCommand(Common.getByteArray(command.Replace(" ", "")), ref response, !noResponse, timeout, ip);
+            return IDTechComm.sendCommand(Common.getByteArray(command.Replace(" ", "")), ref response, !noResponse, noResponse ? Common.PARSE_OPTIONS.RESPONSE_NO_WAIT : timeout, ip);
         }
 
         /// <summary>

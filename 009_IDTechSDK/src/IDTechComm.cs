@@ -324,6 +324,10 @@ namespace IDTechSDK
             }
         }
 
+        /// <summary>
+        /// Sends command and waits for its reply unless timeout is negative; the callers read the
+        /// reply whatever they pass as waitForResponse.
+        /// </summary>
         public RETURN_CODE executeCommand(byte[] command, ref byte[] response, bool waitForResponse, int timeout = 0)
         {
             if (!connected)
@@ -335,7 +339,7 @@ namespace IDTechSDK
                 return awaitFrame(ANY_REPLY, toMilliseconds(timeout), ref response);
             }
             byte[] frame = envelope(command);
-            bool wait = waitForResponse && timeout >= 0;
+            bool wait = timeout >= 0;
             lock (commandLock)
             {
                 lock (waitLock)
