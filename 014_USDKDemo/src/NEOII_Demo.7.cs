@@ -14,9 +14,6 @@ namespace USDKDemo
         void checkLastExtendedErrorCode() { }
         void displayCardData(IDTTransactionData data) { }
         void buildNEOTree() { }
-        void loadCAPKDisk() { }
-        void loadCTLSCAPK() { }
-        void loadCTLSCAPKDisk() { }
         void InputNum(object value) { }
         byte[] convertLang() { throw new NotImplementedException(); }
         string getLCDDisplayMessage(byte[] language, int messageID) { throw new NotImplementedException(); }
