@@ -1,0 +1,72 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using USDKDemo;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// One command of each job group, chosen in the tree and run by the Execute button of the form
+    /// as Main builds it, against the reader stand-in.
+    /// </summary>
+    public class FormCommandTests : IClassFixture<ReaderFixture>
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        [Theory]
+        [InlineData("Cancel MSR Successful", "Cancel MSR")]                                  // J01
+        [InlineData("Cancel EMV Transaction Successful", "Cancel EMV Trans")]               // J02
+        [InlineData("Send APDU Successful", "Send APDU")]                                   // J03
+        [InlineData("Start CTLS Transaction Successful", "Start CTLS Trans")]               // J04
+        [InlineData("List AID Successful", "List AID")]                                     // J05a
+        [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b
+        [InlineData("Get All Config Groups Successful", "Get All Config Groups ")]          // J05c
+        [InlineData("List CTLS CAPK Successful", "List CAPK ")]                             // J05d
+        [InlineData("List CRL Successful", "List CRL")]                                     // J05e
+        [InlineData("Cancel PIN Entry  successful", "Cancel PIN Entry")]                    // J06
+        [InlineData("Get Active Screen Successful.", "Get Active Screen")]                  // J07
+        [InlineData("Stop Audio Success", "Stop Audio")]                                    // J08
+        [InlineData("Firmware Version Successful: ", "Firmware Version")]                  // J09
+        [InlineData("Turn Off Yellow LED Successful", "Turn Off Yellow LED")]               // J10
+        [InlineData("Get Wireless Work Mode Successful", "Get Wireless Work Mode")]         // J11
+        [InlineData("Interface Control Successful", "Interface Control")]                   // J12
+        [InlineData("Backlight Enabled Successful", "Enable L100 Passthrough", "Enable Backlight", "Disable L100 Passthrough")] // J13
+        [InlineData("List directory successful", "List Directory")]                         // J14
+        [InlineData("Clear Log Successful-", "Clear Log")]                                  // J15
+        [InlineData("Get TransArmor ID Successful.", "Get TransArmor ID")]                  // J17
+        public void CommandOfEachJobShowsItsResult(string expected, params string[] labels)
+        {
+            using (NEOII_Demo form = new NEOII_Demo())
+            {
+                foreach (string label in labels)
+                {
+                    typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
+                    TreeNode node = find(((TreeView)field(form, "tvCommands")).Nodes, label);
+                    Assert.NotNull(node);
+                    typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(node) });
+                    typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                }
+                Assert.Contains(expected, ((TextBox)field(form, "tbOutput")).Text);
+            }
+        }
+
+        static object field(NEOII_Demo form, string name)
+        {
+            return typeof(NEOII_Demo).GetField(name, Private).GetValue(form);
+        }
+
+        static TreeNode find(TreeNodeCollection nodes, string label)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Text == label && node.Nodes.Count == 0)
+                    return node;
+                TreeNode found = find(node.Nodes, label);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+    }
+}
