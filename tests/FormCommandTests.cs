@@ -15,22 +15,21 @@ namespace Tests
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         [Theory]
-        [InlineData("Cancel MSR Successful", "Cancel MSR")]                                  // J01
-        [InlineData("Cancel EMV Transaction Successful", "Cancel EMV Trans")]               // J02
-        [InlineData("Send APDU Successful", "Send APDU")]                                   // J03
-        [InlineData("Start CTLS Transaction Successful", "Start CTLS Trans")]               // J04
-        [InlineData("List AID Successful", "List AID")]                                     // J05a
+        [InlineData("Get White List Executed Successful", "Get White List ")]              // J01
+        [InlineData("Start EMV Transaction Successful", "Start EMV Trans")]                 // J02
+        [InlineData("Enable Passthrough Successful", "Enable ICC Passthrough")]            // J03
+        [InlineData("Cancel CTLS Transaction Successful", "Cancel CTLS Trans")]             // J04
+        [InlineData("List CTLS AID Successful", "List CTLS AID")]                           // J05a
         [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b
-        [InlineData("Get All Config Groups Successful", "Get All Config Groups ")]          // J05c
-        [InlineData("List CTLS CAPK Successful", "List CAPK ")]                             // J05d
-        [InlineData("List CRL Successful", "List CRL")]                                     // J05e
+        [InlineData("Reset Config Group Successful", "Reset Config Group")]                 // J05c
+        [InlineData("Save CAPK failed Error Code", "Save CAPK")]                            // J05d
         [InlineData("Cancel PIN Entry  successful", "Cancel PIN Entry")]                    // J06
         [InlineData("Get Active Screen Successful.", "Get Active Screen")]                  // J07
         [InlineData("Stop Audio Success", "Stop Audio")]                                    // J08
         [InlineData("Firmware Version Successful: ", "Firmware Version")]                  // J09
         [InlineData("Turn Off Yellow LED Successful", "Turn Off Yellow LED")]               // J10
         [InlineData("Get Wireless Work Mode Successful", "Get Wireless Work Mode")]         // J11
-        [InlineData("Interface Control Successful", "Interface Control")]                   // J12
+        [InlineData("Send NEO Command Response Successful", "Send NEO Command")]            // J12
         [InlineData("Backlight Enabled Successful", "Enable L100 Passthrough", "Enable Backlight", "Disable L100 Passthrough")] // J13
         [InlineData("List directory successful", "List Directory")]                         // J14
         [InlineData("Clear Log Successful-", "Clear Log")]                                  // J15

@@ -93,7 +93,7 @@ namespace L100_emv
 			return rtn;
 		}
 
-		private static RETURN_CODE ctls_removeApplicationData(byte[] AID)
+		internal static RETURN_CODE ctls_removeApplicationData(byte[] AID)
 		{
 			if (AID == null)
 				return RETURN_CODE.AID_IS_NULL;
@@ -1174,7 +1174,7 @@ namespace L100_emv
 			return rtn;
 		}
 
-		private static RETURN_CODE ctls_retrieveCAPKRIDList(ref byte[] keys)
+		internal static RETURN_CODE ctls_retrieveCAPKRIDList(ref byte[] keys)
 		{
 			byte[] packetReceived = new byte[] { 0x00, 0x05, 0x00 };
 			byte[] packetToSend = new byte[2908];

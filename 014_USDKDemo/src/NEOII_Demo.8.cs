@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using IDTechSDK;
@@ -58,19 +59,53 @@ namespace USDKDemo
             }
         }
 
+        /// <summary>
+        /// For the reader commands that no part of the library carries out.
+        /// </summary>
+        private void notSupported(string name)
+        {
+            tbOutput.AppendText(name + " failed: " + errorCode.getErrorString(RETURN_CODE.RETURN_CODE_NOT_SUPPORT) + "\r\n");
+        }
+
+        /// <summary>
+        /// Prints the TLV in hex and as tag values.
+        /// </summary>
+        private void showTLV(string name, RETURN_CODE rt, byte[] tlv)
+        {
+            showResult(name, rt, " - TLV: " + Common.getHexStringFromBytes(tlv));
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                tbOutput.AppendText(tlvToValues(tlv) + "\r\n");
+            }
+        }
+
+        /// <summary>
+        /// Prints one entry of the list a line, in hex.
+        /// </summary>
+        private void showList(string name, RETURN_CODE rt, byte[][] list)
+        {
+            showResult(name, rt, "");
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS && list != null)
+            {
+                foreach (byte[] item in list)
+                {
+                    tbOutput.AppendText(Common.getHexStringFromBytes(item) + "\r\n");
+                }
+            }
+        }
+
         private void btnTurnOnMSR_Click(object sender, EventArgs e)
         {
             string ipAddress = getIPValue();
             RETURN_CODE rt;
-            // Card data arrives later: through the MSR callbacks with the prompt, through
-            // MessageCallBack without it.
+            // Card data arrives later through the MSR callbacks.
             if (promptMSR)
             {
                 rt = IDT_Device.SharedController.pin_promptForInput(1, 30, ipAddress, new SwipeCallback(pinInputCallback), new SwipeCallback(msrSwipeCallback), new FailureCallback(msrFailureCallback), new TimeoutCallback(msrTimeoutCallback), new CancelPromptCallback(pinCancelPromptCallback));
             }
             else
             {
-                rt = IDT_NEO2.SharedController.ctls_activateTransaction(30, null, false, false);
+                rt = IDT_NEO2.SharedController.msr_startMSRSwipe(30, ipAddress, new MSRCallBack(msrCallBack), new MSRTimeoutCallBack(msrTimeoutCallBack), new MSRDecodeErrorCallBack(msrDecodeErrorCallBack));
             }
             showResult("Start MSR", rt, "");
         }
@@ -122,9 +157,7 @@ namespace USDKDemo
 
         private void btnRT1050Firmware_Click(object sender, EventArgs e)
         {
-            string version = "";
-            RETURN_CODE rt = IDT_Device.SharedController.device_getFirmwareVersion(ref version, getIPValue());
-            showResult("Get RT1050 Firmware Version", rt, ": " + version);
+            notSupported("Get RT1050 Firmware Version");
         }
 
         private void btnPingDevice_Click(object sender, EventArgs e)
@@ -134,7 +167,7 @@ namespace USDKDemo
 
         private void btnInterfaceControl_Click(object sender, EventArgs e)
         {
-            exchange("Interface Control", tbInterfaceControl.Text);
+            notSupported("Interface Control");
         }
 
         private void btnGetSerialNumber_Click(object sender, EventArgs e)
@@ -146,109 +179,94 @@ namespace USDKDemo
 
         private void btnPowerOnICC_Click(object sender, EventArgs e)
         {
-            showResult("Power On ICC", IDT_NEO2.SharedController.device_enablePassThrough(true), "");
+            notSupported("Power On ICC");
         }
 
         private void btnPowerOffICC_Click(object sender, EventArgs e)
         {
-            showResult("Power Off ICC", IDT_NEO2.SharedController.device_enablePassThrough(false), "");
+            notSupported("Power Off ICC");
         }
 
         private void btnSendAPDU_Click(object sender, EventArgs e)
         {
-            exchange("Send APDU", tbAPDU.Text);
-        }
-
-        /// <summary>
-        /// Sends the hex text to the card and prints the answer in hex. Text that is not hex, or
-        /// no text, is refused before anything is sent.
-        /// </summary>
-        private void exchange(string name, string hex)
-        {
-            byte[] data = null;
-            try
-            {
-                data = Common.getByteArray(hex.Replace(" ", "").Replace("\r", "").Replace("\n", ""));
-            }
-            catch
-            {
-            }
-            if (data == null || data.Length == 0)
-            {
-                tbOutput.AppendText("Invalid Data\r\n");
-                return;
-            }
-            byte[] output = null;
-            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_nfcCommand(data, ref output, getIPValue());
-            showResult(name, rt, ": " + Common.getHexStringFromBytes(output));
+            notSupported("Send APDU");
         }
 
         private void btnKernelVersion_Click(object sender, EventArgs e)
         {
-            moduleVersion("Kernel Version");
+            string version = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getEMVKernelVersion(ref version);
+            showResult("Kernel Version", rt, ": " + version);
         }
 
         private void btnGetKernalCheckValue_Click(object sender, EventArgs e)
         {
-            moduleVersion("Kernel Checksum");
+            string value = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getEMVKernelCheckValue(ref value);
+            showResult("Kernel Checksum", rt, ": " + value);
         }
 
         private void btnGetConfigurationCV_Click(object sender, EventArgs e)
         {
-            moduleVersion("Config Checksum");
-        }
-
-        private void moduleVersion(string name)
-        {
-            string ver = "";
-            RETURN_CODE rt = IDT_Device.SharedController.device_getModuleVer(ref ver);
-            showResult(name, rt, ": " + ver);
+            string value = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getEMVConfigurationCheckValue(ref value);
+            showResult("Config Checksum", rt, ": " + value);
         }
 
         private void btnGetICCReaderStatus_Click(object sender, EventArgs e)
         {
-            showResult("Get ICC Reader Status", IDT_Device.SharedController.device_listenForCardRemoval(), "");
+            notSupported("Get ICC Reader Status");
         }
 
         private void btnBurstModeOn_Click(object sender, EventArgs e)
         {
-            showResult("Burst Mode On", IDT_NEO2.SharedController.device_listenForNotifications(true, getIPValue()), "");
+            notSupported("Burst Mode On");
         }
 
         private void btnBurstModeOff_Click(object sender, EventArgs e)
         {
-            showResult("Burst Mode Off", IDT_NEO2.SharedController.device_listenForNotifications(false, getIPValue()), "");
+            notSupported("Burst Mode Off");
         }
 
         private void btnAutoPoll_Click(object sender, EventArgs e)
         {
-            showResult("Auto Poll", IDT_NEO2.SharedController.device_listenForNotifications(true, getIPValue()), "");
+            notSupported("Auto Poll");
         }
 
         private void btnPollOnDemand_Click(object sender, EventArgs e)
         {
-            showResult("Poll On Demand", IDT_NEO2.SharedController.device_listenForNotifications(false, getIPValue()), "");
+            notSupported("Poll On Demand");
         }
 
         /// <summary>
-        /// The options of the transaction panel are handed to the SDK before the start, so that
+        /// The options of the transaction panel are handed to the SDK before a start, so that
         /// MessageCallBack goes on as they say when the results arrive.
         /// </summary>
+        private void transactionOptions()
+        {
+            IDT_Device.emv_autoAuthenticate(cbAutoAuthenticate.Checked, Common.getByteArray(tbAuthenticate.Text));
+            IDT_Device.emv_allowFallback(cbAllowFallback.Checked);
+            IDT_Device.emv_forceOnline(cbForceOnline.Checked);
+        }
+
         private void btnEMVStart_Click(object sender, EventArgs e)
         {
             byte[] tags = transactionTags(tbAmount.Text, tbAdditionalTags.Text);
             if (tags == null)
                 return;
-            IDT_Device.emv_autoAuthenticate(cbAutoAuthenticate.Checked, Common.getByteArray(tbAuthenticate.Text));
-            IDT_Device.emv_allowFallback(cbAllowFallback.Checked);
-            IDT_Device.emv_forceOnline(cbForceOnline.Checked);
-            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_activateTransaction(30, tags, cbForceOnline.Checked, false);
+            transactionOptions();
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_activateTransaction(30, tags, cbForceOnline.Checked);
             showResult("Start EMV Transaction", rt, "");
         }
 
         private void btnStartAll_Click(object sender, EventArgs e)
         {
-            btnEMVStart_Click(sender, e);
+            byte[] tags = transactionTags(tbAmount.Text, tbAdditionalTags.Text);
+            if (tags == null)
+                return;
+            transactionOptions();
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_activateTransaction(30, tags, null);
+            showResult("Start Transaction", rt, "");
         }
 
         private void btnEMVAuthenticate_Click(object sender, EventArgs e)
@@ -270,10 +288,13 @@ namespace USDKDemo
 
         private void btnStartCTLS_Click(object sender, EventArgs e)
         {
-            byte[] tags = transactionTags(ctlsAmt.Text, ctlsTags.Text);
-            if (tags == null)
+            double amount;
+            if (!double.TryParse(ctlsAmt.Text, out amount))
+            {
+                tbOutput.AppendText("Invalid Amount\r\n");
                 return;
-            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_activateTransaction(30, tags, false, false);
+            }
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_startTransaction(amount, 0, 2, 0, 30, Common.getByteArray(ctlsTags.Text), false);
             showResult("Start CTLS Transaction", rt, "");
         }
 
@@ -303,38 +324,42 @@ namespace USDKDemo
             }
         }
 
-        /// <summary>
-        /// Prints the reader's terminal TLV in hex and as tag values.
-        /// </summary>
-        private void terminalData(string name)
-        {
-            byte[] data = null;
-            RETURN_CODE rt = IDT_Device.SharedController.device_terminalInfo(ref data);
-            showResult(name, rt, " - TLV: " + Common.getHexStringFromBytes(data));
-            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
-            {
-                tbOutput.AppendText(tlvToValues(data) + "\r\n");
-            }
-        }
-
         private void btnRetrieveAid_Click(object sender, EventArgs e)
         {
-            terminalData("Retrieve AID");
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveApplicationData(Common.getByteArray(tbAid.Text), ref tlv);
+            showTLV("Retrieve AID", rt, tlv);
         }
 
         private void btnRetrieveAidCTLS_Click(object sender, EventArgs e)
         {
-            terminalData("Retrieve CTLS AID");
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveApplicationData(Common.getByteArray(tbAid.Text), ref tlv);
+            showTLV("Retrieve CTLS AID", rt, tlv);
+        }
+
+        private void btnRemoveAid_Click(object sender, EventArgs e)
+        {
+            showResult("Remove AID", IDT_NEO2.SharedController.emv_removeApplicationData(Common.getByteArray(tbAid.Text)), "");
+        }
+
+        private void btnRemoveAidCTLS_Click(object sender, EventArgs e)
+        {
+            showResult("Remove CTLS AID", IDT_NEO2.SharedController.ctls_removeApplicationData(Common.getByteArray(tbAid.Text)), "");
         }
 
         private void btnListAid_Click(object sender, EventArgs e)
         {
-            terminalData("List AID");
+            byte[][] list = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveAIDList(ref list);
+            showList("List AID", rt, list);
         }
 
         private void btnListAidCTLS_Click(object sender, EventArgs e)
         {
-            terminalData("List CTLS AID");
+            byte[][] list = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveAIDList(ref list);
+            showList("List CTLS AID", rt, list);
         }
 
         private void btnListAidALL_Click(object sender, EventArgs e)
@@ -343,129 +368,211 @@ namespace USDKDemo
             btnListAidCTLS_Click(sender, e);
         }
 
-        private void btnRetriveTerm_Click(object sender, EventArgs e)
+        private void btnSaveAID_Click(object sender, EventArgs e)
         {
-            terminalData("Get Terminal Data");
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_setApplicationData(Common.getByteArray(tbAid.Text), Common.getByteArray(tbAidData.Text));
+            showResult("Save AID", rt, "");
         }
 
-        private void btnRetriveTermCTLS_Click(object sender, EventArgs e)
+        private void btnSaveAIDCTLS_Click(object sender, EventArgs e)
         {
-            terminalData("Get CTLS Terminal Data");
+            showResult("Save CTLS AID", IDT_NEO2.SharedController.ctls_setApplicationData(Common.getByteArray(tbAidData.Text)), "");
         }
 
-        private void btnRetriveTermDEVICE_Click(object sender, EventArgs e)
+        private void btnRemoveAids_Click(object sender, EventArgs e)
         {
-            terminalData("Get Device Terminal Data");
-        }
-
-        private void btnGetMajorConfig_Click(object sender, EventArgs e)
-        {
-            terminalData("Get Terminal Config");
-        }
-
-        private void btnGetAllConfigGroups_Click(object sender, EventArgs e)
-        {
-            terminalData("Get All Config Groups");
-        }
-
-        private void btnGetConfigGroup_Click(object sender, EventArgs e)
-        {
-            terminalData("Get Config Group");
-        }
-
-        private void btnRetrieveCAPK_Click(object sender, EventArgs e)
-        {
-            terminalData("Retrieve CAPK");
-        }
-
-        private void btnRetrieveCAPKCTLS_Click(object sender, EventArgs e)
-        {
-            terminalData("Retrieve CTLS CAPK");
-        }
-
-        private void btnListCAPK_Click(object sender, EventArgs e)
-        {
-            terminalData("List CAPK");
-        }
-
-        private void btnListCAPKCTLS_Click(object sender, EventArgs e)
-        {
-            terminalData("List CTLS CAPK");
-        }
-
-        private void btnListCRL_Click(object sender, EventArgs e)
-        {
-            terminalData("List CRL");
-        }
-
-        /// <summary>
-        /// Sets the major configuration chosen in the terminal panel; tbTerm shows that
-        /// configuration's terminal data.
-        /// </summary>
-        private void majorConfiguration(string name)
-        {
-            RETURN_CODE rt = IDT_NEO2.SharedController.emv_setTerminalMajorConfiguration(comboBoxTermConfig.SelectedIndex + 1);
-            showResult(name, rt, "");
-        }
-
-        private void btnSaveMajorConfig_Click(object sender, EventArgs e)
-        {
-            majorConfiguration("Set Major Terminal Config");
-        }
-
-        private void btnSaveTerm_Click(object sender, EventArgs e)
-        {
-            majorConfiguration("Save Terminal Data");
-        }
-
-        private void btnSaveTermCTLS_Click(object sender, EventArgs e)
-        {
-            majorConfiguration("Save CTLS Terminal Data");
-        }
-
-        private void btnSaveTermDEVICE_Click(object sender, EventArgs e)
-        {
-            majorConfiguration("Save Device Terminal Data");
+            showResult("Remove All AID", IDT_NEO2.SharedController.emv_removeAllApplicationData(), "");
         }
 
         private void btnDefaultADI_Click(object sender, EventArgs e)
         {
-            majorConfiguration("Load Default AID");
+            notSupported("Load Default AID");
+        }
+
+        private void btnRetriveTerm_Click(object sender, EventArgs e)
+        {
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveTerminalData(ref tlv);
+            showTLV("Get Terminal Data", rt, tlv);
+        }
+
+        private void btnRetriveTermCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Get CTLS Terminal Data");
+        }
+
+        private void btnRetriveTermDEVICE_Click(object sender, EventArgs e)
+        {
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_Device.SharedController.device_terminalInfo(ref tlv);
+            showTLV("Get Device Terminal Data", rt, tlv);
+        }
+
+        private void btnRemoveTerm_Click(object sender, EventArgs e)
+        {
+            showResult("Remove Terminal Data", IDT_NEO2.SharedController.emv_removeTerminalData(), "");
+        }
+
+        private void btnSaveTerm_Click(object sender, EventArgs e)
+        {
+            showResult("Save Terminal Data", IDT_NEO2.SharedController.emv_setTerminalData(Common.getByteArray(tbTerm.Text)), "");
+        }
+
+        private void btnSaveMajorConfig_Click(object sender, EventArgs e)
+        {
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_setTerminalMajorConfiguration(comboBoxTermConfig.SelectedIndex + 1);
+            showResult("Set Major Terminal Config", rt, "");
+        }
+
+        private void btnSaveTermCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Save CTLS Terminal Data");
+        }
+
+        private void btnSaveTermDEVICE_Click(object sender, EventArgs e)
+        {
+            notSupported("Save Device Terminal Data");
+        }
+
+        private void btnGetMajorConfig_Click(object sender, EventArgs e)
+        {
+            int configuration = 0;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getTerminalMajorConfiguration(ref configuration);
+            showResult("Get Terminal Config", rt, ": " + configuration + "C");
+        }
+
+        private void btnGetAllConfigGroups_Click(object sender, EventArgs e)
+        {
+            byte[][] groups = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_getAllConfigurationGroups(ref groups);
+            showList("Get All Config Groups", rt, groups);
+        }
+
+        private void btnGetConfigGroup_Click(object sender, EventArgs e)
+        {
+            notSupported("Get Config Group");
+        }
+
+        private void btnRemoveConfigGroups_Click(object sender, EventArgs e)
+        {
+            notSupported("Remove Config Group");
         }
 
         private void btnResetConfigGroups_Click(object sender, EventArgs e)
         {
-            majorConfiguration("Reset Config Group");
+            showResult("Reset Config Group", IDT_NEO2.SharedController.ctls_setDefaultConfiguration(), "");
+        }
+
+        private void btnSaveConfiguration_Click(object sender, EventArgs e)
+        {
+            showResult("Save Configuration Group", IDT_NEO2.SharedController.ctls_setConfigurationGroup(Common.getByteArray(tbAidData.Text)), "");
+        }
+
+        private void btnRetrieveCAPK_Click(object sender, EventArgs e)
+        {
+            byte[] key = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveCAPK(Common.getByteArray(tbCAPKData.Text), ref key);
+            showResult("Retrieve CAPK", rt, ": " + Common.getHexStringFromBytes(key));
+        }
+
+        private void btnRetrieveCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Retrieve CTLS CAPK");
+        }
+
+        private void btnRemoveCAPK_Click(object sender, EventArgs e)
+        {
+            showResult("Remove CAPK", IDT_NEO2.SharedController.emv_removeCAPK(Common.getByteArray(tbCAPKData.Text)), "");
+        }
+
+        private void btnRemoveCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Remove CTLS CAPK");
+        }
+
+        private void btnListCAPK_Click(object sender, EventArgs e)
+        {
+            byte[] keys = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveCAPKList(ref keys);
+            showResult("List CAPK", rt, ": " + Common.getHexStringFromBytes(keys));
+        }
+
+        private void btnListCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            byte[] keys = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveCAPKRIDList(ref keys);
+            showResult("List CTLS CAPK", rt, ": " + Common.getHexStringFromBytes(keys));
+        }
+
+        private void btnSaveCAPK_Click(object sender, EventArgs e)
+        {
+            showResult("Save CAPK", IDT_NEO2.SharedController.emv_setCAPK(Common.getByteArray(tbCAPKData.Text)), "");
+        }
+
+        private void btnSaveCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Save CTLS CAPK");
+        }
+
+        private void btnRemoveAllCAPK_Click(object sender, EventArgs e)
+        {
+            showResult("Remove All CAPK", IDT_NEO2.SharedController.emv_removeAllCAPK(), "");
+        }
+
+        private void btnRemoveAllCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Remove All CTLS CAPK");
         }
 
         private void button1_Click(object sender, EventArgs e)
         {
-            majorConfiguration("Load Default CAPK");
+            notSupported("Load Default CAPK");
+        }
+
+        /// <summary>
+        /// Each chosen file holds one key as hex text, the form the CAPK box shows.
+        /// </summary>
+        void loadCAPKDisk()
+        {
+            if (openFileDialog1.ShowDialog() != DialogResult.OK)
+                return;
+            foreach (string file in openFileDialog1.FileNames)
+            {
+                RETURN_CODE rt = IDT_NEO2.SharedController.emv_setCAPK(Common.getByteArray(File.ReadAllText(file)));
+                showResult("Load CAPK " + Path.GetFileName(file), rt, "");
+            }
         }
 
         void loadCTLSCAPK()
         {
-            majorConfiguration("Load Default CTLS CAPK");
+            notSupported("Load Default CTLS CAPK");
         }
 
-        void btnRemoveAidCTLS_Click(object sender, EventArgs e) { }
-        void btnRemoveAid_Click(object sender, EventArgs e) { }
-        void btnRemoveAids_Click(object sender, EventArgs e) { }
-        void btnRemoveAllCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnRemoveAllCAPK_Click(object sender, EventArgs e) { }
-        void btnRemoveAllCRL_Click(object sender, EventArgs e) { }
-        void btnRemoveCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnRemoveCAPK_Click(object sender, EventArgs e) { }
-        void btnRemoveCRL_Click(object sender, EventArgs e) { }
-        void btnRemoveConfigGroups_Click(object sender, EventArgs e) { }
-        void btnRemoveTerm_Click(object sender, EventArgs e) { }
-        void btnSaveAIDCTLS_Click(object sender, EventArgs e) { }
-        void btnSaveAID_Click(object sender, EventArgs e) { }
-        void btnSaveCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnSaveCAPK_Click(object sender, EventArgs e) { }
-        void btnSaveCRL_Click(object sender, EventArgs e) { }
-        void btnSaveConfiguration_Click(object sender, EventArgs e) { }
-        void loadCAPKDisk() { }
-        void loadCTLSCAPKDisk() { }
+        void loadCTLSCAPKDisk()
+        {
+            notSupported("Load CTLS CAPK From Disk");
+        }
+
+        private void btnRemoveCRL_Click(object sender, EventArgs e)
+        {
+            showResult("Remove CRL", IDT_NEO2.SharedController.emv_removeCRL(Common.getByteArray(tbCRLList.Text)), "");
+        }
+
+        private void btnListCRL_Click(object sender, EventArgs e)
+        {
+            byte[] list = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveCRLList(ref list);
+            showResult("List CRL", rt, ": " + Common.getHexStringFromBytes(list));
+        }
+
+        private void btnSaveCRL_Click(object sender, EventArgs e)
+        {
+            showResult("Save CRL", IDT_NEO2.SharedController.emv_setCRL(Common.getByteArray(tbCRLList.Text)), "");
+        }
+
+        private void btnRemoveAllCRL_Click(object sender, EventArgs e)
+        {
+            showResult("Remove All CRL", IDT_NEO2.SharedController.emv_removeAllCRL(), "");
+        }
     }
 }
