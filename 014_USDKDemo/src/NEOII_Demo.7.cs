@@ -460,10 +460,6 @@ namespace USDKDemo
             return comm != null && comm.enablePassthrough;
         }
 
-        void loadCAPKDisk() { }
-        void loadCTLSCAPK() { }
-        void loadCTLSCAPKDisk() { }
-
         private void UniversalSDKDemo_Activated(object sender, EventArgs e)
         {
             refreshDevices();

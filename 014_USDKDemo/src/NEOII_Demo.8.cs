@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using IDTechSDK;
 
@@ -6,74 +8,571 @@ namespace USDKDemo
 {
     public partial class NEOII_Demo
     {
-        void btnAutoPoll_Click(object sender, EventArgs e) { }
-        void btnBurstModeOff_Click(object sender, EventArgs e) { }
-        void btnBurstModeOn_Click(object sender, EventArgs e) { }
-        void btnCancelCTLS_Click(object sender, EventArgs e) { }
-        void btnCancelTransaction_Click(object sender, EventArgs e) { }
-        void btnDefaultADI_Click(object sender, EventArgs e) { }
-        void btnEMVAuthenticate_Click(object sender, EventArgs e) { }
-        void btnEMVComplete_Click(object sender, EventArgs e) { }
-        void btnEMVStart_Click(object sender, EventArgs e) { }
-        void btnFirmware_Click(object sender, EventArgs e) { }
-        void btnGetAllConfigGroups_Click(object sender, EventArgs e) { }
-        void btnGetConfigGroup_Click(object sender, EventArgs e) { }
-        void btnGetConfigurationCV_Click(object sender, EventArgs e) { }
-        void btnGetICCReaderStatus_Click(object sender, EventArgs e) { }
-        void btnGetKernalCheckValue_Click(object sender, EventArgs e) { }
-        void btnGetMajorConfig_Click(object sender, EventArgs e) { }
-        void btnGetSerialNumber_Click(object sender, EventArgs e) { }
-        void btnInterfaceControl_Click(object sender, EventArgs e) { }
-        void btnKernelVersion_Click(object sender, EventArgs e) { }
-        void btnListAidALL_Click(object sender, EventArgs e) { }
-        void btnListAidCTLS_Click(object sender, EventArgs e) { }
-        void btnListAid_Click(object sender, EventArgs e) { }
-        void btnListCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnListCAPK_Click(object sender, EventArgs e) { }
-        void btnListCRL_Click(object sender, EventArgs e) { }
-        void btnP2_Click(object sender, EventArgs e) { }
-        void btnPingDevice_Click(object sender, EventArgs e) { }
-        void btnPollOnDemand_Click(object sender, EventArgs e) { }
-        void btnPowerOffICC_Click(object sender, EventArgs e) { }
-        void btnPowerOnICC_Click(object sender, EventArgs e) { }
-        void btnRT1050Firmware_Click(object sender, EventArgs e) { }
-        void btnRemoveAidCTLS_Click(object sender, EventArgs e) { }
-        void btnRemoveAid_Click(object sender, EventArgs e) { }
-        void btnRemoveAids_Click(object sender, EventArgs e) { }
-        void btnRemoveAllCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnRemoveAllCAPK_Click(object sender, EventArgs e) { }
-        void btnRemoveAllCRL_Click(object sender, EventArgs e) { }
-        void btnRemoveCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnRemoveCAPK_Click(object sender, EventArgs e) { }
-        void btnRemoveCRL_Click(object sender, EventArgs e) { }
-        void btnRemoveConfigGroups_Click(object sender, EventArgs e) { }
-        void btnRemoveTerm_Click(object sender, EventArgs e) { }
-        void btnResetConfigGroups_Click(object sender, EventArgs e) { }
-        void btnRetrieveAidCTLS_Click(object sender, EventArgs e) { }
-        void btnRetrieveAid_Click(object sender, EventArgs e) { }
-        void btnRetrieveCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnRetrieveCAPK_Click(object sender, EventArgs e) { }
-        void btnRetrieveTransactionResult_Click(object sender, EventArgs e) { }
-        void btnRetriveTermCTLS_Click(object sender, EventArgs e) { }
-        void btnRetriveTermDEVICE_Click(object sender, EventArgs e) { }
-        void btnRetriveTerm_Click(object sender, EventArgs e) { }
-        void btnSaveAIDCTLS_Click(object sender, EventArgs e) { }
-        void btnSaveAID_Click(object sender, EventArgs e) { }
-        void btnSaveCAPKCTLS_Click(object sender, EventArgs e) { }
-        void btnSaveCAPK_Click(object sender, EventArgs e) { }
-        void btnSaveCRL_Click(object sender, EventArgs e) { }
-        void btnSaveConfiguration_Click(object sender, EventArgs e) { }
-        void btnSaveMajorConfig_Click(object sender, EventArgs e) { }
-        void btnSaveTermCTLS_Click(object sender, EventArgs e) { }
-        void btnSaveTermDEVICE_Click(object sender, EventArgs e) { }
-        void btnSaveTerm_Click(object sender, EventArgs e) { }
-        void btnSendAPDU_Click(object sender, EventArgs e) { }
-        void btnSendDataCommand_Click(object sender, EventArgs e) { }
-        void btnStartAll_Click(object sender, EventArgs e) { }
-        void btnStartCTLS_Click(object sender, EventArgs e) { }
-        void btnTurnOffMSR_Click(object sender, EventArgs e) { }
-        void btnTurnOnMSR_Click(object sender, EventArgs e) { }
-        void btngetTransResults(object sender, EventArgs e) { }
-        void button1_Click(object sender, EventArgs e) { }
+        /// <summary>
+        /// Writes "name Successful" and the value on success. On failure it writes the code in hex
+        /// with the SDK's text for it, then reads the extended error code.
+        /// </summary>
+        private void showResult(string name, RETURN_CODE rt, string value)
+        {
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                tbOutput.AppendText(name + " Successful" + value + "\r\n");
+            }
+            else
+            {
+                tbOutput.AppendText(name + " failed Error Code: 0x" + string.Format("{0:X}", (ushort)rt) + ": " + errorCode.getErrorString(rt) + "\r\n");
+                checkLastExtendedErrorCode();
+            }
+        }
+
+        /// <summary>
+        /// The amount goes first as tag 9F02 (twelve BCD digits of minor units), followed by the
+        /// additional tags as typed. Text that is not a number stops here with null.
+        /// </summary>
+        private byte[] transactionTags(string amount, string tags)
+        {
+            double value;
+            if (!double.TryParse(amount, out value))
+            {
+                tbOutput.AppendText("Invalid Amount\r\n");
+                return null;
+            }
+            return Common.getByteArray("9F0206" + ((long)Math.Round(value * 100)).ToString("D12") + tags.Replace(" ", ""));
+        }
+
+        /// <summary>
+        /// Response bytes are printed as hex, then as text with every byte outside 0x20-0x7D shown
+        /// as '?'.
+        /// </summary>
+        private void showResponse(string name, RETURN_CODE rt, byte[] response)
+        {
+            showResult(name, rt, " HEX: " + Common.getHexStringFromBytes(response));
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS && response != null)
+            {
+                byte[] text = (byte[])response.Clone();
+                for (int i = 0; i < text.Length; i++)
+                {
+                    if ((text[i] < 0x20) || (text[i] > 0x7D))
+                        text[i] = 0x3f;
+                }
+                tbOutput.AppendText(name + " ASCII: " + Encoding.UTF8.GetString(text) + "\r\n");
+            }
+        }
+
+        /// <summary>
+        /// For the reader commands that no part of the library carries out.
+        /// </summary>
+        private void notSupported(string name)
+        {
+            tbOutput.AppendText(name + " failed: " + errorCode.getErrorString(RETURN_CODE.RETURN_CODE_NOT_SUPPORT) + "\r\n");
+        }
+
+        /// <summary>
+        /// Prints the TLV in hex and as tag values.
+        /// </summary>
+        private void showTLV(string name, RETURN_CODE rt, byte[] tlv)
+        {
+            showResult(name, rt, " - TLV: " + Common.getHexStringFromBytes(tlv));
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                tbOutput.AppendText(tlvToValues(tlv) + "\r\n");
+            }
+        }
+
+        /// <summary>
+        /// Prints one entry of the list a line, in hex.
+        /// </summary>
+        private void showList(string name, RETURN_CODE rt, byte[][] list)
+        {
+            showResult(name, rt, "");
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS && list != null)
+            {
+                foreach (byte[] item in list)
+                {
+                    tbOutput.AppendText(Common.getHexStringFromBytes(item) + "\r\n");
+                }
+            }
+        }
+
+        private void btnTurnOnMSR_Click(object sender, EventArgs e)
+        {
+            string ipAddress = getIPValue();
+            RETURN_CODE rt;
+            // Card data arrives later through the MSR callbacks.
+            if (promptMSR)
+            {
+                rt = IDT_Device.SharedController.pin_promptForInput(1, 30, ipAddress, new SwipeCallback(pinInputCallback), new SwipeCallback(msrSwipeCallback), new FailureCallback(msrFailureCallback), new TimeoutCallback(msrTimeoutCallback), new CancelPromptCallback(pinCancelPromptCallback));
+            }
+            else
+            {
+                rt = IDT_NEO2.SharedController.msr_startMSRSwipe(30, ipAddress, new MSRCallBack(msrCallBack), new MSRTimeoutCallBack(msrTimeoutCallBack), new MSRDecodeErrorCallBack(msrDecodeErrorCallBack));
+            }
+            showResult("Start MSR", rt, "");
+        }
+
+        private void btnTurnOffMSR_Click(object sender, EventArgs e)
+        {
+            RETURN_CODE rt = IDT_Device.SharedController.msr_cancelMSRSwipe(getIPValue());
+            showResult("Cancel MSR", rt, "");
+        }
+
+        private void btnP2_Click(object sender, EventArgs e)
+        {
+            byte[] frame;
+            int timeout;
+            try
+            {
+                frame = Common.grsiP2Command(Common.getByteArray(tbp2cmd.Text)[0], Common.getByteArray(tbp2sub.Text)[0], Common.getByteArray(tbp2data.Text));
+                timeout = Convert.ToInt32(tbTimeoutNeo.Text);
+            }
+            catch
+            {
+                tbOutput.AppendText("Invalid Data\r\n");
+                return;
+            }
+            byte[] bResponse = new byte[0];
+            IDTechComm.calcNextITP = false;
+            IDTechComm.calcNextNGA = false;
+            RETURN_CODE rt = IDT_Device.SharedController.device_sendDataCommand_ext(Common.getHexStringFromBytes(frame), false, ref bResponse, timeout, cbNoResponseNeo.Checked, getIPValue());
+            showResponse("Send NEO Command Response", rt, bResponse);
+        }
+
+        private void btnSendDataCommand_Click(object sender, EventArgs e)
+        {
+            if (tbCommand.Text.Length == 0)
+                return;
+            byte[] bResponse = new byte[0];
+            IDTechComm.calcNextITP = rbITP.Checked;
+            IDTechComm.calcNextNGA = rbNGA.Checked;
+            RETURN_CODE rt = IDT_Device.SharedController.device_sendDataCommand_ext(tbCommand.Text, rbNGA.Checked, ref bResponse, Convert.ToInt32(tbTimout.Text), cbNoResponse.Checked, getIPValue());
+            showResponse("Send Command Response", rt, bResponse);
+        }
+
+        private void btnFirmware_Click(object sender, EventArgs e)
+        {
+            string version = "";
+            RETURN_CODE rt = IDT_Device.SharedController.device_getFirmwareVersion(ref version, getIPValue());
+            showResult("Firmware Version", rt, ": " + version);
+        }
+
+        private void btnRT1050Firmware_Click(object sender, EventArgs e)
+        {
+            notSupported("Get RT1050 Firmware Version");
+        }
+
+        private void btnPingDevice_Click(object sender, EventArgs e)
+        {
+            showResult("Ping Device", IDT_Device.SharedController.device_pingDevice(), "");
+        }
+
+        private void btnInterfaceControl_Click(object sender, EventArgs e)
+        {
+            notSupported("Interface Control");
+        }
+
+        private void btnGetSerialNumber_Click(object sender, EventArgs e)
+        {
+            string SN = "";
+            RETURN_CODE rt = IDT_Device.SharedController.config_getSerialNumber(ref SN, getIPValue());
+            showResult("Get Serial Number", rt, ": " + SN);
+        }
+
+        private void btnPowerOnICC_Click(object sender, EventArgs e)
+        {
+            notSupported("Power On ICC");
+        }
+
+        private void btnPowerOffICC_Click(object sender, EventArgs e)
+        {
+            notSupported("Power Off ICC");
+        }
+
+        private void btnSendAPDU_Click(object sender, EventArgs e)
+        {
+            notSupported("Send APDU");
+        }
+
+        private void btnKernelVersion_Click(object sender, EventArgs e)
+        {
+            string version = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getEMVKernelVersion(ref version);
+            showResult("Kernel Version", rt, ": " + version);
+        }
+
+        private void btnGetKernalCheckValue_Click(object sender, EventArgs e)
+        {
+            string value = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getEMVKernelCheckValue(ref value);
+            showResult("Kernel Checksum", rt, ": " + value);
+        }
+
+        private void btnGetConfigurationCV_Click(object sender, EventArgs e)
+        {
+            string value = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getEMVConfigurationCheckValue(ref value);
+            showResult("Config Checksum", rt, ": " + value);
+        }
+
+        private void btnGetICCReaderStatus_Click(object sender, EventArgs e)
+        {
+            notSupported("Get ICC Reader Status");
+        }
+
+        private void btnBurstModeOn_Click(object sender, EventArgs e)
+        {
+            notSupported("Burst Mode On");
+        }
+
+        private void btnBurstModeOff_Click(object sender, EventArgs e)
+        {
+            notSupported("Burst Mode Off");
+        }
+
+        private void btnAutoPoll_Click(object sender, EventArgs e)
+        {
+            notSupported("Auto Poll");
+        }
+
+        private void btnPollOnDemand_Click(object sender, EventArgs e)
+        {
+            notSupported("Poll On Demand");
+        }
+
+        /// <summary>
+        /// The options of the transaction panel are handed to the SDK before a start, so that
+        /// MessageCallBack goes on as they say when the results arrive.
+        /// </summary>
+        private void transactionOptions()
+        {
+            IDT_Device.emv_autoAuthenticate(cbAutoAuthenticate.Checked, Common.getByteArray(tbAuthenticate.Text));
+            IDT_Device.emv_allowFallback(cbAllowFallback.Checked);
+            IDT_Device.emv_forceOnline(cbForceOnline.Checked);
+        }
+
+        private void btnEMVStart_Click(object sender, EventArgs e)
+        {
+            byte[] tags = transactionTags(tbAmount.Text, tbAdditionalTags.Text);
+            if (tags == null)
+                return;
+            transactionOptions();
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_activateTransaction(30, tags, cbForceOnline.Checked);
+            showResult("Start EMV Transaction", rt, "");
+        }
+
+        private void btnStartAll_Click(object sender, EventArgs e)
+        {
+            byte[] tags = transactionTags(tbAmount.Text, tbAdditionalTags.Text);
+            if (tags == null)
+                return;
+            transactionOptions();
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_activateTransaction(30, tags, null);
+            showResult("Start Transaction", rt, "");
+        }
+
+        private void btnEMVAuthenticate_Click(object sender, EventArgs e)
+        {
+            RETURN_CODE rt = IDT_Device.SharedController.emv_authenticateTransaction(Common.getByteArray(tbAuthenticate.Text));
+            showResult("Authenticate EMV Transaction", rt, "");
+        }
+
+        private void btnEMVComplete_Click(object sender, EventArgs e)
+        {
+            RETURN_CODE rt = IDT_Device.SharedController.emv_completeTransaction(cbNoHost.Checked, Common.getByteArray(responseCode8A.Text), null, null, Common.getByteArray(tbComplete.Text));
+            showResult("Complete EMV Transaction", rt, "");
+        }
+
+        private void btnCancelTransaction_Click(object sender, EventArgs e)
+        {
+            showResult("Cancel EMV Transaction", IDT_Device.SharedController.emv_cancelTransaction(), "");
+        }
+
+        private void btnStartCTLS_Click(object sender, EventArgs e)
+        {
+            double amount;
+            if (!double.TryParse(ctlsAmt.Text, out amount))
+            {
+                tbOutput.AppendText("Invalid Amount\r\n");
+                return;
+            }
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_startTransaction(amount, 0, 2, 0, 30, Common.getByteArray(ctlsTags.Text), false);
+            showResult("Start CTLS Transaction", rt, "");
+        }
+
+        private void btnCancelCTLS_Click(object sender, EventArgs e)
+        {
+            showResult("Cancel CTLS Transaction", IDT_Device.SharedController.device_cancelTransaction(), "");
+        }
+
+        private void btnRetrieveTransactionResult_Click(object sender, EventArgs e)
+        {
+            transactionResult("Retrieve Tags", Common.getByteArray(tbRetrieveTags.Text));
+        }
+
+        private void btngetTransResults(object sender, EventArgs e)
+        {
+            transactionResult("Get Transaction Results", null);
+        }
+
+        private void transactionResult(string name, byte[] tags)
+        {
+            IDTTransactionData data = null;
+            RETURN_CODE rt = IDT_Device.SharedController.emv_retrieveTransactionResult(tags, ref data);
+            showResult(name, rt, "");
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS && data != null)
+            {
+                displayCardData(data);
+            }
+        }
+
+        private void btnRetrieveAid_Click(object sender, EventArgs e)
+        {
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveApplicationData(Common.getByteArray(tbAid.Text), ref tlv);
+            showTLV("Retrieve AID", rt, tlv);
+        }
+
+        private void btnRetrieveAidCTLS_Click(object sender, EventArgs e)
+        {
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveApplicationData(Common.getByteArray(tbAid.Text), ref tlv);
+            showTLV("Retrieve CTLS AID", rt, tlv);
+        }
+
+        private void btnRemoveAid_Click(object sender, EventArgs e)
+        {
+            showResult("Remove AID", IDT_NEO2.SharedController.emv_removeApplicationData(Common.getByteArray(tbAid.Text)), "");
+        }
+
+        private void btnRemoveAidCTLS_Click(object sender, EventArgs e)
+        {
+            showResult("Remove CTLS AID", IDT_NEO2.SharedController.ctls_removeApplicationData(Common.getByteArray(tbAid.Text)), "");
+        }
+
+        private void btnListAid_Click(object sender, EventArgs e)
+        {
+            byte[][] list = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveAIDList(ref list);
+            showList("List AID", rt, list);
+        }
+
+        private void btnListAidCTLS_Click(object sender, EventArgs e)
+        {
+            byte[][] list = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveAIDList(ref list);
+            showList("List CTLS AID", rt, list);
+        }
+
+        private void btnListAidALL_Click(object sender, EventArgs e)
+        {
+            btnListAid_Click(sender, e);
+            btnListAidCTLS_Click(sender, e);
+        }
+
+        private void btnSaveAID_Click(object sender, EventArgs e)
+        {
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_setApplicationData(Common.getByteArray(tbAid.Text), Common.getByteArray(tbAidData.Text));
+            showResult("Save AID", rt, "");
+        }
+
+        private void btnSaveAIDCTLS_Click(object sender, EventArgs e)
+        {
+            showResult("Save CTLS AID", IDT_NEO2.SharedController.ctls_setApplicationData(Common.getByteArray(tbAidData.Text)), "");
+        }
+
+        private void btnRemoveAids_Click(object sender, EventArgs e)
+        {
+            showResult("Remove All AID", IDT_NEO2.SharedController.emv_removeAllApplicationData(), "");
+        }
+
+        private void btnDefaultADI_Click(object sender, EventArgs e)
+        {
+            notSupported("Load Default AID");
+        }
+
+        private void btnRetriveTerm_Click(object sender, EventArgs e)
+        {
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveTerminalData(ref tlv);
+            showTLV("Get Terminal Data", rt, tlv);
+        }
+
+        private void btnRetriveTermCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Get CTLS Terminal Data");
+        }
+
+        private void btnRetriveTermDEVICE_Click(object sender, EventArgs e)
+        {
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_Device.SharedController.device_terminalInfo(ref tlv);
+            showTLV("Get Device Terminal Data", rt, tlv);
+        }
+
+        private void btnRemoveTerm_Click(object sender, EventArgs e)
+        {
+            showResult("Remove Terminal Data", IDT_NEO2.SharedController.emv_removeTerminalData(), "");
+        }
+
+        private void btnSaveTerm_Click(object sender, EventArgs e)
+        {
+            showResult("Save Terminal Data", IDT_NEO2.SharedController.emv_setTerminalData(Common.getByteArray(tbTerm.Text)), "");
+        }
+
+        private void btnSaveMajorConfig_Click(object sender, EventArgs e)
+        {
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_setTerminalMajorConfiguration(comboBoxTermConfig.SelectedIndex + 1);
+            showResult("Set Major Terminal Config", rt, "");
+        }
+
+        private void btnSaveTermCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Save CTLS Terminal Data");
+        }
+
+        private void btnSaveTermDEVICE_Click(object sender, EventArgs e)
+        {
+            notSupported("Save Device Terminal Data");
+        }
+
+        private void btnGetMajorConfig_Click(object sender, EventArgs e)
+        {
+            int configuration = 0;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_getTerminalMajorConfiguration(ref configuration);
+            showResult("Get Terminal Config", rt, ": " + configuration + "C");
+        }
+
+        private void btnGetAllConfigGroups_Click(object sender, EventArgs e)
+        {
+            byte[][] groups = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_getAllConfigurationGroups(ref groups);
+            showList("Get All Config Groups", rt, groups);
+        }
+
+        private void btnGetConfigGroup_Click(object sender, EventArgs e)
+        {
+            notSupported("Get Config Group");
+        }
+
+        private void btnRemoveConfigGroups_Click(object sender, EventArgs e)
+        {
+            notSupported("Remove Config Group");
+        }
+
+        private void btnResetConfigGroups_Click(object sender, EventArgs e)
+        {
+            showResult("Reset Config Group", IDT_NEO2.SharedController.ctls_setDefaultConfiguration(), "");
+        }
+
+        private void btnSaveConfiguration_Click(object sender, EventArgs e)
+        {
+            showResult("Save Configuration Group", IDT_NEO2.SharedController.ctls_setConfigurationGroup(Common.getByteArray(tbAidData.Text)), "");
+        }
+
+        private void btnRetrieveCAPK_Click(object sender, EventArgs e)
+        {
+            byte[] key = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveCAPK(Common.getByteArray(tbCAPKData.Text), ref key);
+            showResult("Retrieve CAPK", rt, ": " + Common.getHexStringFromBytes(key));
+        }
+
+        private void btnRetrieveCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Retrieve CTLS CAPK");
+        }
+
+        private void btnRemoveCAPK_Click(object sender, EventArgs e)
+        {
+            showResult("Remove CAPK", IDT_NEO2.SharedController.emv_removeCAPK(Common.getByteArray(tbCAPKData.Text)), "");
+        }
+
+        private void btnRemoveCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Remove CTLS CAPK");
+        }
+
+        private void btnListCAPK_Click(object sender, EventArgs e)
+        {
+            byte[] keys = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveCAPKList(ref keys);
+            showResult("List CAPK", rt, ": " + Common.getHexStringFromBytes(keys));
+        }
+
+        private void btnListCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            byte[] keys = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveCAPKRIDList(ref keys);
+            showResult("List CTLS CAPK", rt, ": " + Common.getHexStringFromBytes(keys));
+        }
+
+        private void btnSaveCAPK_Click(object sender, EventArgs e)
+        {
+            showResult("Save CAPK", IDT_NEO2.SharedController.emv_setCAPK(Common.getByteArray(tbCAPKData.Text)), "");
+        }
+
+        private void btnSaveCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Save CTLS CAPK");
+        }
+
+        private void btnRemoveAllCAPK_Click(object sender, EventArgs e)
+        {
+            showResult("Remove All CAPK", IDT_NEO2.SharedController.emv_removeAllCAPK(), "");
+        }
+
+        private void btnRemoveAllCAPKCTLS_Click(object sender, EventArgs e)
+        {
+            notSupported("Remove All CTLS CAPK");
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            notSupported("Load Default CAPK");
+        }
+
+        /// <summary>
+        /// Each chosen file holds one key as hex text, the form the CAPK box shows.
+        /// </summary>
+        void loadCAPKDisk()
+        {
+            if (openFileDialog1.ShowDialog() != DialogResult.OK)
+                return;
+            foreach (string file in openFileDialog1.FileNames)
+            {
+                RETURN_CODE rt = IDT_NEO2.SharedController.emv_setCAPK(Common.getByteArray(File.ReadAllText(file)));
+                showResult("Load CAPK " + Path.GetFileName(file), rt, "");
+            }
+        }
+
+        void loadCTLSCAPK()
+        {
+            notSupported("Load Default CTLS CAPK");
+        }
+
+        void loadCTLSCAPKDisk()
+        {
+            notSupported("Load CTLS CAPK From Disk");
+        }
+
+        private void btnRemoveCRL_Click(object sender, EventArgs e)
+        {
+            showResult("Remove CRL", IDT_NEO2.SharedController.emv_removeCRL(Common.getByteArray(tbCRLList.Text)), "");
+        }
+
+        private void btnListCRL_Click(object sender, EventArgs e)
+        {
+            byte[] list = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_retrieveCRLList(ref list);
+            showResult("List CRL", rt, ": " + Common.getHexStringFromBytes(list));
+        }
+
+        private void btnSaveCRL_Click(object sender, EventArgs e)
+        {
+            showResult("Save CRL", IDT_NEO2.SharedController.emv_setCRL(Common.getByteArray(tbCRLList.Text)), "");
+        }
+
+        private void btnRemoveAllCRL_Click(object sender, EventArgs e)
+        {
+            showResult("Remove All CRL", IDT_NEO2.SharedController.emv_removeAllCRL(), "");
+        }
     }
 }
