@@ -4,7 +4,10 @@ using IDTechSDK;
 
 namespace Tests
 {
-    /// <summary>The reader stand-in on a loopback address of its own; every connection is closed after.</summary>
+    /// <summary>
+    /// The reader stand-in on a loopback address of its own, connected over IP as a NEO II; every
+    /// connection is closed after.
+    /// </summary>
     public sealed class ReaderFixture : IDisposable
     {
         public readonly string Address;
@@ -15,6 +18,7 @@ namespace Tests
             Address = RandomAddress();
             reader = new Reader.Device(IPAddress.Parse(Address));
             reader.Start();
+            IDT_Device.SharedController.ip_connectToSocket(Address, false, 1, IDT_DEVICE_Types.IDT_DEVICE_NEO_II, DEVICE_PROTOCOL_Types.DEVICE_PROTOCOL_SSI);
         }
 
         public static string RandomAddress()
