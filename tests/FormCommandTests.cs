@@ -19,7 +19,7 @@ namespace Tests
         [InlineData("Start EMV Transaction Successful", "Start EMV Trans")]                 // J02
         [InlineData("Enable Passthrough Successful", "Enable ICC Passthrough")]            // J03
         [InlineData("Cancel CTLS Transaction Successful", "Cancel CTLS Trans")]             // J04
-        [InlineData("List CTLS AID Successful", "List CTLS AID")]                           // J05a
+        [InlineData("Retrieve CTLS AID Successful", "Retrieve AID ")]                       // J05a
         [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b
         [InlineData("Reset Config Group Successful", "Reset Config Group")]                 // J05c
         [InlineData("Save CAPK failed Error Code", "Save CAPK")]                            // J05d

@@ -671,7 +671,7 @@ namespace IDTechSDK
         public static readonly byte SUCCESS = 0x00;
         public static readonly int IDGP2S_BUFFER_SIZE = 1024;
         public static readonly int IDGP2R_HEADER_LEGNTH = 0;
-        public static readonly int IDGP2R_RESULT_BYTE_2 = 1;
+        public static readonly int IDGP2R_RESULT_BYTE_2 = 2;
         public static readonly int MSEC_PER_SEC = 1000;
         public static readonly int RC_DEV_AlreadyOpen = (int)RETURN_CODE.DEVICE_BUSY;
         public static class device_type { public static readonly IDT_DEVICE_Types DYNAMAX_USB = (IDT_DEVICE_Types)100; }

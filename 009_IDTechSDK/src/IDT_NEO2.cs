@@ -166,7 +166,8 @@ namespace IDTechSDK
 
         public RETURN_CODE pin_cancelPINEntry(string ip)
         {
-            return L100_pin.IDTech_pin.pin_cancelPINEntry(ip);
+            RETURN_CODE rc = L100_pin.IDTech_pin.pin_cancelPINEntry(ip);
+            return rc == RETURN_CODE.RETURN_CODE_CMD_CANCEL ? RETURN_CODE.RETURN_CODE_DO_SUCCESS : rc;
         }
 
         /// <summary>
