@@ -36,7 +36,7 @@ namespace Tests
         [Fact]
         public void DeviceInformationComesFromTheReaderAndARefusalIsAnError()
         {
-            using (new FacadeReader("127.0.7.1"))
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
             {
                 IDT_Device device = IDT_Device.SharedController;
                 Assert.Equal(RETURN_CODE.DEVICE_SUCCESS, device.device_pingDevice());
@@ -57,7 +57,7 @@ namespace Tests
         [Fact]
         public void RawDataCommandIsWrappedAsTheFlagsSay()
         {
-            using (new FacadeReader("127.0.7.2"))
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
             {
                 byte[] response = new byte[0];
                 IDTechComm.calcNextITP = false;
@@ -74,7 +74,7 @@ namespace Tests
         [Fact]
         public void FirmwareUpdateReportsEachStageThroughTheCallback()
         {
-            using (FacadeReader r = new FacadeReader("127.0.7.3"))
+            using (FacadeReader r = new FacadeReader(ReaderFixture.RandomAddress()))
             {
                 string file = Path.GetTempFileName();
                 File.WriteAllBytes(file, new byte[2500]);

@@ -9,7 +9,7 @@ namespace Tests
         [Fact]
         public void ClockAndSleepTimeAreKeptAndKeyStatusRead()
         {
-            using (new FacadeReader("127.0.7.4"))
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
             {
                 IDT_L100 pad = IDT_L100.SharedController;
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, pad.device_setSleepModeTime(5));
@@ -28,7 +28,7 @@ namespace Tests
         [Fact]
         public void BacklightSetThroughThePadIsReadBack()
         {
-            using (new FacadeReader("127.0.7.5"))
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
             {
                 bool enabled = true;
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.lcd_enableBacklight(false));
@@ -40,7 +40,7 @@ namespace Tests
         [Fact]
         public void PinPromptsReachThePad()
         {
-            using (new FacadeReader("127.0.7.6"))
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
             {
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_promptForAmountInput(1, 2, 1, 9));
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_promptForKeyInput(3, 0, true, 4, 12));

@@ -11,7 +11,7 @@ namespace Tests
     [Collection("reader")]
     public class Neo2FacadeTests : IDisposable
     {
-        private readonly FacadeReader reader = new FacadeReader("127.0.6.2");
+        private readonly FacadeReader reader = new FacadeReader(ReaderFixture.RandomAddress());
         private readonly IDT_NEO2 neo2 = IDT_NEO2.SharedController;
 
         public void Dispose()

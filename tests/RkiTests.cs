@@ -9,7 +9,7 @@ namespace Tests
     [Collection("reader")]
     public class RkiTests : IDisposable
     {
-        private readonly FacadeReader reader = new FacadeReader("127.0.9.1");
+        private readonly FacadeReader reader = new FacadeReader(ReaderFixture.RandomAddress());
         private readonly KeyServer.Server server = new KeyServer.Server(7192);
         private readonly BlockingCollection<string> logged = new BlockingCollection<string>();
 
