@@ -38,6 +38,7 @@ namespace Tests
             {
                 return;
             }
+            File.Delete("/dev/ttyS47");
             using (ReaderFixture reader = new ReaderFixture())
             using (Process socat = Process.Start("socat", "pty,link=/dev/ttyS47,raw,echo=0 tcp:" + reader.Address + ":7091"))
             {
