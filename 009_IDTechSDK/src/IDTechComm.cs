@@ -21,8 +21,8 @@ namespace IDTechSDK
     /// (the data of the reader's own DEVICE_EVENT frames, other frames whole). A DEVICE_EVENT frame whose status byte
     /// is BUTTON_EVENT is a button press; its data has the layout of the polled button event
     /// (lcd_getButtonEvent): [0] status 0, [3..4] screen ID, [5..6] object ID, [7..8] FF FF when no
-    /// names follow, else [9..10] name data length and from [11] the screen name, a NUL, the object
-    /// name, a NUL; the byte before the last is 1 for a long press.
+    /// names follow, else [9..10] name data length and from [11] one byte, the screen name, a NUL,
+    /// one byte, the object name, a NUL; the byte before the last is 1 for a long press.
     /// </summary>
     public partial class IDTechComm
     {
@@ -251,10 +251,23 @@ namespace IDTechSDK
                 }
                 else if (socket)
                 {
-                    tcp = new TcpClient();
-                    if (!tcp.ConnectAsync(IP, IP_PORT).Wait(Profile._profile.commTimeout))
+                    TcpClient client = new TcpClient();
+                    tcp = client;
+                    Thread connect = new Thread(() =>
                     {
-                        tcp.Close();
+                        try
+                        {
+                            client.Connect(IP, IP_PORT);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    });
+                    connect.IsBackground = true;
+                    connect.Start();
+                    if (!connect.Join(Profile._profile.commTimeout) || !client.Connected)
+                    {
+                        client.Close();
                         return false;
                     }
                     input = tcp.GetStream();
@@ -269,9 +282,20 @@ namespace IDTechSDK
                 else
                 {
                     serial = new SerialPort(IP, baud > 0 ? baud : 9600, Parity.None, 8, StopBits.One);
-                    serial.Open();
-                    input = serial.BaseStream;
-                    output = input;
+                    try
+                    {
+                        serial.Open();
+                        input = serial.BaseStream;
+                        output = input;
+                    }
+                    catch (IOException) when (Environment.OSVersion.Platform == PlatformID.Unix && File.Exists(IP))
+                    {
+                        // A port without modem lines (a pseudo-terminal) is read and written as it is.
+                        serial.Dispose();
+                        serial = null;
+                        input = new FileStream(IP, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+                        output = new FileStream(IP, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+                    }
                 }
             }
             catch (Exception)
@@ -643,10 +667,14 @@ namespace IDTechSDK
             string objectName = "";
             if (data[7] != 0xFF || data[8] != 0xFF)
             {
-                int end = Array.IndexOf(data, (byte)0, 11);
-                screenName = Encoding.UTF8.GetString(data, 11, end - 11);
-                int objectEnd = Array.IndexOf(data, (byte)0, end + 1);
-                objectName = Encoding.UTF8.GetString(data, end + 1, objectEnd - end - 1);
+                int end = Array.IndexOf(data, (byte)0, 12);
+                int objectEnd = end < 0 ? -1 : Array.IndexOf(data, (byte)0, end + 2);
+                if (objectEnd < 0)
+                {
+                    return;
+                }
+                screenName = Encoding.UTF8.GetString(data, 12, end - 12);
+                objectName = Encoding.UTF8.GetString(data, end + 2, objectEnd - end - 2);
             }
             bool isLongPress = data[data.Length - 2] == 1;
             buttonCallback callback;
