@@ -59,6 +59,7 @@ namespace Tests
                 {
                     Profile.closeAllDevices();
                     socat.Kill();
+                    File.Delete("/dev/ttyS47");
                 }
             }
         }

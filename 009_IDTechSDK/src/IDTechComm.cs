@@ -251,10 +251,23 @@ namespace IDTechSDK
                 }
                 else if (socket)
                 {
-                    tcp = new TcpClient();
-                    if (!tcp.ConnectAsync(IP, IP_PORT).Wait(Profile._profile.commTimeout))
+                    TcpClient client = new TcpClient();
+                    tcp = client;
+                    Thread connect = new Thread(() =>
                     {
-                        tcp.Close();
+                        try
+                        {
+                            client.Connect(IP, IP_PORT);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    });
+                    connect.IsBackground = true;
+                    connect.Start();
+                    if (!connect.Join(Profile._profile.commTimeout) || !client.Connected)
+                    {
+                        client.Close();
                         return false;
                     }
                     input = tcp.GetStream();
