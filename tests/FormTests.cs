@@ -71,6 +71,19 @@ namespace Tests
                 Assert.Contains("Get Baud", hidden);
                 Assert.Contains("Send Data Command", leaves);
                 Assert.Contains("Enable L100 Passthrough", leaves);
+
+                // With the L100 pass-through on, every label is offered.
+                IDT_NEO2.L100PassThrough = true;
+                try
+                {
+                    Call(form, "buildNEOTree");
+                    List<string> all = tree.Nodes.Cast<TreeNode>().SelectMany(p => p.Nodes.Cast<TreeNode>()).Select(n => n.Text).ToList();
+                    Assert.Empty(labels.Except(all));
+                }
+                finally
+                {
+                    IDT_NEO2.L100PassThrough = false;
+                }
             }
         }
 

@@ -456,8 +456,7 @@ namespace USDKDemo
         /// </summary>
         private bool l100PassThroughEnabled()
         {
-            IDTechComm comm = Profile.getComm(IDT_Device.getDeviceType(), IDT_Device.getConnectionType(), "");
-            return comm != null && comm.enablePassthrough;
+            return IDT_NEO2.L100PassThrough;
         }
 
         private void UniversalSDKDemo_Activated(object sender, EventArgs e)
