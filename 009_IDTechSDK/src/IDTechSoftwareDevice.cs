@@ -2,6 +2,6 @@ namespace IDTechSDK
 {
     public static partial class IDTechSoftwareDevice
     {
-        public static EmvCallbackInfo emvCallbackInfo;
+        public static EmvCallbackInfo emvCallbackInfo = new EmvCallbackInfo();
     }
 }
