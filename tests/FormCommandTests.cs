@@ -50,6 +50,23 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void EmvTransactionIsAuthenticatedOnceThenCompleted()
+        {
+            using (NEOII_Demo form = new NEOII_Demo())
+            {
+                typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
+                typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(find(((TreeView)field(form, "tvCommands")).Nodes, "Start EMV Trans")) });
+                typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                TextBox output = (TextBox)field(form, "tbOutput");
+                for (int i = 0; i < 50 && !output.Text.Contains("EMV_RESULT_CODE_TC"); i++)
+                    System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(500);
+                Assert.Contains("Auto Complete: 0x0", output.Text);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.Text, "Auto Authenticate"));
+            }
+        }
+
         static object field(NEOII_Demo form, string name)
         {
             return typeof(NEOII_Demo).GetField(name, Private).GetValue(form);

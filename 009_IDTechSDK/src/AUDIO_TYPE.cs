@@ -2,7 +2,7 @@ namespace IDTechSDK
 {
     public enum AUDIO_TYPE
     {
-        MUSIC,
         PATTERNS,
+        MUSIC,
     }
 }

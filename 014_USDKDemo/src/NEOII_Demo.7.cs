@@ -20,6 +20,11 @@ namespace USDKDemo
         /// Digits entered on the on-screen PIN pad while the reader waits for a PIN.
         /// </summary>
         StringBuilder pinDigits = new StringBuilder();
+        /// <summary>
+        /// Set once the current EMV transaction is authenticated, so that the next card result
+        /// is completed rather than authenticated again.
+        /// </summary>
+        bool emvAuthenticated;
 
         /// <summary>
         /// Appends text to the output box. Safe from any thread: a call from a device thread is
@@ -86,6 +91,15 @@ namespace USDKDemo
             {
                 tbLCD.Text = text;
             }
+        }
+
+        /// <summary>
+        /// A command that ends in an exception (a table the sources do not hold, a reply the
+        /// library cannot read) reports its message in the output box; the form stays open.
+        /// </summary>
+        internal void showException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            SetOutputText(command + " failed: " + e.Exception.Message + "\r\n");
         }
 
         /// <summary>
@@ -297,8 +311,8 @@ namespace USDKDemo
 
         /// <summary>
         /// After an EMV result: a card waiting for authentication is authenticated when "auto
-        /// authenticate" is checked; a result that is not final (the card asks to go online) is
-        /// completed with the panel's host response when "auto complete" is checked.
+        /// authenticate" is checked; the same result after authentication (the card asks to go
+        /// online) is completed with the panel's host response when "auto complete" is checked.
         /// </summary>
         private void continueEMVTransaction(EMV_RESULT_CODE result)
         {
@@ -307,10 +321,15 @@ namespace USDKDemo
             {
                 case EMV_RESULT_CODE.EMV_RESULT_CODE_EMV_CARD:
                 case EMV_RESULT_CODE.EMV_RESULT_CODE_DECLINED_BY_OFFLINE_AUTH_FAILURE:
+                    if (emvAuthenticated)
+                    {
+                        break;
+                    }
                     if (!cbAutoAuthenticate.Checked)
                     {
                         return;
                     }
+                    emvAuthenticated = true;
                     rc = IDT_Device.SharedController.emv_authenticateTransaction(Common.getByteArray(tbAuthenticate.Text));
                     SetOutputText("Auto Authenticate: 0x" + string.Format("{0:X}", (ushort)rc) + ": " + errorCode.getErrorString(rc) + "\r\n");
                     return;
@@ -334,6 +353,7 @@ namespace USDKDemo
             {
                 return;
             }
+            emvAuthenticated = false;
             rc = IDT_Device.SharedController.emv_completeTransaction(cbNoHost.Checked, Common.getByteArray(responseCode8A.Text), null, null, Common.getByteArray(tbComplete.Text));
             SetOutputText("Auto Complete: 0x" + string.Format("{0:X}", (ushort)rc) + ": " + errorCode.getErrorString(rc) + "\r\n");
         }

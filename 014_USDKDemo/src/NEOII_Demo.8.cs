@@ -244,6 +244,7 @@ namespace USDKDemo
         /// </summary>
         private void transactionOptions()
         {
+            emvAuthenticated = false;
             IDT_Device.emv_autoAuthenticate(cbAutoAuthenticate.Checked, Common.getByteArray(tbAuthenticate.Text));
             IDT_Device.emv_allowFallback(cbAllowFallback.Checked);
             IDT_Device.emv_forceOnline(cbForceOnline.Checked);
@@ -271,6 +272,7 @@ namespace USDKDemo
 
         private void btnEMVAuthenticate_Click(object sender, EventArgs e)
         {
+            emvAuthenticated = true;
             RETURN_CODE rt = IDT_Device.SharedController.emv_authenticateTransaction(Common.getByteArray(tbAuthenticate.Text));
             showResult("Authenticate EMV Transaction", rt, "");
         }

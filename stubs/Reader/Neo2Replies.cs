@@ -111,7 +111,7 @@ namespace Reader
         {
             string[] f = Encoding.ASCII.GetString(Kept("wifi", Encoding.ASCII.GetBytes("1;RDR;readerpw;192.168.2.40;255.255.255.0;192.168.2.1;"))).Split(';');
             string ssid = f[1].Length > 3 ? f[1].Substring(0, 3) : f[1].PadRight(3, ' ');
-            byte mode = f[0].Length > 0 ? (byte)(f[0][0] - '0') : (byte)0;
+            byte mode = f[0].Length > 0 ? (byte)f[0][0] : (byte)'0';
             return Cat(new byte[] { 0xDF, 0x01, mode }, ssid, new byte[1], f[2], new byte[1], f[3], new byte[1], f[4], new byte[1], f[5], new byte[1]);
         }
 
