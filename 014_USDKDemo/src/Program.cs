@@ -13,9 +13,7 @@ namespace USDKDemo
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            NEOII_Demo form = new NEOII_Demo();
-            Application.ThreadException += form.showException;
-            Application.Run(form);
+            Application.Run(new NEOII_Demo());
         }
     }
 }
