@@ -786,8 +786,13 @@ namespace IDTechSDK
             stopTimers();
         }
         /// <summary>Closes and reopens the connection.</summary>
+        /// <summary>Reopens a USB HID connection; a serial or IP connection has no USB link to reset.</summary>
         public void resetUSB()
         {
+            if (!hid)
+            {
+                return;
+            }
             close();
             open();
         }
