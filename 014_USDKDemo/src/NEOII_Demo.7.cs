@@ -94,6 +94,15 @@ namespace USDKDemo
         }
 
         /// <summary>
+        /// A command that ends in an exception (a table the sources do not hold, a reply the
+        /// library cannot read) reports its message in the output box; the form stays open.
+        /// </summary>
+        internal void showException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            SetOutputText(command + " failed: " + e.Exception.Message + "\r\n");
+        }
+
+        /// <summary>
         /// Called after a failed command. Reports when no reader connection is open for the
         /// current device; otherwise asks the SDK for its status and prints it when the SDK is
         /// not idle.

@@ -13,7 +13,9 @@ namespace USDKDemo
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new NEOII_Demo());
+            NEOII_Demo form = new NEOII_Demo();
+            Application.ThreadException += form.showException;
+            Application.Run(form);
         }
     }
 }
