@@ -60,13 +60,9 @@ namespace IDTechSDK
             return L100_pin.IDTech_pin.pin_getFunctionKey(0, "", null, null, null, null);
         }
 
-        /// <summary>
-        /// DO_SUCCESS once the pad took the cancel, which the PIN command reports as CMD_CANCEL.
-        /// </summary>
         public RETURN_CODE pin_cancelPINEntry()
         {
-            RETURN_CODE rc = L100_pin.IDTech_pin.pin_cancelPINEntry("");
-            return rc == RETURN_CODE.RETURN_CODE_CMD_CANCEL ? RETURN_CODE.RETURN_CODE_DO_SUCCESS : rc;
+            return IDT_NEO2.SharedController.pin_cancelPINEntry("");
         }
 
         public RETURN_CODE pin_promptForAmountInput(int messageID, int languageID, int minLen, int maxLen)

@@ -91,34 +91,21 @@ namespace IDTechSDK
         /// </summary>
         private static RETURN_CODE neo2Command(byte command, byte subCommand, byte[] data, ref byte[] payload, string ip, int minLength = 0)
         {
-            if (ip != null && ip.Length == 0)
-            {
-                ip = IDT_Device._ip;
-            }
-            IDTechComm comm = Profile.getComm(IDT_Device.getDeviceType(), IDT_Device.getConnectionType(), ip);
-            if (comm == null)
+            if (IDTechComm.currentComm(ip) == null)
             {
                 return RETURN_CODE.RETURN_CODE_NO_COM_PORT;
             }
-            byte[] response = new byte[0];
-            RETURN_CODE rc = comm.executeCommand(Common.grsiP2Command(command, subCommand, data), ref response, true, 0);
+            byte[] reply = null;
+            RETURN_CODE rc = IDT_Device.facadeCommand(command, subCommand, data, ref reply, ip);
             if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
             }
-            if (response == null || response.Length < 2)
-            {
-                return RETURN_CODE.RETURN_CODE_NG_DEVICE_NOT_RESPOND;
-            }
-            if (response[0] != Common.SUCCESS)
-            {
-                return Common.getIDGError(response[0], response[1]);
-            }
-            if (response.Length < 2 + minLength)
+            if (reply.Length < minLength)
             {
                 return RETURN_CODE.RETURN_CODE_INVALID_RESPONSE_ERR;
             }
-            payload = Common.subBytes(response, 2, response.Length - 2);
+            payload = reply;
             return rc;
         }
 
@@ -164,6 +151,9 @@ namespace IDTechSDK
             return L100_pin.IDTech_pin.pin_promptForAmount(timeout, minLen, maxLen, message, signature, ip, null, null, null, null);
         }
 
+        /// <summary>
+        /// DO_SUCCESS once the pad took the cancel, which the PIN command reports as CMD_CANCEL.
+        /// </summary>
         public RETURN_CODE pin_cancelPINEntry(string ip)
         {
             RETURN_CODE rc = L100_pin.IDTech_pin.pin_cancelPINEntry(ip);

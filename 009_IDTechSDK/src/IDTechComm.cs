@@ -121,11 +121,7 @@ namespace IDTechSDK
         }
         public static void forceResetUSBBus()
         {
-            IDTechComm comm = currentComm();
-            if (comm != null && comm.hid)
-            {
-                comm.resetUSB();
-            }
+            currentComm()?.resetUSB();
         }
         public static void forceResetUSBBusKIII()
         {

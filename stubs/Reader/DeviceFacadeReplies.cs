@@ -22,23 +22,16 @@ namespace Reader
             return new byte[] { 0x01, reason };
         }
 
-        private static byte[] Ok(byte[] payload)
-        {
-            byte[] reply = new byte[2 + payload.Length];
-            Array.Copy(payload, 0, reply, 2, payload.Length);
-            return reply;
-        }
-
         partial void addDeviceFacadeReplies()
         {
             On(DEVICE_INFO, 0x01, (s, d) => OK);
-            On(DEVICE_INFO, 0x02, (s, d) => Ok(Encoding.ASCII.GetBytes("NEO v2.00.000 stand-in")));
+            On(DEVICE_INFO, 0x02, (s, d) => ok(Encoding.ASCII.GetBytes("NEO v2.00.000 stand-in")));
             // Terminal information: 9F1E (interface device serial) and 9F33 (terminal capabilities).
-            On(DEVICE_INFO, 0x03, (s, d) => Ok(new byte[] { 0x9F, 0x1E, 0x08, 0x53, 0x54, 0x41, 0x4E, 0x44, 0x49, 0x4E, 0x31, 0x9F, 0x33, 0x03, 0xE0, 0xF8, 0xC8 }));
-            On(DEVICE_INFO, 0x04, (s, d) => Ok(new byte[] { 0x01, 0x9C }));
-            On(DEVICE_INFO, 0x05, (s, d) => Ok(Encoding.ASCII.GetBytes("USB BL v1.01")));
+            On(DEVICE_INFO, 0x03, (s, d) => ok(new byte[] { 0x9F, 0x1E, 0x08, 0x53, 0x54, 0x41, 0x4E, 0x44, 0x49, 0x4E, 0x31, 0x9F, 0x33, 0x03, 0xE0, 0xF8, 0xC8 }));
+            On(DEVICE_INFO, 0x04, (s, d) => ok(new byte[] { 0x01, 0x9C }));
+            On(DEVICE_INFO, 0x05, (s, d) => ok(Encoding.ASCII.GetBytes("USB BL v1.01")));
             // DRL reader risk parameters: sets 1 to 4, each index then its floor limit (BCD).
-            On(DEVICE_INFO, 0x06, (s, d) => d.Length != 1 || d[0] < 1 || d[0] > 4 ? Fail(0x02) : Ok(new byte[] { d[0], 0x00, 0x00, (byte)(d[0] * 0x10), 0x00 }));
+            On(DEVICE_INFO, 0x06, (s, d) => d.Length != 1 || d[0] < 1 || d[0] > 4 ? Fail(0x02) : ok(new byte[] { d[0], 0x00, 0x00, (byte)(d[0] * 0x10), 0x00 }));
             // MSR secure parameters: one byte for each flag set, the flag's bit.
             On(DEVICE_INFO, 0x07, (s, d) =>
             {
@@ -49,7 +42,7 @@ namespace Reader
                 for (int bit = 1; bit <= 8; bit <<= 1)
                     if ((d[0] & bit) != 0)
                         values[n++] = (byte)bit;
-                return Ok(Sub(values, 0, n));
+                return ok(Sub(values, 0, n));
             });
             On(DEVICE_CONTROL, 0x01, (s, d) => keep("led", d, 3));
             On(DEVICE_CONTROL, 0x02, (s, d) => OK);
@@ -59,9 +52,9 @@ namespace Reader
             On(DEVICE_CONTROL, 0x06, (s, d) => OK);
             On(DEVICE_CONTROL, 0x07, (s, d) => keep("sleep", d, 2));
             On(DEVICE_CLOCK, 0x01, (s, d) => keep("datetime", d, 6));
-            On(DEVICE_CLOCK, 0x02, (s, d) => Ok(Kept("datetime", new byte[] { 0x26, 0x01, 0x01, 0x00, 0x00, 0x00 })));
+            On(DEVICE_CLOCK, 0x02, (s, d) => ok(Kept("datetime", new byte[] { 0x26, 0x01, 0x01, 0x00, 0x00, 0x00 })));
             // Key status: PIN DUKPT, PIN master, PIN session, MSR DUKPT, ICC DUKPT, admin.
-            On(DEVICE_CLOCK, 0x03, (s, d) => Ok(new byte[] { 0x01, 0x00, 0x00, 0x01, 0xFF, 0x01 }));
+            On(DEVICE_CLOCK, 0x03, (s, d) => ok(new byte[] { 0x01, 0x00, 0x00, 0x01, 0xFF, 0x01 }));
             On(FIRMWARE_UPDATE, 0x01, (s, d) =>
             {
                 if (d.Length != 3 || d[0] > 1 || (d[1] << 8 | d[2]) == 0)
