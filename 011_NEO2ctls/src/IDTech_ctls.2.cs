@@ -205,13 +205,11 @@ namespace NEO2_ctls
                                 {
                                     if (sLAIDLen == null)
                                         sLAIDLen = "";
-                                    int iLAIDLen = Convert.ToInt32(sLAIDLen, 16);
                                     if (sLAID == null)
                                         sLAID = "";
                                     int iLAID = Convert.ToInt32(sLAID, 16);
-                                    // This branch is taken only when the 9F06 value parses to zero
-                                    // and DF4D is not 1.
-                                    if (iLAIDLen == 0x00 && iLAID != 0x01)//ignore Proprietary
+                                    // Each stored AID is listed unless DF4D is 1.
+                                    if (iLAID != 0x01)//ignore Proprietary
                                     {
                                         String sAID = null;
                                         if (dicFields.TryGetValue("9F06", out sAID))
