@@ -82,11 +82,9 @@ namespace NEO2_emv
                     resultOffset = 1;
                 }
             }
-            // Reaching this point the reader accepted the step, and the result reported here is
-            // HALTED_ERR rather than success.
             if (rsp[9 + resultOffset] == 0x00 || rsp[10 + resultOffset] == 0x01)
             {
-                resp = RETURN_CODE.HALTED_ERR;
+                resp = RETURN_CODE.RETURN_CODE_DO_SUCCESS;
             }
             else
             {
@@ -189,7 +187,6 @@ namespace NEO2_emv
                     resultOffset = 1;
                 }
             }
-            // In completion, an accepted reply maps to success instead of HALTED_ERR.
             if (rsp[9 + resultOffset] == 0x00 || rsp[10 + resultOffset] == 0x01)
             {
                 resp = RETURN_CODE.RETURN_CODE_DO_SUCCESS;
