@@ -33,7 +33,7 @@ namespace NEO2_lcd
             // initialize output var
             byte[] IU_out = new byte[30];
             byte[] command = new byte[9];
-            byte[] LU_cmd = new byte[screenName.Length + 1 + objectName.Length + 1 + 1 + 4];
+            byte[] LU_cmd = new byte[screenName.Length + 1 + objectName.Length + 1 + 1 + 1 + 4];
 
             // marshal arguments for sending
             int LU_cmd_ndx = 0;
@@ -276,7 +276,7 @@ namespace NEO2_lcd
                     {
                         nullIndex += 1;
                     }
-                    byte[] snBuffer = new byte[nullIndex - 11];
+                    byte[] snBuffer = new byte[nullIndex - 12];
                     Array.Copy(IU_out, 12 + offset, snBuffer, 0, snBuffer.Length);
                     screenName = Encoding.UTF8.GetString(snBuffer);
 
