@@ -237,16 +237,16 @@ namespace NEO2_lcd
         {
             byte[] sResp = new byte[9999];
             byte[] sCmd = new byte[9999];
-            // The accepted range is 0-8, and values above 8 are rejected before any command is
-            // built.
-            if (backlightVal > 8)
+            // The accepted range is 10-100, and values above 100 are rejected before any command
+            // is built.
+            if (backlightVal > 100)
             {
                 return RETURN_CODE.RETURN_CODE_BACKLIGHT_PARAMETER_ERROR;
             }
             //小于最低值默认要调到最低值
-            if (backlightVal < 2)
+            if (backlightVal < 10)
             {
-                backlightVal = 2;
+                backlightVal = 10;
             }
             int g_mode = (int)Commands.grsiP2.request;
             int code = (int)Commands.grsiP2CODE._1A_Set_Backlight;
