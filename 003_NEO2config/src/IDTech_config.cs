@@ -534,7 +534,7 @@ namespace NEO2_config {
                     return RETURN_CODE.RETURN_CODE_INVALID_PARAMETERS;
                 }
 
-                data = new byte[7 + name.Length];
+                data = new byte[13 + name.Length];
 
                 int i = 0; byte[] buffer;
 
