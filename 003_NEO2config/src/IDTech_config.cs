@@ -731,20 +731,6 @@ namespace NEO2_config {
                 return ret;
             }
 
-            int index = 0;
-            if (inData.Length > 3)
-            {
-                if ((inData[0] == 0xDF || inData[3] == 0xEF))
-                {
-                    index = 2;
-                }
-            }
-
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
-            {
-                return Common.getIDGError(inData[2], inData[5 + index]);
-            }
-
             ret = RETURN_CODE.RETURN_CODE_DO_SUCCESS;
 
             // A zero length in the first two bytes means nothing is configured. The call succeeds
@@ -928,7 +914,7 @@ namespace NEO2_config {
             isStatic = inData[0] == 1;
 
             byte[] found = new byte[foundLength];
-            Array.Copy(inData, 4 + index, found, 0, found.Length);
+            Array.Copy(inData, 5 + index, found, 0, found.Length);
             // Fields end with NUL bytes. Turning each NUL into ';' lets one split recover them.
             for (int i = 0; i < found.Length; i++)
             {

@@ -90,29 +90,28 @@ namespace Reader
         }
 
         /// <summary>
-        /// The static flag, then a big-endian field length and the NUL-separated fields. The status
-        /// byte the caller checks falls on the first field, so that one (the address) goes empty.
+        /// The static flag, a big-endian length of status and fields, status 0, then the
+        /// NUL-separated address, subnet, gateway and DNS.
         /// </summary>
         private byte[] Network()
         {
             string[] f = Encoding.ASCII.GetString(Kept("network", Encoding.ASCII.GetBytes("1;192.168.1.230;255.255.255.0;192.168.1.1;192.168.1.17;"))).Split(';');
             if (f[0] != "1")
                 return new byte[] { 0x00, 0x00, 0x00, 0x01, 0x00 };
-            byte[] fields = Cat(new byte[1], f[2], new byte[1], f[3], new byte[1], f[4]);
-            return Cat(new byte[] { 0x01, 0x00, (byte)((fields.Length + 1) >> 8), (byte)(fields.Length + 1) }, fields);
+            byte[] fields = Cat(new byte[1], f[1], new byte[1], f[2], new byte[1], f[3], new byte[1], f[4]);
+            return Cat(new byte[] { 0x01, 0x00, (byte)(fields.Length >> 8), (byte)fields.Length }, fields);
         }
 
         /// <summary>
-        /// 0xDF and a non-zero count, the mode, then NUL-ended SSID, password, address, subnet and
-        /// gateway. The status byte the caller checks is the SSID's terminator, so the SSID carries
-        /// its first three characters.
+        /// A big-endian length of what follows, the mode, then NUL-ended SSID, password, address,
+        /// subnet and gateway.
         /// </summary>
         private byte[] Wifi()
         {
             string[] f = Encoding.ASCII.GetString(Kept("wifi", Encoding.ASCII.GetBytes("1;RDR;readerpw;192.168.2.40;255.255.255.0;192.168.2.1;"))).Split(';');
-            string ssid = f[1].Length > 3 ? f[1].Substring(0, 3) : f[1].PadRight(3, ' ');
             byte mode = f[0].Length > 0 ? (byte)f[0][0] : (byte)'0';
-            return Cat(new byte[] { 0xDF, 0x01, mode }, ssid, new byte[1], f[2], new byte[1], f[3], new byte[1], f[4], new byte[1], f[5], new byte[1]);
+            byte[] body = Cat(new byte[] { mode }, f[1], new byte[1], f[2], new byte[1], f[3], new byte[1], f[4], new byte[1], f[5], new byte[1]);
+            return Cat(new byte[] { (byte)(body.Length >> 8), (byte)body.Length }, body);
         }
 
         /// <summary>The serial number, its length in steps of 256 as the caller counts it, padded with the ';' it drops.</summary>
