@@ -93,9 +93,9 @@ namespace L100_config
             }
             else
             {
-                byte[] Response = new byte[RspBuf.Length - 4];
+                byte[] Response = new byte[(RspBuf.Length - 9) / 2];
                 for (int i = 4; i < RspBuf.Length - 6; i += 2)
-                    Response[i] = RspBuf[i + 3];
+                    Response[(i - 4) / 2] = RspBuf[i + 3];
                 mNumber = System.Text.Encoding.ASCII.GetString(Response);
             }
             return rt;
@@ -1402,7 +1402,7 @@ namespace L100_config
             byte[] Cmd = new byte[0];
             bool bDisplayData = false;
             Cmd = Common.getByteArray("CRQSN");
-            if (Cmd.Length < 7)
+            if (Cmd.Length < 5)
                 return RETURN_CODE.RETURN_CODE_DO_FAIL;
             RETURN_CODE rt = comm.executeCommand(Cmd, ref RspBuf, bDisplayData, DEFAULT_TIMEOUT);
             if (rt != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
@@ -1422,9 +1422,9 @@ namespace L100_config
             }
             else
             {
-                byte[] Response = new byte[RspBuf.Length - 8];
+                byte[] Response = new byte[(RspBuf.Length - 13) / 4];
                 for (int i = 6; i < RspBuf.Length - 10; i += 4)
-                    Response[i] = RspBuf[i + 2];
+                    Response[(i - 6) / 4] = RspBuf[i + 2];
                 byte[] DefaultSN = { 0x20, 0x20 };
                 // A serial number of two spaces is reported as "DEFAULT". Spaces are removed from
                 // every result.
@@ -1794,7 +1794,7 @@ namespace L100_config
             byte[] RspBuf = new byte[0];
             byte[] Cmd = new byte[0];
             Cmd = Common.getByteArray("CRQBR");
-            if (Cmd.Length < 7)
+            if (Cmd.Length < 5)
                 return RETURN_CODE.RETURN_CODE_DO_FAIL;
             RETURN_CODE rt = IDTechComm.sendCommand(Cmd, ref RspBuf, false, "");
             if (rt != RETURN_CODE.RETURN_CODE_DO_SUCCESS)

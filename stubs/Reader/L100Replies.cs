@@ -46,7 +46,11 @@ namespace Reader
         {
             string text = Encoding.ASCII.GetString(d);
             if (text.StartsWith("CRQMODL"))
-                return modelReply("L100-PINPAD");
+                return spacedReply("\u0006\u0000CRQMO", 2, "L100-PINPAD", 2);
+            if (text.StartsWith("CRQSN"))
+                return spacedReply("\u0006\u0000CRQSN\u0000", 4, "L1007200415", 5);
+            if (text.StartsWith("CRQBR"))
+                return Cat(ACK, "CSC", "BR=", Kept("baud", Encoding.ASCII.GetBytes("9600")));
             if (text.StartsWith("CSBR="))
             {
                 Keep("baud", Encoding.ASCII.GetBytes(text.Substring(5)));
@@ -88,15 +92,16 @@ namespace Reader
         }
 
         /// <summary>
-        /// 'C' at offset 2, then the model's characters at every second byte from offset 7 and six
-        /// bytes after them, as config_getModelNumber reads it.
+        /// The head, then the text's characters at every step-th byte after it and the bytes after
+        /// them, as config_getModelNumber (step 2, 'C' at offset 2) and config_getSerialNumber
+        /// (step 4, 'R' at offset 3) read them.
         /// </summary>
-        private static byte[] modelReply(string model)
+        private static byte[] spacedReply(string head, int step, string text, int after)
         {
-            byte[] r = new byte[7 + 2 * model.Length + 6];
-            Array.Copy(Encoding.ASCII.GetBytes("\u0006\u0000CRQMO"), r, 7);
-            for (int i = 0; i < model.Length; i++)
-                r[7 + 2 * i] = (byte)model[i];
+            byte[] r = new byte[head.Length + step * text.Length + after];
+            Array.Copy(Encoding.ASCII.GetBytes(head), r, head.Length);
+            for (int i = 0; i < text.Length; i++)
+                r[head.Length + step * i] = (byte)text[i];
             r[r.Length - 1] = 0x03;
             return r;
         }
