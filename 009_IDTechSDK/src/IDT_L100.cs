@@ -15,9 +15,14 @@ namespace IDTechSDK
             return L100_config.IDTech_config.config_getBaudRate(ref baud);
         }
 
+        /// <summary>
+        /// Takes the form's baud code (2 = 2400, 3 = 4800, 4 = 9600, 6 = 19200, 7 = 38400,
+        /// 9 = 115200) and sets that rate. Any other code goes on as 0, which the rate check rejects.
+        /// </summary>
         public RETURN_CODE config_setBaudRate(int baud)
         {
-            return L100_config.IDTech_config.config_setBaudRate(baud);
+            int[] rates = { 0, 0, 2400, 4800, 9600, 0, 19200, 38400, 0, 115200 };
+            return L100_config.IDTech_config.config_setBaudRate(baud > 0 && baud < rates.Length ? rates[baud] : 0);
         }
 
         public RETURN_CODE lcd_getBacklightStatus(ref bool enabled)
