@@ -23,11 +23,14 @@ namespace IDTechSDK
         internal const byte NEO2_POWER = 0xB8;
         internal const byte NEO2_NFC = 0xB9;
         internal const byte NEO2_VERSION = 0xBA;
+        internal const byte NEO2_CARD_ENTRY = 0xBD;
 
         // IDT_Device and IDT_L100: commands 0xC0 to 0xC4 and 0xC7 to 0xCF.
         internal const byte DEVICE_INFO = 0xC0;
         internal const byte DEVICE_CONTROL = 0xC1;
         internal const byte DEVICE_CLOCK = 0xC2;
+        internal const byte DEVICE_CARD_ENTRY = 0xC3;
+        internal const byte DEVICE_TRANSACTION = 0xC4;
         internal const byte FIRMWARE_UPDATE = 0xC7;
     }
 }

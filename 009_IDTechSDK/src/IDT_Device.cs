@@ -145,12 +145,43 @@ namespace IDTechSDK
         /// </summary>
         public static void sendCallback(DeviceState state, byte[] data, IDTTransactionData cardData, object arg4AlwaysNull, RETURN_CODE rc, string ip)
         {
+            if (state == DeviceState.TransactionData && cardData != null && promptAnswered(cardData, ip))
+            {
+                return;
+            }
             MessageCallBackDelegate callback = find(callbacks, ip);
             if (callback != null)
             {
                 byte[] copy = (byte[])data?.Clone();
                 post(() => callback(state, copy, cardData, arg4AlwaysNull, rc, ip));
             }
+        }
+        /// <summary>
+        /// Card data that answers a swipe (track data) or key prompt (PIN_ENTRY) started with a
+        /// callback goes to that callback of the connection of ip, once; false when there is none.
+        /// </summary>
+        private static bool promptAnswered(IDTTransactionData cardData, string ip)
+        {
+            IDTechComm comm = IDTechComm.currentComm(ip);
+            if (comm == null)
+            {
+                return false;
+            }
+            MSRCallBack swiped = comm.msrCallback;
+            SwipeCallback keyed = comm.pinInputCallback;
+            if ((cardData.Event == EVENT_TRANSACTION_DATA_Types.MSR_DATA || cardData.msr_rawData != null) && swiped != null)
+            {
+                comm.msrCallback = null;
+                post(() => swiped(cardData, ip));
+                return true;
+            }
+            if (cardData.Event == EVENT_TRANSACTION_DATA_Types.PIN_ENTRY && keyed != null)
+            {
+                comm.pinInputCallback = null;
+                post(() => keyed(ip, cardData));
+                return true;
+            }
+            return false;
         }
         internal static void sendLongPressCallback(IDT_DEVICE_Types sender, ushort screenID, byte area, string ip)
         {
@@ -360,6 +391,43 @@ namespace IDTechSDK
         }
 
         /// <summary>
+        /// Sends a command that starts a swipe or prompt on the reader at ip: the connection's
+        /// earlier callbacks go, install sets this one's (null: none) and keyEntry tells the
+        /// parser that the reader's answer is key entry. A refused command leaves neither behind.
+        /// </summary>
+        internal static RETURN_CODE promptCommand(byte command, byte subCommand, byte[] data, string ip, bool keyEntry, Action<IDTechComm> install)
+        {
+            IDTechComm comm = IDTechComm.currentComm(ip);
+            if (comm == null)
+            {
+                return RETURN_CODE.RETURN_CODE_NO_COM_PORT;
+            }
+            endPrompt(comm);
+            install?.Invoke(comm);
+            comm.pinpadEvent = keyEntry;
+            byte[] payload = null;
+            RETURN_CODE rc = facadeCommand(command, subCommand, data, ref payload, ip);
+            if (rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                endPrompt(comm);
+            }
+            return rc;
+        }
+
+        /// <summary>Removes what a swipe or prompt left on the connection: its callbacks and the key entry flag.</summary>
+        private static void endPrompt(IDTechComm comm)
+        {
+            comm.clearAllCallbacks();
+            comm.pinpadEvent = false;
+        }
+
+        /// <summary>Whether a swipe or prompt can wait timeout seconds (PIN_TIMEOUT_MIN..PIN_TIMEOUT_MAX).</summary>
+        internal static bool isPromptTimeout(int timeout)
+        {
+            return timeout >= (int)PIN_CONSTANTS.PIN_TIMEOUT_MIN && timeout <= (int)PIN_CONSTANTS.PIN_TIMEOUT_MAX;
+        }
+
+        /// <summary>
         /// Sends a hex string as it is. The connection wraps it as IDTechComm.calcNextNGA or
         /// calcNextITP ask; a wrap asked for here with neither flag set is the ITP one (LRC).
         /// With noResponse the command is only sent.
@@ -464,9 +532,27 @@ namespace IDTechSDK
             return L100_emv.IDTech_emv.emv_completeTransaction(commError, authCode, iad, tlvScripts, tlv);
         }
 
+        /// <summary>
+        /// On the NEO II: the tags of the last transaction that tags names (all of them when tags
+        /// is null), split into tlv's unencrypted, masked and encrypted tags.
+        /// </summary>
         public RETURN_CODE emv_retrieveTransactionResult(byte[] tags, ref IDTTransactionData tlv)
         {
-            return L100_emv.IDTech_emv.emv_retrieveTransactionResult(tags, ref tlv);
+            if (!isNEO2Family())
+            {
+                return L100_emv.IDTech_emv.emv_retrieveTransactionResult(tags, ref tlv);
+            }
+            if (tags != null && tags.Length == 0)
+            {
+                return RETURN_CODE.EMV_RESULT_TAGS_IS_EMPTY;
+            }
+            byte[] payload = null;
+            RETURN_CODE rc = facadeCommand(Commands.DEVICE_TRANSACTION, 0x01, tags, ref payload);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                Common.processTLVStream(payload, ref tlv, true);
+            }
+            return rc;
         }
 
         public RETURN_CODE emv_callbackResponseMSR(byte[] MSR)
@@ -512,9 +598,23 @@ namespace IDTechSDK
             return L100_emv.IDTech_emv.emv_cancelTransaction();
         }
 
+        /// <summary>
+        /// On the NEO II: ends the swipe or prompt in progress. Its callbacks go before the reader
+        /// is told, so card data still on its way reaches the message callback instead.
+        /// </summary>
         public RETURN_CODE msr_cancelMSRSwipe(string ip)
         {
-            return L100_msr.IDTech_msr.msr_cancelMSRSwipe(ip);
+            if (!isNEO2Family())
+            {
+                return L100_msr.IDTech_msr.msr_cancelMSRSwipe(ip);
+            }
+            IDTechComm comm = IDTechComm.currentComm(ip);
+            if (comm != null)
+            {
+                endPrompt(comm);
+            }
+            byte[] payload = null;
+            return facadeCommand(Commands.DEVICE_CARD_ENTRY, 0x01, null, ref payload, ip);
         }
 
         public RETURN_CODE device_sendDataCommand(string command, bool calcLRC, ref byte[] response)
@@ -548,9 +648,30 @@ namespace IDTechSDK
             return rc;
         }
 
+        /// <summary>
+        /// On the NEO II: shows the reader's message messageID (1..255) and asks for keys within
+        /// timeout seconds (1..255); the keys go to inputCallback, timeoutCallback is called when
+        /// none come in time.
+        /// </summary>
         public RETURN_CODE pin_promptForInput(int messageID, short timeout, string ip, SwipeCallback inputCallback, SwipeCallback swipeCallback, FailureCallback failureCallback, TimeoutCallback timeoutCallback, CancelPromptCallback cancelPromptCallback)
         {
-            return L100_pin.IDTech_pin.pin_promptForInput(messageID, timeout, ip, inputCallback, swipeCallback, failureCallback, timeoutCallback, cancelPromptCallback);
+            if (!isNEO2Family())
+            {
+                return L100_pin.IDTech_pin.pin_promptForInput(messageID, timeout, ip, inputCallback, swipeCallback, failureCallback, timeoutCallback, cancelPromptCallback);
+            }
+            if (messageID < 1 || messageID > 255 || !isPromptTimeout(timeout))
+            {
+                return RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE;
+            }
+            return promptCommand(Commands.DEVICE_CARD_ENTRY, 0x02, new byte[] { (byte)messageID, (byte)timeout }, ip, true, delegate (IDTechComm comm)
+            {
+                comm.pinInputCallback = inputCallback;
+                comm.pinSwipeCallback = swipeCallback;
+                comm.pinFailureCallback = failureCallback;
+                comm.pinTimeoutCallback = timeoutCallback;
+                comm.pinCancelPromptCallback = cancelPromptCallback;
+                comm.startPINTimeout(timeout);
+            });
         }
 
         public RETURN_CODE pin_getFunctionKey(int timeout, string ip)

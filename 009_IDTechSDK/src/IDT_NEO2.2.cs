@@ -1,16 +1,11 @@
 namespace IDTechSDK
 {
     /// <summary>
-    /// The NEO 2 reader's EMV, contactless and MSR jobs that a device-command class carries out:
+    /// The NEO 2 reader's EMV and contactless jobs that a device-command class carries out:
     /// each member hands its arguments to that class.
     /// </summary>
     public partial class IDT_NEO2
     {
-        public RETURN_CODE msr_startMSRSwipe(int timeout, string ip, MSRCallBack cb, MSRTimeoutCallBack tcb, MSRDecodeErrorCallBack decb)
-        {
-            return L100_msr.IDTech_msr.msr_startMSRSwipe(timeout, ip, cb, tcb, decb);
-        }
-
         public RETURN_CODE emv_activateTransaction(int timeout, byte[] tags, bool forceOnline, bool isFastEMV = false)
         {
             return NEO2_emv.IDTech_emv.emv_activateTransaction(timeout, tags, forceOnline, isFastEMV);

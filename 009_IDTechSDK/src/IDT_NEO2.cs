@@ -25,6 +25,7 @@ namespace IDTechSDK
         private const int WAKE_PORT = 9;
         private const int FILE_BLOCK = 4096;
         private const int MERCHANT_RECORDS = 6;
+        private const int AMOUNT_DIGITS = 12;
 
         /// <summary>
         /// Sends a wake-on-LAN magic packet (six 0xFF bytes, then the MAC sixteen times) to UDP port
@@ -134,9 +135,46 @@ namespace IDTechSDK
             return L100_pin.IDTech_pin.pin_sendBeep(2000, 200, ipAddress);
         }
 
+        /// <summary>
+        /// Arms the MSR for one swipe within timeout seconds (1..255): the card data goes to cb,
+        /// and tcb is called when no card comes in time.
+        /// </summary>
+        public RETURN_CODE msr_startMSRSwipe(int timeout, string ip, MSRCallBack cb, MSRTimeoutCallBack tcb, MSRDecodeErrorCallBack decb)
+        {
+            if (!IDT_Device.isPromptTimeout(timeout))
+            {
+                return RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE;
+            }
+            return IDT_Device.promptCommand(Commands.NEO2_CARD_ENTRY, 0x01, new byte[] { (byte)timeout }, ip, false, delegate (IDTechComm comm)
+            {
+                comm.msrCallback = cb;
+                comm.msrTimeoutCallback = tcb;
+                comm.msrDecodeErrorCallback = decb;
+                comm.startSwipeTimeout((ushort)timeout);
+            });
+        }
+
+        /// <summary>
+        /// Asks for a card number keyed in within timeout seconds (1..255), with the fields the
+        /// flags ask for (MSR_OPTION); the entry goes to cb as card data, tcb is called when none
+        /// comes in time.
+        /// </summary>
         public RETURN_CODE pin_getPanEntry(bool csc, bool expDate, bool ADR, bool ZIP, bool mod10CK, ushort timeout, bool encPANOnly, string ip, SwipeCallback cb, TimeoutCallback tcb, CancelPromptCallback cbc)
         {
-            return L100_pin.IDTech_pin.pin_getPanEntry(csc, expDate, ADR, ZIP, mod10CK, timeout, encPANOnly, ip, cb, tcb, cbc);
+            if (!IDT_Device.isPromptTimeout(timeout))
+            {
+                return RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE;
+            }
+            MSR_OPTION option = MSR_OPTION.MSR_ENCRYPTED_OUTPUT_ENABLED | (csc ? MSR_OPTION.MSR_REQUEST_CARD_SEC_CODE : 0) | (expDate ? MSR_OPTION.MSR_REQUEST_EXP_DATA : 0)
+                | (ADR ? MSR_OPTION.MSR_REQUEST_ADR_DATA : 0) | (ZIP ? MSR_OPTION.MSR_REQUEST_ZIP_DATA : 0) | (mod10CK ? MSR_OPTION.MSR_PAN_MOD10_CHECK_ENABLED : 0);
+            MSR_DATA_FORMAT format = encPANOnly ? MSR_DATA_FORMAT.MSR_DATA_FORMAT_ENCRYPTED_PAN_AND_END_SENT : MSR_DATA_FORMAT.MSR_DATA_FORMAT_ENCRYPTED;
+            return IDT_Device.promptCommand(Commands.NEO2_CARD_ENTRY, 0x03, new byte[] { (byte)timeout, (byte)option, (byte)format }, ip, false, delegate (IDTechComm comm)
+            {
+                comm.msrCallback = cb == null ? null : new MSRCallBack((card, msrIp) => cb(msrIp, card));
+                comm.msrTimeoutCallback = tcb == null ? null : new MSRTimeoutCallBack(tcb);
+                comm.msrCancelPromptCallback = cbc;
+                comm.startSwipeTimeout(timeout);
+            });
         }
 
         /// <summary>Starts PIN capture; the result arrives through the message callback.</summary>
@@ -145,10 +183,24 @@ namespace IDTechSDK
             return L100_pin.IDTech_pin.pin_capturePin(timeout, type, PAN, minPIN, maxPIN, message, ip, null, null, null, null);
         }
 
-        /// <summary>Prompts for an amount; the result arrives through the message callback.</summary>
+        /// <summary>
+        /// Shows message (with its signature) and asks for an amount of minLen to maxLen digits
+        /// (1..12) within timeout seconds (1..255); the amount arrives through the message
+        /// callback as the key entry.
+        /// </summary>
         public RETURN_CODE pin_promptForAmount(int timeout, int minLen, int maxLen, string message, byte[] signature, string ip)
         {
-            return L100_pin.IDTech_pin.pin_promptForAmount(timeout, minLen, maxLen, message, signature, ip, null, null, null, null);
+            if (!IDT_Device.isPromptTimeout(timeout) || minLen < 1 || maxLen < minLen || maxLen > AMOUNT_DIGITS)
+            {
+                return RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE;
+            }
+            byte[] text = nameData(message, signature);
+            byte[] data = new byte[3 + text.Length];
+            data[0] = (byte)timeout;
+            data[1] = (byte)minLen;
+            data[2] = (byte)maxLen;
+            Array.Copy(text, 0, data, 3, text.Length);
+            return IDT_Device.promptCommand(Commands.NEO2_CARD_ENTRY, 0x02, data, ip, true, null);
         }
 
         /// <summary>

@@ -70,15 +70,15 @@ namespace Reader
         }
 
         /// <summary>
-        /// The swiped card after an MSR swipe is started: DFEE23 carrying the swipe packet (STX,
-        /// length, card data, check bytes, ETX). The card data: card type 0x80, track status, the
-        /// three track lengths, clear tracks 1 and 2 present, nothing encrypted, then the tracks.
+        /// The card data of a swipe or keyed entry: DFEE23 carrying the swipe packet (STX, length,
+        /// card data, check bytes, ETX). The card data: card type 0x80, track status, the three
+        /// track lengths, which clear tracks are present (bit 0 track 1, bit 1 track 2), nothing
+        /// encrypted, then the tracks ("" for a track not sent).
         /// </summary>
-        internal static byte[] MsrEvent()
+        internal static byte[] MsrEvent(string track1, string track2)
         {
-            string track1 = "%B" + MsrPan + "^TEST/CARD THREE^2909101000000000000000?";
-            string track2 = ";" + MsrPan + "=29091010000000000000?";
-            byte[] card = Cat(new byte[] { 0x80, 0x1F, (byte)track1.Length, (byte)track2.Length, 0x00, 0x03, 0x00 }, track1, track2);
+            byte present = (byte)((track1.Length > 0 ? 1 : 0) | (track2.Length > 0 ? 2 : 0));
+            byte[] card = Cat(new byte[] { 0x80, 0x1F, (byte)track1.Length, (byte)track2.Length, 0x00, present, 0x00 }, track1, track2);
             return Nga(Cat(new byte[] { 0x00, 0x00, 0x00, 0x01 }, Tlv("DFEE23", Nga(card))));
         }
 

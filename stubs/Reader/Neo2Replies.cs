@@ -25,7 +25,7 @@ namespace Reader
 
             On(0x09, 0x06, (s, d) =>
             {
-                s.Event(ContactlessEvent());
+                s.Event(Transaction(ContactlessEvent()));
                 return new byte[4];
             });
 
@@ -33,19 +33,19 @@ namespace Reader
             {
                 bool lcdAnswer = d.Length == 1 || (d.Length == 4 && d[1] == 0x32 && d[2] == 0x02);
                 if (!lcdAnswer)
-                    s.Event(EmvStartedEvent());
+                    s.Event(Transaction(EmvStartedEvent()));
                 return new byte[4];
             });
             Handler authenticate = (s, d) =>
             {
-                s.Event(EmvResultEvent(false));
+                s.Event(Transaction(EmvResultEvent(false)));
                 return new byte[16];
             };
             On(0xF0, 0xA1, authenticate);
             On(0xFF, 0x01, authenticate);
             On(0xF0, 0xA3, (s, d) =>
             {
-                s.Event(EmvResultEvent(true));
+                s.Event(Transaction(EmvResultEvent(true)));
                 return new byte[16];
             });
 

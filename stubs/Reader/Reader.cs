@@ -45,6 +45,7 @@ namespace Reader
             addNeo2FacadeReplies();
             addDeviceFacadeReplies();
             addRkiReplies();
+            addCardReplies();
         }
 
         partial void addNeo2Replies();
@@ -53,6 +54,7 @@ namespace Reader
         partial void addNeo2FacadeReplies();
         partial void addDeviceFacadeReplies();
         partial void addRkiReplies();
+        partial void addCardReplies();
 
         public static void Main(string[] args)
         {

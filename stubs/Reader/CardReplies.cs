@@ -1,0 +1,127 @@
+// Stand-in for the card reader (not part of the product): its answers to the library's own commands
+// for card entry and transaction results (IDTechSDK.Commands NEO2_CARD_ENTRY 0xBD, DEVICE_CARD_ENTRY
+// 0xC3, DEVICE_TRANSACTION 0xC4). A swipe, key prompt, amount prompt or keyed card number is
+// answered by the event that carries what the person at the reader did; it keeps the tags of the
+// last transaction event.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace Reader
+{
+    public partial class Device
+    {
+        private const byte NEO2_CARD_ENTRY = 0xBD;
+        private const byte DEVICE_CARD_ENTRY = 0xC3;
+        private const byte DEVICE_TRANSACTION = 0xC4;
+
+        /// <summary>Seconds the person at the reader takes to key in an answer; a shorter prompt gets none.</summary>
+        private const int KEYING_SECONDS = 3;
+        /// <summary>What the person at the reader keys in: keys at a key prompt, the digits of an amount.</summary>
+        private const string KEYED_KEYS = "12";
+        private const string KEYED_AMOUNT = "2500";
+        /// <summary>The option bit of a card number entry that asks for the expiry date too.</summary>
+        private const byte OPTION_EXPIRY = 0x10;
+
+        partial void addCardReplies()
+        {
+            On(NEO2_CARD_ENTRY, 0x01, (s, d) =>
+            {
+                s.Event(swipe(Kept("msrTracks", new byte[] { 7 })[0]));
+                return done("MSR swipe");
+            });
+            On(NEO2_CARD_ENTRY, 0x02, (s, d) => d.Length < 3 ? failed(CODE_BAD_DATA) : keyed(s, d[0], AmountEvent(amountDigits(d[1], d[2]))));
+            On(NEO2_CARD_ENTRY, 0x03, (s, d) => d.Length < 3 ? failed(CODE_BAD_DATA)
+                : keyed(s, d[0], MsrEvent("", ";" + MsrPan + "=" + ((d[1] & OPTION_EXPIRY) != 0 ? "2909" : "") + "?")));
+            On(DEVICE_CARD_ENTRY, 0x01, (s, d) => done("card entry cancelled"));
+            On(DEVICE_CARD_ENTRY, 0x02, (s, d) => d.Length < 2 ? failed(CODE_BAD_DATA) : keyed(s, d[1], KeyEvent(KEYED_KEYS)));
+            On(DEVICE_TRANSACTION, 0x01, transactionTags);
+        }
+
+        /// <summary>
+        /// Keeps the TLV of a transaction event (after its status, return code and attribute) as
+        /// the tags of the last transaction, and hands the event on.
+        /// </summary>
+        internal byte[] Transaction(byte[] nga)
+        {
+            Keep("transaction", Sub(nga, 7, nga.Length - 10));
+            return nga;
+        }
+
+        /// <summary>The swiped card with the tracks of the kept track mask (bit 0 track 1, bit 1 track 2; the card has no track 3).</summary>
+        private static byte[] swipe(byte tracks)
+        {
+            return MsrEvent((tracks & 1) != 0 ? "%B" + MsrPan + "^TEST/CARD THREE^2909101000000000000000?" : "",
+                (tracks & 2) != 0 ? ";" + MsrPan + "=29091010000000000000?" : "");
+        }
+
+        /// <summary>Accepts a prompt of timeout seconds; what is keyed in follows when that is time enough.</summary>
+        private static byte[] keyed(Session s, byte timeout, byte[] entry)
+        {
+            if (timeout >= KEYING_SECONDS)
+                s.Event(entry);
+            return ok(null);
+        }
+
+        /// <summary>The amount keyed in for min to max digits: zeros before it up to min, no more than max digits.</summary>
+        private static string amountDigits(int min, int max)
+        {
+            string digits = KEYED_AMOUNT.PadLeft(min, '0');
+            return digits.Length > max ? digits.Substring(0, max) : digits;
+        }
+
+        /// <summary>
+        /// The TLVs of the last transaction whose tags are asked for, in the order asked (all of
+        /// them when none are asked for); a tag the transaction has not is left out. Before any
+        /// transaction there is nothing to give.
+        /// </summary>
+        private byte[] transactionTags(Session session, byte[] asked)
+        {
+            byte[] tags = Kept("transaction", null);
+            if (tags == null)
+                return failed(CODE_NOT_FOUND);
+            if (asked.Length == 0)
+                return ok(tags);
+            List<byte[]> kept = tlvs(tags);
+            List<byte> found = new List<byte>();
+            for (int i = 0; i < asked.Length; i += tagLength(asked, i))
+            {
+                byte[] tag = Sub(asked, i, tagLength(asked, i));
+                found.AddRange(kept.FirstOrDefault(t => tagLength(t, 0) == tag.Length && t.Take(tag.Length).SequenceEqual(tag)) ?? new byte[0]);
+            }
+            return ok(found.ToArray());
+        }
+
+        /// <summary>The byte count of the tag at i: after a first byte ending in 1F, bytes follow while bit 7 is set.</summary>
+        private static int tagLength(byte[] data, int i)
+        {
+            int n = 1;
+            if ((data[i] & 0x1F) == 0x1F)
+            {
+                while (i + n < data.Length && (data[i + n++] & 0x80) != 0)
+                {
+                }
+            }
+            return n;
+        }
+
+        /// <summary>The TLVs that follow one another in data, each whole.</summary>
+        private static List<byte[]> tlvs(byte[] data)
+        {
+            List<byte[]> list = new List<byte[]>();
+            for (int i = 0; i < data.Length;)
+            {
+                int at = i + tagLength(data, i);
+                int count = data[at] > 0x80 ? data[at] - 0x80 : 0;
+                int length = count == 0 ? data[at] : 0;
+                for (int k = 1; k <= count; k++)
+                    length = (length << 8) | data[at + k];
+                int end = at + 1 + count + length;
+                list.Add(Sub(data, i, end - i));
+                i = end;
+            }
+            return list;
+        }
+    }
+}
