@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The NEO II's swipe, prompts and transaction results as its own commands, against the
-    /// reader stand-in.
+    /// The NEO II's swipe, prompts, transaction results and contact card as its own commands,
+    /// against the reader stand-in.
     /// </summary>
     [Collection("reader")]
     public class CardEntryTests : IDisposable
@@ -74,6 +74,29 @@ namespace Tests
             Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, device.emv_retrieveTransactionResult(null, ref result));
             Assert.StartsWith("DFEE2502000A5A08", Common.getHexStringFromBytes(result.emv_unencryptedTags));
             Assert.Equal(RETURN_CODE.EMV_RESULT_TAGS_IS_EMPTY, device.emv_retrieveTransactionResult(new byte[0], ref result));
+        }
+
+        [Fact]
+        public void ContactCardAnswersOnlyWhilePowered()
+        {
+            byte[] answer = null;
+            byte status = 0;
+            byte[] select = Common.getByteArray("00A4040007A000000003101000");
+            Assert.Equal((RETURN_CODE)0x0A03, neo2.icc_exchangeAPDU(select, ref answer, ""));
+            Assert.Equal((RETURN_CODE)0x0A03, neo2.icc_getICCReaderStatus(ref status, ""));
+
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.icc_powerOnICC(ref answer, ""));
+            Assert.Equal(0x3B, answer[0]);
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.icc_getICCReaderStatus(ref status, ""));
+            Assert.Equal(0x03, status);
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.icc_exchangeAPDU(select, ref answer, ""));
+            Assert.Equal("6F0E8407A0000000031010A5038701019000", Common.getHexStringFromBytes(answer));
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.icc_exchangeAPDU(Common.getByteArray("00A4040002A00000"), ref answer, ""));
+            Assert.Equal("6A82", Common.getHexStringFromBytes(answer));
+            Assert.Equal(RETURN_CODE.RETURN_CODE_INVALID_PARAMETERS, neo2.icc_exchangeAPDU(new byte[0], ref answer, ""));
+
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.icc_powerOffICC(""));
+            Assert.Equal((RETURN_CODE)0x0A03, neo2.icc_exchangeAPDU(select, ref answer, ""));
         }
 
         [Fact]

@@ -18,6 +18,7 @@ namespace Tests
         [InlineData("Get White List Executed Successful", "Get White List ")]              // J01
         [InlineData("Start EMV Transaction Successful", "Start EMV Trans")]                 // J02
         [InlineData("Enable Passthrough Successful", "Enable ICC Passthrough")]            // J03
+        [InlineData("Get ICC Reader Status Successful: card seated, powered", "Power On ICC", "Get ICC Reader Status")] // J03
         [InlineData("Cancel CTLS Transaction Successful", "Cancel CTLS Trans")]             // J04
         [InlineData("Retrieve CTLS AID Successful", "Retrieve AID ")]                       // J05a
         [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b

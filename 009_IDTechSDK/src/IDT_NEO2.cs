@@ -302,6 +302,42 @@ namespace IDTechSDK
             return neo2Command(Commands.NEO2_NFC, 0x01, data2, ref output, IP);
         }
 
+        /// <summary>Powers the card in the contact slot; ATR is its answer to reset.</summary>
+        public RETURN_CODE icc_powerOnICC(ref byte[] ATR, string ip)
+        {
+            return neo2Command(Commands.NEO2_ICC, 0x01, null, ref ATR, ip);
+        }
+
+        public RETURN_CODE icc_powerOffICC(string ip)
+        {
+            return neo2Command(Commands.NEO2_ICC, 0x02, null, ip);
+        }
+
+        /// <summary>
+        /// Sends an APDU to the powered card; response is the card's answer, ending in its status
+        /// word.
+        /// </summary>
+        public RETURN_CODE icc_exchangeAPDU(byte[] apdu, ref byte[] response, string ip)
+        {
+            if (apdu == null || apdu.Length == 0)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_PARAMETERS;
+            }
+            return neo2Command(Commands.NEO2_ICC, 0x03, apdu, ref response, ip, 2);
+        }
+
+        /// <summary>The contact reader's status: bit 0 set when a card is seated, bit 1 when it is powered.</summary>
+        public RETURN_CODE icc_getICCReaderStatus(ref byte status, string ip)
+        {
+            byte[] payload = new byte[0];
+            RETURN_CODE rc = neo2Command(Commands.NEO2_ICC, 0x04, null, ref payload, ip, 1);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                status = payload[0];
+            }
+            return rc;
+        }
+
         /// <summary>
         /// Starts symmetric remote key injection: type 0 is Rev A demo, 1 Rev A production, 2 Rev B
         /// demo and 3 Rev B production.

@@ -179,17 +179,21 @@ namespace USDKDemo
 
         private void btnPowerOnICC_Click(object sender, EventArgs e)
         {
-            notSupported("Power On ICC");
+            byte[] ATR = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.icc_powerOnICC(ref ATR, getIPValue());
+            showResult("Power On ICC", rt, " ATR: " + Common.getHexStringFromBytes(ATR));
         }
 
         private void btnPowerOffICC_Click(object sender, EventArgs e)
         {
-            notSupported("Power Off ICC");
+            showResult("Power Off ICC", IDT_NEO2.SharedController.icc_powerOffICC(getIPValue()), "");
         }
 
         private void btnSendAPDU_Click(object sender, EventArgs e)
         {
-            notSupported("Send APDU");
+            byte[] response = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.icc_exchangeAPDU(Common.getByteArray(tbAPDU.Text), ref response, getIPValue());
+            showResult("Send APDU", rt, ": " + Common.getHexStringFromBytes(response));
         }
 
         private void btnKernelVersion_Click(object sender, EventArgs e)
@@ -215,7 +219,9 @@ namespace USDKDemo
 
         private void btnGetICCReaderStatus_Click(object sender, EventArgs e)
         {
-            notSupported("Get ICC Reader Status");
+            byte status = 0;
+            RETURN_CODE rt = IDT_NEO2.SharedController.icc_getICCReaderStatus(ref status, getIPValue());
+            showResult("Get ICC Reader Status", rt, ": card " + ((status & 0x01) != 0 ? "seated" : "not seated") + ", " + ((status & 0x02) != 0 ? "powered" : "not powered"));
         }
 
         private void btnBurstModeOn_Click(object sender, EventArgs e)

@@ -1,8 +1,8 @@
 // Stand-in for the card reader (not part of the product): its answers to the library's own commands
-// for card entry and transaction results (IDTechSDK.Commands NEO2_CARD_ENTRY 0xBD, DEVICE_CARD_ENTRY
-// 0xC3, DEVICE_TRANSACTION 0xC4). A swipe, key prompt, amount prompt or keyed card number is
-// answered by the event that carries what the person at the reader did; it keeps the tags of the
-// last transaction event.
+// for card entry, transaction results and the contact card (IDTechSDK.Commands NEO2_CARD_ENTRY 0xBD,
+// NEO2_ICC 0xBE, DEVICE_CARD_ENTRY 0xC3, DEVICE_TRANSACTION 0xC4). A swipe, key prompt, amount
+// prompt or keyed card number is answered by the event that carries what the person at the reader
+// did; it keeps the tags of the last transaction event and the contact card's power.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,9 +13,12 @@ namespace Reader
     public partial class Device
     {
         private const byte NEO2_CARD_ENTRY = 0xBD;
+        private const byte NEO2_ICC = 0xBE;
         private const byte DEVICE_CARD_ENTRY = 0xC3;
         private const byte DEVICE_TRANSACTION = 0xC4;
 
+        /// <summary>The error code of a contact card command while the card is not powered.</summary>
+        private const byte CODE_NOT_POWERED = 0x03;
         /// <summary>Seconds the person at the reader takes to key in an answer; a shorter prompt gets none.</summary>
         private const int KEYING_SECONDS = 3;
         /// <summary>What the person at the reader keys in: keys at a key prompt, the digits of an amount.</summary>
@@ -23,6 +26,9 @@ namespace Reader
         private const string KEYED_AMOUNT = "2500";
         /// <summary>The option bit of a card number entry that asks for the expiry date too.</summary>
         private const byte OPTION_EXPIRY = 0x10;
+
+        /// <summary>The answer to reset of the card in the contact slot.</summary>
+        private static readonly byte[] ATR = Hex("3B6800000073C84013009000");
 
         partial void addCardReplies()
         {
@@ -37,6 +43,15 @@ namespace Reader
             On(DEVICE_CARD_ENTRY, 0x01, (s, d) => done("card entry cancelled"));
             On(DEVICE_CARD_ENTRY, 0x02, (s, d) => d.Length < 2 ? failed(CODE_BAD_DATA) : keyed(s, d[1], KeyEvent(KEYED_KEYS)));
             On(DEVICE_TRANSACTION, 0x01, transactionTags);
+            On(NEO2_ICC, 0x01, (s, d) =>
+            {
+                Keep("iccPowered", new byte[] { 1 });
+                return ok(ATR);
+            });
+            On(NEO2_ICC, 0x02, (s, d) => setting("iccPowered", new byte[] { 0 }, "contact card off"));
+            On(NEO2_ICC, 0x03, (s, d) => iccPowered() ? ok(cardAnswer(d)) : failed(CODE_NOT_POWERED));
+            // Status: bit 0 card seated (the card stays in the slot), bit 1 card powered.
+            On(NEO2_ICC, 0x04, (s, d) => iccPowered() ? ok(new byte[] { 0x03 }) : failed(CODE_NOT_POWERED));
         }
 
         /// <summary>
@@ -122,6 +137,30 @@ namespace Reader
                 i = end;
             }
             return list;
+        }
+
+        private bool iccPowered()
+        {
+            return Kept("iccPowered", new byte[] { 0 })[0] == 1;
+        }
+
+        /// <summary>
+        /// The contact card's answer to an APDU: to a SELECT by name (A4 04) of an application the
+        /// reader keeps, its FCI and 9000; 6A82 for a name it has not, 6700 for an APDU whose
+        /// length does not fit, 6D00 for any other instruction.
+        /// </summary>
+        private byte[] cardAnswer(byte[] apdu)
+        {
+            if (apdu.Length < 4)
+                return Hex("6700");
+            if (apdu[1] != 0xA4 || apdu[2] != 0x04)
+                return Hex("6D00");
+            if (apdu.Length < 5 || apdu.Length < 5 + apdu[4] || apdu.Length > 6 + apdu[4])
+                return Hex("6700");
+            byte[] name = Sub(apdu, 5, apdu[4]);
+            if (IndexOf(AidGroups(), Tlv("9F06", name)) < 0)
+                return Hex("6A82");
+            return Cat(Tlv("6F", Cat(Tlv("84", name), Tlv("A5", Tlv("87", new byte[] { 0x01 })))), Hex("9000"));
         }
     }
 }
