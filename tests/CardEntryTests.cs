@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The NEO II's swipe, prompts, transaction results and contact card as its own commands,
-    /// against the reader stand-in.
+    /// The NEO II's swipe, prompts, transaction results, contact card and modes as its own
+    /// commands, against the reader stand-in.
     /// </summary>
     [Collection("reader")]
     public class CardEntryTests : IDisposable
@@ -97,6 +97,22 @@ namespace Tests
 
             Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.icc_powerOffICC(""));
             Assert.Equal((RETURN_CODE)0x0A03, neo2.icc_exchangeAPDU(select, ref answer, ""));
+        }
+
+        [Fact]
+        public void ModesAndInterfacesAreKept()
+        {
+            IDTechComm comm = IDTechComm.currentComm("");
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.device_setBurstMode(1, ""));
+            Assert.True(comm.burstMode);
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.device_setPollMode(1, ""));
+            Assert.False(comm.autoPoll);
+            Assert.Equal(RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE, neo2.device_setBurstMode(2, ""));
+
+            byte[] settings = null;
+            Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.device_controlInterface(Common.getByteArray("FF000201"), ref settings, ""));
+            Assert.Equal("010002010300", Common.getHexStringFromBytes(settings));
+            Assert.Equal(RETURN_CODE.RETURN_CODE_LENGTH_INVALID, neo2.device_controlInterface(new byte[] { 0x02 }, ref settings, ""));
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace Tests
         [InlineData("Enable Passthrough Successful", "Enable ICC Passthrough")]            // J03
         [InlineData("Get ICC Reader Status Successful: card seated, powered", "Power On ICC", "Get ICC Reader Status")] // J03
         [InlineData("Cancel CTLS Transaction Successful", "Cancel CTLS Trans")]             // J04
+        [InlineData("Burst Mode On Successful", "Burst Mode On")]                           // J04
         [InlineData("Retrieve CTLS AID Successful", "Retrieve AID ")]                       // J05a
         [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b
         [InlineData("Reset Config Group Successful", "Reset Config Group")]                 // J05c
@@ -28,9 +29,11 @@ namespace Tests
         [InlineData("Get Active Screen Successful.", "Get Active Screen")]                  // J07
         [InlineData("Stop Audio Success", "Stop Audio")]                                    // J08
         [InlineData("Firmware Version Successful: ", "Firmware Version")]                  // J09
+        [InlineData("Get RT1050 Firmware Version Successful: RT1050", "Get RT1050 Firmware Version")] // J09
         [InlineData("Turn Off Yellow LED Successful", "Turn Off Yellow LED")]               // J10
         [InlineData("Get Wireless Work Mode Successful", "Get Wireless Work Mode")]         // J11
         [InlineData("Send NEO Command Response Successful", "Send NEO Command")]            // J12
+        [InlineData("Interface Control Successful: 010102010301", "Interface Control")]     // J12
         [InlineData("Backlight Enabled Successful", "Enable L100 Passthrough", "Enable Backlight", "Disable L100 Passthrough")] // J13
         [InlineData("List directory successful", "List Directory")]                         // J14
         [InlineData("Clear Log Successful-", "Clear Log")]                                  // J15

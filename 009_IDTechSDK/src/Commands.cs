@@ -25,6 +25,7 @@ namespace IDTechSDK
         internal const byte NEO2_VERSION = 0xBA;
         internal const byte NEO2_CARD_ENTRY = 0xBD;
         internal const byte NEO2_ICC = 0xBE;
+        internal const byte NEO2_MODE = 0xBF;
 
         // IDT_Device and IDT_L100: commands 0xC0 to 0xC4 and 0xC7 to 0xCF.
         internal const byte DEVICE_INFO = 0xC0;

@@ -503,11 +503,22 @@ namespace IDTechSDK
 
         public RETURN_CODE device_getBootloaderVersion(ref string volts, string IP)
         {
+            return versionText(0x01, ref volts, IP);
+        }
+
+        /// <summary>The firmware version of the reader's RT1050 processor.</summary>
+        public RETURN_CODE device_getRT1050FirmwareVersion(ref string version, string ip)
+        {
+            return versionText(0x02, ref version, ip);
+        }
+
+        private static RETURN_CODE versionText(byte subCommand, ref string version, string ip)
+        {
             byte[] text = new byte[0];
-            RETURN_CODE rc = neo2Command(Commands.NEO2_VERSION, 0x01, null, ref text, IP);
+            RETURN_CODE rc = neo2Command(Commands.NEO2_VERSION, subCommand, null, ref text, ip);
             if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
-                volts = Encoding.ASCII.GetString(text);
+                version = Encoding.ASCII.GetString(text);
             }
             return rc;
         }
@@ -792,6 +803,48 @@ namespace IDTechSDK
         public RETURN_CODE device_lowPowerMode(bool bStopMode, bool bswipeWake)
         {
             return neo2Command(Commands.NEO2_POWER, 0x02, new byte[] { (byte)(bStopMode ? 1 : 0), (byte)(bswipeWake ? 1 : 0) }, "");
+        }
+
+        /// <summary>Turns burst mode on (1) or off (0); the connection keeps the mode.</summary>
+        public RETURN_CODE device_setBurstMode(byte mode, string ip)
+        {
+            RETURN_CODE rc = mode > 1 ? RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE : neo2Command(Commands.NEO2_MODE, 0x01, new byte[] { mode }, ip);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                IDTechComm.currentComm(ip).burstMode = mode == 1;
+            }
+            return rc;
+        }
+
+        /// <summary>
+        /// Polls for cards all the time (0, auto poll) or only while a transaction asks for one
+        /// (1, poll on demand); the connection keeps the mode.
+        /// </summary>
+        public RETURN_CODE device_setPollMode(byte mode, string ip)
+        {
+            RETURN_CODE rc = mode > 1 ? RETURN_CODE.RETURN_CODE_ERROR_PARAMETER_OUT_OF_RANGE : neo2Command(Commands.NEO2_MODE, 0x02, new byte[] { mode }, ip);
+            if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+            {
+                IDTechComm.currentComm(ip).autoPoll = mode == 0;
+            }
+            return rc;
+        }
+
+        /// <summary>
+        /// Sets the reader's interfaces: pairs of interface and setting, interface 0xFF standing
+        /// for all of them. settings is every interface and its setting after the change.
+        /// </summary>
+        public RETURN_CODE device_controlInterface(byte[] control, ref byte[] settings, string ip)
+        {
+            if (control == null || control.Length == 0)
+            {
+                return RETURN_CODE.RETURN_CODE_INVALID_PARAMETERS;
+            }
+            if (control.Length % 2 != 0)
+            {
+                return RETURN_CODE.RETURN_CODE_LENGTH_INVALID;
+            }
+            return neo2Command(Commands.NEO2_MODE, 0x03, control, ref settings, ip);
         }
 
         public RETURN_CODE config_setBluetoothParameters(string name, string oldPW, string newPW)

@@ -157,7 +157,9 @@ namespace USDKDemo
 
         private void btnRT1050Firmware_Click(object sender, EventArgs e)
         {
-            notSupported("Get RT1050 Firmware Version");
+            string version = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_getRT1050FirmwareVersion(ref version, getIPValue());
+            showResult("Get RT1050 Firmware Version", rt, ": " + version);
         }
 
         private void btnPingDevice_Click(object sender, EventArgs e)
@@ -165,9 +167,15 @@ namespace USDKDemo
             showResult("Ping Device", IDT_Device.SharedController.device_pingDevice(), "");
         }
 
+        /// <summary>
+        /// The box holds pairs of interface and setting in hex; the reader answers with every
+        /// interface and its setting.
+        /// </summary>
         private void btnInterfaceControl_Click(object sender, EventArgs e)
         {
-            notSupported("Interface Control");
+            byte[] settings = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_controlInterface(Common.getByteArray(tbInterfaceControl.Text), ref settings, getIPValue());
+            showResult("Interface Control", rt, ": " + Common.getHexStringFromBytes(settings));
         }
 
         private void btnGetSerialNumber_Click(object sender, EventArgs e)
@@ -226,22 +234,22 @@ namespace USDKDemo
 
         private void btnBurstModeOn_Click(object sender, EventArgs e)
         {
-            notSupported("Burst Mode On");
+            showResult("Burst Mode On", IDT_NEO2.SharedController.device_setBurstMode(1, getIPValue()), "");
         }
 
         private void btnBurstModeOff_Click(object sender, EventArgs e)
         {
-            notSupported("Burst Mode Off");
+            showResult("Burst Mode Off", IDT_NEO2.SharedController.device_setBurstMode(0, getIPValue()), "");
         }
 
         private void btnAutoPoll_Click(object sender, EventArgs e)
         {
-            notSupported("Auto Poll");
+            showResult("Auto Poll", IDT_NEO2.SharedController.device_setPollMode(0, getIPValue()), "");
         }
 
         private void btnPollOnDemand_Click(object sender, EventArgs e)
         {
-            notSupported("Poll On Demand");
+            showResult("Poll On Demand", IDT_NEO2.SharedController.device_setPollMode(1, getIPValue()), "");
         }
 
         /// <summary>

@@ -1,8 +1,10 @@
 // Stand-in for the card reader (not part of the product): its answers to the library's own commands
-// for card entry, transaction results and the contact card (IDTechSDK.Commands NEO2_CARD_ENTRY 0xBD,
-// NEO2_ICC 0xBE, DEVICE_CARD_ENTRY 0xC3, DEVICE_TRANSACTION 0xC4). A swipe, key prompt, amount
-// prompt or keyed card number is answered by the event that carries what the person at the reader
-// did; it keeps the tags of the last transaction event and the contact card's power.
+// for card entry, transaction results, the contact card, the reader's modes and the RT1050 version
+// (IDTechSDK.Commands NEO2_CARD_ENTRY 0xBD, NEO2_ICC 0xBE, NEO2_MODE 0xBF, NEO2_VERSION sub-command
+// 0x02, DEVICE_CARD_ENTRY 0xC3, DEVICE_TRANSACTION 0xC4). A swipe, key prompt, amount prompt or
+// keyed card number is answered by the event that carries what the person at the reader did; it
+// keeps the tags of the last transaction event, the contact card's power, the modes and the
+// interface settings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +16,7 @@ namespace Reader
     {
         private const byte NEO2_CARD_ENTRY = 0xBD;
         private const byte NEO2_ICC = 0xBE;
+        private const byte NEO2_MODE = 0xBF;
         private const byte DEVICE_CARD_ENTRY = 0xC3;
         private const byte DEVICE_TRANSACTION = 0xC4;
 
@@ -26,9 +29,13 @@ namespace Reader
         private const string KEYED_AMOUNT = "2500";
         /// <summary>The option bit of a card number entry that asks for the expiry date too.</summary>
         private const byte OPTION_EXPIRY = 0x10;
+        private const byte ALL_INTERFACES = 0xFF;
+        private const string RT1050_VERSION = "RT1050 v1.03.002";
 
         /// <summary>The answer to reset of the card in the contact slot.</summary>
         private static readonly byte[] ATR = Hex("3B6800000073C84013009000");
+        /// <summary>The reader's interfaces: MSR, contact, contactless, each on (1) at first.</summary>
+        private static readonly byte[] INTERFACES = { 0x01, 0x02, 0x03 };
 
         partial void addCardReplies()
         {
@@ -52,6 +59,10 @@ namespace Reader
             On(NEO2_ICC, 0x03, (s, d) => iccPowered() ? ok(cardAnswer(d)) : failed(CODE_NOT_POWERED));
             // Status: bit 0 card seated (the card stays in the slot), bit 1 card powered.
             On(NEO2_ICC, 0x04, (s, d) => iccPowered() ? ok(new byte[] { 0x03 }) : failed(CODE_NOT_POWERED));
+            On(NEO2_MODE, 0x01, (s, d) => d.Length == 1 && d[0] < 2 ? setting("burstMode", d, "burst mode " + (d[0] == 1 ? "on" : "off")) : failed(CODE_BAD_DATA));
+            On(NEO2_MODE, 0x02, (s, d) => d.Length == 1 && d[0] < 2 ? setting("pollMode", d, d[0] == 0 ? "auto poll" : "poll on demand") : failed(CODE_BAD_DATA));
+            On(NEO2_MODE, 0x03, controlInterfaces);
+            On(NEO2_VERSION, 0x02, (s, d) => ok(Encoding.ASCII.GetBytes(RT1050_VERSION)));
         }
 
         /// <summary>
@@ -161,6 +172,31 @@ namespace Reader
             if (IndexOf(AidGroups(), Tlv("9F06", name)) < 0)
                 return Hex("6A82");
             return Cat(Tlv("6F", Cat(Tlv("84", name), Tlv("A5", Tlv("87", new byte[] { 0x01 })))), Hex("9000"));
+        }
+
+        /// <summary>
+        /// Pairs of interface and setting, 0xFF for every interface: each setting is kept, and the
+        /// answer is every interface followed by its setting. An interface the reader has not is
+        /// refused, and so is a byte without its pair.
+        /// </summary>
+        private byte[] controlInterfaces(Session session, byte[] d)
+        {
+            if (d.Length == 0 || d.Length % 2 != 0)
+                return failed(CODE_BAD_DATA);
+            for (int i = 0; i < d.Length; i += 2)
+            {
+                if (d[i] != ALL_INTERFACES && Array.IndexOf(INTERFACES, d[i]) < 0)
+                    return failed(CODE_BAD_DATA);
+            }
+            for (int i = 0; i < d.Length; i += 2)
+            {
+                foreach (byte id in INTERFACES)
+                {
+                    if (d[i] == id || d[i] == ALL_INTERFACES)
+                        Keep("interface" + id, new byte[] { d[i + 1] });
+                }
+            }
+            return ok(INTERFACES.SelectMany(id => new[] { id, Kept("interface" + id, new byte[] { 1 })[0] }).ToArray());
         }
     }
 }
