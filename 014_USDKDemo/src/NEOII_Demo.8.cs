@@ -157,7 +157,9 @@ namespace USDKDemo
 
         private void btnRT1050Firmware_Click(object sender, EventArgs e)
         {
-            notSupported("Get RT1050 Firmware Version");
+            string version = "";
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_getRT1050FirmwareVersion(ref version, getIPValue());
+            showResult("Get RT1050 Firmware Version", rt, ": " + version);
         }
 
         private void btnPingDevice_Click(object sender, EventArgs e)
@@ -165,9 +167,15 @@ namespace USDKDemo
             showResult("Ping Device", IDT_Device.SharedController.device_pingDevice(), "");
         }
 
+        /// <summary>
+        /// The box holds pairs of interface and setting in hex; the reader answers with every
+        /// interface and its setting.
+        /// </summary>
         private void btnInterfaceControl_Click(object sender, EventArgs e)
         {
-            notSupported("Interface Control");
+            byte[] settings = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_controlInterface(Common.getByteArray(tbInterfaceControl.Text), ref settings, getIPValue());
+            showResult("Interface Control", rt, ": " + Common.getHexStringFromBytes(settings));
         }
 
         private void btnGetSerialNumber_Click(object sender, EventArgs e)
@@ -179,17 +187,21 @@ namespace USDKDemo
 
         private void btnPowerOnICC_Click(object sender, EventArgs e)
         {
-            notSupported("Power On ICC");
+            byte[] ATR = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.icc_powerOnICC(ref ATR, getIPValue());
+            showResult("Power On ICC", rt, " ATR: " + Common.getHexStringFromBytes(ATR));
         }
 
         private void btnPowerOffICC_Click(object sender, EventArgs e)
         {
-            notSupported("Power Off ICC");
+            showResult("Power Off ICC", IDT_NEO2.SharedController.icc_powerOffICC(getIPValue()), "");
         }
 
         private void btnSendAPDU_Click(object sender, EventArgs e)
         {
-            notSupported("Send APDU");
+            byte[] response = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.icc_exchangeAPDU(Common.getByteArray(tbAPDU.Text), ref response, getIPValue());
+            showResult("Send APDU", rt, ": " + Common.getHexStringFromBytes(response));
         }
 
         private void btnKernelVersion_Click(object sender, EventArgs e)
@@ -215,27 +227,29 @@ namespace USDKDemo
 
         private void btnGetICCReaderStatus_Click(object sender, EventArgs e)
         {
-            notSupported("Get ICC Reader Status");
+            byte status = 0;
+            RETURN_CODE rt = IDT_NEO2.SharedController.icc_getICCReaderStatus(ref status, getIPValue());
+            showResult("Get ICC Reader Status", rt, ": card " + ((status & 0x01) != 0 ? "seated" : "not seated") + ", " + ((status & 0x02) != 0 ? "powered" : "not powered"));
         }
 
         private void btnBurstModeOn_Click(object sender, EventArgs e)
         {
-            notSupported("Burst Mode On");
+            showResult("Burst Mode On", IDT_NEO2.SharedController.device_setBurstMode(1, getIPValue()), "");
         }
 
         private void btnBurstModeOff_Click(object sender, EventArgs e)
         {
-            notSupported("Burst Mode Off");
+            showResult("Burst Mode Off", IDT_NEO2.SharedController.device_setBurstMode(0, getIPValue()), "");
         }
 
         private void btnAutoPoll_Click(object sender, EventArgs e)
         {
-            notSupported("Auto Poll");
+            showResult("Auto Poll", IDT_NEO2.SharedController.device_setPollMode(0, getIPValue()), "");
         }
 
         private void btnPollOnDemand_Click(object sender, EventArgs e)
         {
-            notSupported("Poll On Demand");
+            showResult("Poll On Demand", IDT_NEO2.SharedController.device_setPollMode(1, getIPValue()), "");
         }
 
         /// <summary>
