@@ -23,6 +23,13 @@ namespace IDTechSDK
         internal const byte NEO2_POWER = 0xB8;
         internal const byte NEO2_NFC = 0xB9;
         internal const byte NEO2_VERSION = 0xBA;
+        // EMV configuration, contact and contactless: the same sub-command does the same job in
+        // both. Its high digit is the table (1 AIDs, 2 terminal data, 3 CAPKs, 4 CRL, 5 major
+        // configuration, 6 configuration groups, 7 kernel), its low one the job (1 retrieve,
+        // 2 remove, 3 list, 4 save, 5 remove all, 6 restore the reader's defaults; for the
+        // kernel 1 version, 2 kernel check value, 3 configuration check value).
+        internal const byte NEO2_EMV_CONFIG = 0xBB;
+        internal const byte NEO2_CTLS_CONFIG = 0xBC;
 
         // IDT_Device and IDT_L100: commands 0xC0 to 0xC4 and 0xC7 to 0xCF.
         internal const byte DEVICE_INFO = 0xC0;

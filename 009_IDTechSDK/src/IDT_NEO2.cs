@@ -191,11 +191,6 @@ namespace IDTechSDK
             return neo2Command(Commands.NEO2_MERCHANT, 0x02, new byte[] { (byte)index }, ref record, "");
         }
 
-        public RETURN_CODE emv_setTerminalMajorConfiguration(int configuration)
-        {
-            return L100_emv.IDTech_emv.emv_setTerminalMajorConfiguration(configuration);
-        }
-
         /// <summary>
         /// Starts public-key remote key injection with the demo (isTest) or the production entry
         /// of the program's key-injection settings.
