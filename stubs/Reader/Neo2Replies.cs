@@ -146,19 +146,17 @@ namespace Reader
                 Store["aid:" + BitConverter.ToString(aid).Replace("-", "")] = tlv;
         }
 
-        /// <summary>One FFE4 group a payment application: its AID (9F06), active flag (DF69) and kind (DF4D).</summary>
+        /// <summary>
+        /// One FFE4 group a kept payment application (the device's own Aids are kept from the
+        /// start): active flag (DF69) and kind (DF4D), then the tags it was saved with.
+        /// </summary>
         private byte[] AidGroups()
         {
             List<byte[]> groups = new List<byte[]>();
-            HashSet<string> seen = new HashSet<string>();
             lock (Store)
                 foreach (KeyValuePair<string, byte[]> kv in Store)
                     if (kv.Key.StartsWith("aid:"))
-                        seen.Add(kv.Key.Substring(4));
-            for (int i = 0; i + 7 <= Aids.Length; i += 7)
-                seen.Add(BitConverter.ToString(Aids, i, 7).Replace("-", ""));
-            foreach (string aid in seen)
-                groups.Add(Tlv("FFE4", Cat(Tlv("9F06", Hex(aid)), Tlv("DF69", new byte[] { 0x01 }), Tlv("DF4D", new byte[] { 0x00 }))));
+                        groups.Add(Tlv("FFE4", Cat(Tlv("DF69", new byte[] { 0x01 }), Tlv("DF4D", new byte[] { 0x00 }), kv.Value)));
             return Cat(groups.ToArray());
         }
     }

@@ -45,6 +45,7 @@ namespace Reader
             addNeo2FacadeReplies();
             addDeviceFacadeReplies();
             addRkiReplies();
+            addEmvConfigReplies();
         }
 
         partial void addNeo2Replies();
@@ -53,6 +54,7 @@ namespace Reader
         partial void addNeo2FacadeReplies();
         partial void addDeviceFacadeReplies();
         partial void addRkiReplies();
+        partial void addEmvConfigReplies();
 
         public static void Main(string[] args)
         {
