@@ -388,7 +388,7 @@ namespace USDKDemo
 
         private void btnDefaultADI_Click(object sender, EventArgs e)
         {
-            notSupported("Load Default AID");
+            showResult("Load Default AID", IDT_NEO2.SharedController.emv_setDefaultApplicationData(), "");
         }
 
         private void btnRetriveTerm_Click(object sender, EventArgs e)
@@ -400,7 +400,9 @@ namespace USDKDemo
 
         private void btnRetriveTermCTLS_Click(object sender, EventArgs e)
         {
-            notSupported("Get CTLS Terminal Data");
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveTerminalData(ref tlv);
+            showTLV("Get CTLS Terminal Data", rt, tlv);
         }
 
         private void btnRetriveTermDEVICE_Click(object sender, EventArgs e)
@@ -428,12 +430,19 @@ namespace USDKDemo
 
         private void btnSaveTermCTLS_Click(object sender, EventArgs e)
         {
-            notSupported("Save CTLS Terminal Data");
+            showResult("Save CTLS Terminal Data", IDT_NEO2.SharedController.ctls_setTerminalData(Common.getByteArray(tbTerm.Text)), "");
         }
 
+        /// <summary>
+        /// The device's terminal data is that of both of its kernels: contact, then contactless.
+        /// </summary>
         private void btnSaveTermDEVICE_Click(object sender, EventArgs e)
         {
-            notSupported("Save Device Terminal Data");
+            byte[] tlv = Common.getByteArray(tbTerm.Text);
+            RETURN_CODE rt = IDT_NEO2.SharedController.emv_setTerminalData(tlv);
+            if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
+                rt = IDT_NEO2.SharedController.ctls_setTerminalData(tlv);
+            showResult("Save Device Terminal Data", rt, "");
         }
 
         private void btnGetMajorConfig_Click(object sender, EventArgs e)
@@ -452,12 +461,34 @@ namespace USDKDemo
 
         private void btnGetConfigGroup_Click(object sender, EventArgs e)
         {
-            notSupported("Get Config Group");
+            string group = configGroupNumber();
+            if (group == null)
+                return;
+            byte[] tlv = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_getConfigurationGroup(Convert.ToInt32(group), ref tlv);
+            showTLV("Get Config Group", rt, tlv);
         }
 
         private void btnRemoveConfigGroups_Click(object sender, EventArgs e)
         {
-            notSupported("Remove Config Group");
+            string group = configGroupNumber();
+            if (group == null)
+                return;
+            showResult("Remove Config Group", IDT_NEO2.SharedController.ctls_removeConfigurationGroup(Convert.ToInt32(group)), "");
+        }
+
+        /// <summary>
+        /// Asks for a configuration group number (decimal); null when none was given.
+        /// </summary>
+        private string configGroupNumber()
+        {
+            string group = Microsoft.VisualBasic.Interaction.InputBox("Please enter configuration group number", "Group", "0", -1, -1);
+            if (group.Length == 0)
+            {
+                tbOutput.AppendText("No configuration group specified.\r\n");
+                return null;
+            }
+            return group;
         }
 
         private void btnResetConfigGroups_Click(object sender, EventArgs e)
@@ -479,7 +510,9 @@ namespace USDKDemo
 
         private void btnRetrieveCAPKCTLS_Click(object sender, EventArgs e)
         {
-            notSupported("Retrieve CTLS CAPK");
+            byte[] key = null;
+            RETURN_CODE rt = IDT_NEO2.SharedController.ctls_retrieveCAPK(Common.getByteArray(tbCAPKData.Text), ref key);
+            showResult("Retrieve CTLS CAPK", rt, ": " + Common.getHexStringFromBytes(key));
         }
 
         private void btnRemoveCAPK_Click(object sender, EventArgs e)
@@ -489,7 +522,7 @@ namespace USDKDemo
 
         private void btnRemoveCAPKCTLS_Click(object sender, EventArgs e)
         {
-            notSupported("Remove CTLS CAPK");
+            showResult("Remove CTLS CAPK", IDT_NEO2.SharedController.ctls_removeCAPK(Common.getByteArray(tbCAPKData.Text)), "");
         }
 
         private void btnListCAPK_Click(object sender, EventArgs e)
@@ -513,7 +546,7 @@ namespace USDKDemo
 
         private void btnSaveCAPKCTLS_Click(object sender, EventArgs e)
         {
-            notSupported("Save CTLS CAPK");
+            showResult("Save CTLS CAPK", IDT_NEO2.SharedController.ctls_setCAPK(Common.getByteArray(tbCAPKData.Text)), "");
         }
 
         private void btnRemoveAllCAPK_Click(object sender, EventArgs e)
@@ -523,36 +556,41 @@ namespace USDKDemo
 
         private void btnRemoveAllCAPKCTLS_Click(object sender, EventArgs e)
         {
-            notSupported("Remove All CTLS CAPK");
+            showResult("Remove All CTLS CAPK", IDT_NEO2.SharedController.ctls_removeAllCAPK(), "");
         }
 
         private void button1_Click(object sender, EventArgs e)
         {
-            notSupported("Load Default CAPK");
+            showResult("Load Default CAPK", IDT_NEO2.SharedController.emv_setDefaultCAPK(), "");
+        }
+
+        void loadCAPKDisk()
+        {
+            loadCAPKFiles("Load CAPK ", IDT_NEO2.SharedController.emv_setCAPK);
+        }
+
+        void loadCTLSCAPK()
+        {
+            showResult("Load Default CTLS CAPK", IDT_NEO2.SharedController.ctls_setDefaultCAPK(), "");
+        }
+
+        void loadCTLSCAPKDisk()
+        {
+            loadCAPKFiles("Load CTLS CAPK ", IDT_NEO2.SharedController.ctls_setCAPK);
         }
 
         /// <summary>
         /// Each chosen file holds one key as hex text, the form the CAPK box shows.
         /// </summary>
-        void loadCAPKDisk()
+        private void loadCAPKFiles(string name, Func<byte[], RETURN_CODE> setCAPK)
         {
             if (openFileDialog1.ShowDialog() != DialogResult.OK)
                 return;
             foreach (string file in openFileDialog1.FileNames)
             {
-                RETURN_CODE rt = IDT_NEO2.SharedController.emv_setCAPK(Common.getByteArray(File.ReadAllText(file)));
-                showResult("Load CAPK " + Path.GetFileName(file), rt, "");
+                RETURN_CODE rt = setCAPK(Common.getByteArray(File.ReadAllText(file)));
+                showResult(name + Path.GetFileName(file), rt, "");
             }
-        }
-
-        void loadCTLSCAPK()
-        {
-            notSupported("Load Default CTLS CAPK");
-        }
-
-        void loadCTLSCAPKDisk()
-        {
-            notSupported("Load CTLS CAPK From Disk");
         }
 
         private void btnRemoveCRL_Click(object sender, EventArgs e)
