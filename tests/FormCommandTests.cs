@@ -22,7 +22,9 @@ namespace Tests
         [InlineData("Retrieve CTLS AID Successful", "Retrieve AID ")]                       // J05a
         [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b
         [InlineData("Reset Config Group Successful", "Reset Config Group")]                 // J05c
-        [InlineData("Save CAPK failed Error Code", "Save CAPK")]                            // J05d
+        [InlineData("Save CAPK Successful", "Save CAPK")]                                   // J05d
+        [InlineData("Get Terminal Config Successful: 3C", "Set Config #3", "Get Terminal Config")] // J05b
+        [InlineData("Kernel Version Successful: ", "Kernel Version")]                      // J02
         [InlineData("Cancel PIN Entry  successful", "Cancel PIN Entry")]                    // J06
         [InlineData("Get Active Screen Successful.", "Get Active Screen")]                  // J07
         [InlineData("Stop Audio Success", "Stop Audio")]                                    // J08
