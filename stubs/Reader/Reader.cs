@@ -46,6 +46,7 @@ namespace Reader
             addDeviceFacadeReplies();
             addRkiReplies();
             addCardReplies();
+            addEmvConfigReplies();
         }
 
         partial void addNeo2Replies();
@@ -55,6 +56,7 @@ namespace Reader
         partial void addDeviceFacadeReplies();
         partial void addRkiReplies();
         partial void addCardReplies();
+        partial void addEmvConfigReplies();
 
         public static void Main(string[] args)
         {
