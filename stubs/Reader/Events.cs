@@ -100,14 +100,14 @@ namespace Reader
         }
 
         /// <summary>
-        /// A button pressed: status, screen ID, object ID, name data length, the NUL-ended screen
-        /// and object names, the long-press flag and one byte after it. The event (status byte
-        /// BUTTON_EVENT) has the names from offset 11; the polled reply (lcd_getButtonEvent) reads
-        /// each name from one byte further on, so there a byte goes before each.
+        /// A button pressed: status, screen ID, object ID, name data length, then from offset 11
+        /// a byte before each NUL-ended name (screen, then object), the long-press flag and one
+        /// byte after it. The event (status byte BUTTON_EVENT) and the polled reply
+        /// (lcd_getButtonEvent) are read alike.
         /// </summary>
-        internal static byte[] ButtonEvent(ushort screenID, ushort objectID, string screenName, string objectName, bool longPress, bool polled)
+        internal static byte[] ButtonEvent(ushort screenID, ushort objectID, string screenName, string objectName, bool longPress)
         {
-            byte[] pad = polled ? new byte[] { 0x20 } : new byte[0];
+            byte[] pad = { 0x20 };
             byte[] names = Cat(pad, screenName, new byte[1], pad, objectName, new byte[1]);
             return Cat(new byte[] { 0x00, 0x00, 0x00, (byte)(screenID >> 8), (byte)screenID, (byte)(objectID >> 8), (byte)objectID, 0x00, 0x00, (byte)(names.Length >> 8), (byte)names.Length }, names, new byte[] { (byte)(longPress ? 1 : 0), 0x00 });
         }

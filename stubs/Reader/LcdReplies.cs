@@ -1,6 +1,7 @@
 // Stand-in for the card reader (not part of the product): its screens and objects for the NEO II
-// LCD commands, kept as they are created, and the button press it sends once a screen with
-// buttons is shown.
+// LCD commands, kept as they are created, cloned, stored and loaded, the screen shown, the lines,
+// sound, screen saver and camera it was asked for, and the button press it sends once a screen
+// with buttons is shown.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -17,16 +18,30 @@ namespace Reader
             internal byte Type;
             internal ushort X;
             internal ushort Y;
+
+            /// <summary>The same object on another screen, under another ID.</summary>
+            internal ScreenObject CopyTo(string screen, ushort id)
+            {
+                ScreenObject o = (ScreenObject)MemberwiseClone();
+                o.Screen = screen;
+                o.ID = id;
+                return o;
+            }
         }
 
         private const byte LCD_TYPE_BUTTON = 0;
         private const byte LCD_CLASS = 0xD2;
         private const byte BUTTON_EVENT = 0x01;
+        /// <summary>Where lcd_getActiveScreen reads the status; the name runs from [4] to the end of the reply.</summary>
+        private const int ACTIVE_STATUS = 17;
 
         private readonly Dictionary<string, ushort> screens = new Dictionary<string, ushort>();
         private readonly List<ScreenObject> objects = new List<ScreenObject>();
         private ushort nextID = 0x0101;
         private byte[] pendingButton;
+        private string activeScreen = "";
+        private Dictionary<string, ushort> storedScreens;
+        private List<ScreenObject> storedObjects;
 
         partial void addLcdReplies()
         {
@@ -42,17 +57,54 @@ namespace Reader
                 {
                     screens.Remove(name);
                     objects.RemoveAll(o => o.Screen == name);
+                    if (activeScreen == name)
+                        activeScreen = "";
                 }
                 return new byte[10];
             });
+            On(0x17, 0x01, (s, d) =>
+            {
+                byte[] name;
+                lock (screens)
+                    name = Encoding.UTF8.GetBytes(activeScreen);
+                return Cat(new byte[4], name, new byte[Math.Max(1, ACTIVE_STATUS + 1 - 4 - name.Length)]);
+            });
             On(0x17, 0x02, (s, d) =>
             {
-                byte[] press = firstButton(CString(d, 0));
+                string name = CString(d, 0);
+                lock (screens)
+                {
+                    if (!screens.ContainsKey(name))
+                        return new byte[] { NEO2_FAILED, 0x00, CODE_NOT_FOUND, 0x00, 0x00, 0x00, 0x00, 0x00 };
+                    activeScreen = name;
+                }
+                byte[] press = firstButton(name);
                 if (press != null)
                     s.Event(press, BUTTON_EVENT);
                 return new byte[8];
             });
+            On(0xEF, 0xB4, (s, d) =>
+            {
+                string screen = CString(d, 0);
+                string clone = CString(d, Encoding.UTF8.GetByteCount(screen) + 1);
+                lock (screens)
+                {
+                    if (!screens.ContainsKey(screen) || clone.Length == 0 || screens.ContainsKey(clone))
+                        return new byte[] { NEO2_FAILED, CODE_NOT_FOUND, 0x00, 0x00, 0x00, 0x00 };
+                    ushort id = screenID(clone, true);
+                    foreach (ScreenObject o in objects.FindAll(x => x.Screen == screen))
+                        objects.Add(o.CopyTo(clone, nextID++));
+                    return new byte[] { 0x00, 0x00, (byte)(id >> 8), (byte)id, 0x00, 0x00 };
+                }
+            });
             On(0x00, 0xA1, (s, d) => addObject(d));
+            On(0x01, 0xA1, (s, d) =>
+            {
+                string screen = CString(d, 0);
+                string name = CString(d, Encoding.UTF8.GetByteCount(screen) + 1);
+                lock (screens)
+                    return objects.Exists(o => o.Screen == screen && o.Name == name) ? new byte[4] : new byte[] { 0x00, 0x00, NEO2_FAILED, 0x00 };
+            });
             On(0xD1, 0x02, (s, d) =>
             {
                 string screen = CString(d, 0);
@@ -71,6 +123,38 @@ namespace Reader
                 }
                 return press ?? new byte[] { 0x00, 0x00 };
             });
+            On(0xD1, 0x04, (s, d) =>
+            {
+                lock (screens)
+                {
+                    storedScreens = new Dictionary<string, ushort>(screens);
+                    storedObjects = new List<ScreenObject>(objects);
+                }
+                return new byte[8];
+            });
+            On(0xD1, 0x05, (s, d) =>
+            {
+                lock (screens)
+                {
+                    if (storedScreens == null)
+                        return new byte[] { 0x00, NEO2_FAILED, CODE_NOT_FOUND, 0x00, 0x00, 0x00, 0x00, 0x00 };
+                    screens.Clear();
+                    objects.Clear();
+                    foreach (KeyValuePair<string, ushort> kv in storedScreens)
+                        screens[kv.Key] = kv.Value;
+                    objects.AddRange(storedObjects);
+                }
+                return new byte[8];
+            });
+            On(0xE9, 0x80, (s, d) => shown("line 0: " + Encoding.ASCII.GetString(d), 4));
+            On(0xE9, 0xA0, (s, d) => shown("line 1: " + Encoding.ASCII.GetString(d), 4));
+            On(0xEF, 0xA8, (s, d) => shown("playing " + CString(d, 0) + ", audio type " + d[d.Length - 2], 6));
+            On(0x02, 0x02, (s, d) => shown("audio stopped", 10));
+            On(0xEF, 0xA9, (s, d) => shown("screen saver " + CString(d, 0), 6));
+            On(0x0F, 0x05, (s, d) => shown("QR scan started", 10));
+            On(0x0F, 0x06, (s, d) => shown("QR scan stopped", 10));
+            On(0x10, 0x0A, (s, d) => shown("camera started", 10));
+            On(0x10, 0x0B, (s, d) => shown("camera stopped", 10));
             On(LCD_CLASS, 0x51, (s, d) =>
             {
                 lock (screens)
@@ -84,9 +168,11 @@ namespace Reader
             {
                 byte[] entries = new byte[0];
                 lock (screens)
+                {
                     foreach (KeyValuePair<string, ushort> kv in screens)
                         entries = Cat(entries, new byte[] { (byte)(kv.Value >> 8), (byte)kv.Value }, kv.Key, (byte)0);
-                return lcdList(entries);
+                    return lcdList(screens.Count, entries);
+                }
             });
             On(LCD_CLASS, 0x53, (s, d) => objectList(CString(d, 0)));
             On(LCD_CLASS, 0x54, (s, d) =>
@@ -96,7 +182,18 @@ namespace Reader
                     found = screens.ContainsKey(CString(d, 0));
                 return new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, (byte)(found ? 1 : 0), 0x00 };
             });
-            On(LCD_CLASS, 0x55, (s, d) => objectList(CString(d, 0)));
+            On(LCD_CLASS, 0x55, (s, d) =>
+            {
+                string name = CString(d, 0);
+                byte[] entries = new byte[0];
+                lock (screens)
+                {
+                    List<ScreenObject> found = objects.FindAll(o => o.Name == name);
+                    foreach (ScreenObject o in found)
+                        entries = Cat(entries, o.Screen, (byte)0);
+                    return lcdList(found.Count, entries);
+                }
+            });
             On(0x00, 0x78, (s, d) =>
             {
                 ushort id = (ushort)(d.Length > 1 ? d[0] * 256 + d[1] : 0);
@@ -118,19 +215,33 @@ namespace Reader
             });
         }
 
-        /// <summary>Status, then the byte count and the entries (ID high byte first, NUL-ended name), as the LCD list replies read them.</summary>
-        private static byte[] lcdList(byte[] entries)
+        /// <summary>
+        /// Status 0 at [4], the number of entries at [5] (where the callers take it from), a 0 at
+        /// [6], then the entries to the end of the reply.
+        /// </summary>
+        private static byte[] lcdList(int count, byte[] entries)
         {
-            return Cat(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, (byte)(entries.Length >> 8), (byte)entries.Length }, entries);
+            return Cat(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, (byte)count, 0x00 }, entries);
         }
 
+        /// <summary>The objects of a screen: ID high byte first, then the NUL-ended name.</summary>
         private byte[] objectList(string screen)
         {
             byte[] entries = new byte[0];
             lock (screens)
-                foreach (ScreenObject o in objects.FindAll(x => x.Screen == screen))
+            {
+                List<ScreenObject> found = objects.FindAll(x => x.Screen == screen);
+                foreach (ScreenObject o in found)
                     entries = Cat(entries, new byte[] { (byte)(o.ID >> 8), (byte)o.ID }, o.Name, (byte)0);
-            return lcdList(entries);
+                return lcdList(found.Count, entries);
+            }
+        }
+
+        /// <summary>Logs what the reader shows or plays; the reply is a zero status as long as its caller reads it.</summary>
+        private static byte[] shown(string what, int replyLength)
+        {
+            Log(what);
+            return new byte[replyLength];
         }
 
         private ushort screenID(string name, bool create)
@@ -183,16 +294,15 @@ namespace Reader
                 ScreenObject o = objects.Find(x => x.Screen == screen && isButton(x.Type));
                 if (o == null)
                     return null;
-                ushort sid = screenID(screen, false);
-                pendingButton = ButtonEvent(sid, o.ID, o.Screen, o.Name, false, true);
-                return ButtonEvent(sid, o.ID, o.Screen, o.Name, false, false);
+                pendingButton = ButtonEvent(screenID(screen, false), o.ID, o.Screen, o.Name, false);
+                return pendingButton;
             }
         }
 
-        /// <summary>The types lcd_addButton sends (1 to 4) that the library keeps a button callback for (1 and 3).</summary>
+        /// <summary>The types lcd_addButton sends (1 to 4).</summary>
         private static bool isButton(byte type)
         {
-            return type == 1 || type == 3;
+            return type >= 1 && type <= 4;
         }
 
         /// <summary>The NUL-ended UTF-8 string at an offset.</summary>

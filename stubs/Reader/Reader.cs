@@ -159,6 +159,12 @@ namespace Reader
             return new byte[32];
         }
 
+        /// <summary>A line of the reader's own log, on its console.</summary>
+        internal static void Log(string what)
+        {
+            Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + what);
+        }
+
         /// <summary>Joins byte arrays, ASCII strings and single bytes into one array.</summary>
         internal static byte[] Cat(params object[] parts)
         {
