@@ -45,5 +45,18 @@ namespace Tests
                 Assert.Equal(new[] { "ok" }, objects.Values);
             }
         }
+
+        [Fact]
+        public void DirectoryOfATransferIsKeptUntilDeleted()
+        {
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
+            {
+                IDT_NEO2 neo2 = IDT_NEO2.SharedController;
+                Assert.Equal(Success, neo2.device_transferFile("docs/note.txt", new byte[] { 0x41 }, ""));
+                Assert.Equal(Success, neo2.device_deleteFile("docs/note.txt", ""));
+                Assert.Equal(Success, neo2.device_deleteDirectory("docs", ""));
+                Assert.NotEqual(Success, neo2.device_deleteDirectory("docs", ""));
+            }
+        }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the card reader (not part of the product): answers to the library's own NEO 2
 // commands (IDTechSDK.Commands.NEO2_*, 0xB0 to 0xBA). Reply DATA is [status, code, payload…],
 // status 0 meaning success. It keeps LED, self-check, track, TransArmor, merchant, pass-through
-// and power settings, a file system and a log of what it did.
+// and power settings, a file system (with the directories its transfers create) and a log of what
+// it did.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +32,7 @@ namespace Reader
         private static readonly byte[] NFC_TAG_UID = { 0x04, 0x5A, 0x21, 0x6B, 0x2C, 0x51, 0x80 };
 
         private readonly SortedDictionary<string, byte[]> files = new SortedDictionary<string, byte[]>(StringComparer.Ordinal);
+        private readonly HashSet<string> directories = new HashSet<string>(StringComparer.Ordinal);
         private readonly List<string> log = new List<string>();
 
         partial void addNeo2FacadeReplies()
@@ -117,21 +119,24 @@ namespace Reader
                 if (old == null || old.Length != offset)
                     return failed(CODE_BAD_DATA);
                 files[file] = old.Concat(block).ToArray();
+                for (int slash = file.IndexOf('/'); slash > 0; slash = file.IndexOf('/', slash + 1))
+                    directories.Add(file.Substring(0, slash));
             }
             return done("file " + file + " at " + offset);
         }
 
-        /// <summary>Removes a file, or every file below a directory; fails when nothing matches.</summary>
+        /// <summary>Removes a file, or a directory with everything below it; fails when there is no such file or directory.</summary>
         private byte[] removeFiles(string path, bool directory)
         {
             lock (files)
             {
-                string prefix = path.TrimEnd('/') + "/";
-                List<string> gone = files.Keys.Where(f => directory ? f.StartsWith(prefix) : f == path).ToList();
-                if (gone.Count == 0)
+                string dir = path.TrimEnd('/');
+                if (directory ? !directories.Contains(dir) : !files.ContainsKey(path))
                     return failed(CODE_NOT_FOUND);
-                foreach (string f in gone)
+                string prefix = dir + "/";
+                foreach (string f in files.Keys.Where(f => directory ? f.StartsWith(prefix) : f == path).ToList())
                     files.Remove(f);
+                directories.RemoveWhere(d => directory && (d == dir || d.StartsWith(prefix)));
             }
             return done("removed " + path);
         }
@@ -153,7 +158,7 @@ namespace Reader
                         continue;
                     lines.Add(sizes ? rest + "\t" + f.Value.Length : rest);
                 }
-                if (dir.Length > 0 && !files.Keys.Any(k => k.StartsWith(prefix)))
+                if (dir.Length > 0 && !directories.Contains(dir))
                     return failed(CODE_NOT_FOUND);
             }
             return ok(Encoding.ASCII.GetBytes(string.Join("\r\n", lines)));
