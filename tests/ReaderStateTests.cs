@@ -58,5 +58,20 @@ namespace Tests
                 Assert.NotEqual(Success, neo2.device_deleteDirectory("docs", ""));
             }
         }
+
+        [Fact]
+        public void PadShowsMessagesAndOnlyPromptsSavedBefore()
+        {
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
+            {
+                IDT_L100 pad = IDT_L100.SharedController;
+                Assert.Equal(Success, pad.lcd_displayMessage(1, "HI L100"));
+                Assert.NotEqual(Success, pad.lcd_displayPrompt(7, 1));
+                Assert.Equal(Success, pad.lcd_savePrompt(7, "HELLO"));
+                Assert.Equal(Success, pad.lcd_displayPrompt(7, 1));
+                Assert.Equal(Success, pad.lcd_savePrompt(123, "A"));
+                Assert.Equal(Success, pad.lcd_displayPrompt(123, 3));
+            }
+        }
     }
 }

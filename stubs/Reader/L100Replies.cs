@@ -1,7 +1,9 @@
 // Stand-in for the card reader (not part of the product): its answers to the L100 PIN pad commands
 // that reach it as RAW_DATA (ASCII strings, hex-built commands, NGA or ITP packets), each in the
-// layout its caller reads, and the key entries it sends after a prompt.
+// layout its caller reads, the prompts it keeps, what it shows, beeps and the PIN entry it runs,
+// and the key entries it sends after a prompt.
 using System;
+using System.Collections.Generic;
 using System.Text;
 
 namespace Reader
@@ -9,8 +11,15 @@ namespace Reader
     public partial class Device
     {
         private const byte ACK = 0x06;
+        private const byte NAK = 0x15;
         private const byte NO_TIMEOUT = 0x7F;
+        private const byte BEEP = 0x38;
         private const int VERSION_REQUEST_LENGTH = 2932;
+        private const int PIN_ENTRY_REQUEST_LENGTH = 1024;
+        private static readonly byte[] CancelPinEntry = { 0x00, 0x00, 0x03, 0x03 };
+
+        /// <summary>Each saved prompt as its command carried it: the prompt number's digits, then the text in hex.</summary>
+        private readonly List<string> prompts = new List<string>();
 
         partial void addL100Replies()
         {
@@ -56,12 +65,33 @@ namespace Reader
                 return Cat(new byte[] { 0x00, 0x00, 0x00, 0x01 }, "L100 GUID ", Fill(new byte[16], 5));
             if (d.Length == VERSION_REQUEST_LENGTH && Array.TrueForAll(d, b => b == 0))
                 return Cat(new byte[] { 0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }, "L100 FW v2.01.004", new byte[1]);
+            if (d.Length == PIN_ENTRY_REQUEST_LENGTH && Array.TrueForAll(d, b => b == 0))
+            {
+                Keep("pinEntry", new byte[] { 1 });
+                Log("L100 PIN entry started");
+                return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
+            }
             if (d.Length < 2)
                 return null;
+            if (IndexOf(d, CancelPinEntry) == 0 && d.Length == CancelPinEntry.Length)
+            {
+                bool running = Kept("pinEntry", new byte[1])[0] != 0;
+                Keep("pinEntry", new byte[1]);
+                Log(running ? "L100 PIN entry cancelled" : "L100 no PIN entry to cancel");
+                return NoReply;
+            }
+            if (d[0] == BEEP && d.Length == 2)
+                return new byte[] { 0x00 };
+            if (d[0] == BEEP && d.Length == 12)
+            {
+                Log("L100 beep " + Convert.ToInt32(Encoding.ASCII.GetString(d, 4, 4), 16) + " Hz, " + Convert.ToInt32(Encoding.ASCII.GetString(d, 8, 4), 16) + " ms");
+                return NoReply;
+            }
+            byte[] shown = lcdLines(lcdCommand(d));
+            if (shown != null)
+                return shown;
             if (d[0] == 0x01 && d[1] == 0x2A && d.Length > 2)
                 return lcdReply(d);
-            if (d[0] == 0x70 && d[1] == 0x00)
-                return new byte[6];
             if (d[0] == 0x03 && d[1] == 0x00)
             {
                 s.Event(KeyEvent("5"));
@@ -99,6 +129,56 @@ namespace Reader
                 r[7 + 2 * i] = (byte)model[i];
             r[r.Length - 1] = 0x03;
             return r;
+        }
+
+        /// <summary>
+        /// The hex digits an L100 LCD command was built from: the code builds each as one hex
+        /// string, and a string of an odd length arrives with a 0 digit put before it, which is
+        /// dropped here.
+        /// </summary>
+        private static string lcdCommand(byte[] d)
+        {
+            string hex = BitConverter.ToString(d).Replace("-", "");
+            return hex.StartsWith("0012A") || hex.StartsWith("0700001") ? hex.Substring(1) : hex;
+        }
+
+        /// <summary>
+        /// The text lines: 2A 7B line and text shows a message, 2A 49 prompt number and text saves
+        /// a prompt, 2A 69 line, 0 and prompt number shows a saved one (NAK when none was saved
+        /// under that number), 70 00 01 and a line clears it (05: all lines). Lines are sent from
+        /// 0. ACK first when done; null for any other command.
+        /// </summary>
+        private byte[] lcdLines(string command)
+        {
+            byte[] done = { ACK, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            if (command.StartsWith("012A7B") && command.Length > 7)
+            {
+                Log("L100 line " + (command[6] - '0' + 1) + ": " + Encoding.ASCII.GetString(Hex(command.Substring(7))));
+                return done;
+            }
+            if (command.StartsWith("012A49") && command.Length > 7)
+            {
+                lock (prompts)
+                    prompts.Add(command.Substring(6));
+                return done;
+            }
+            if (command.StartsWith("012A69") && command.Length > 8)
+            {
+                string number = command.Substring(8);
+                string saved;
+                lock (prompts)
+                    saved = prompts.FindLast(p => p.StartsWith(number) && p.Length > number.Length && (p.Length - number.Length) % 2 == 0);
+                if (saved == null)
+                    return new byte[] { NAK, NEO2_FAILED, CODE_NOT_FOUND };
+                Log("L100 line " + (command[6] - '0' + 1) + ": " + Encoding.ASCII.GetString(Hex(saved.Substring(number.Length))));
+                return done;
+            }
+            if (command.StartsWith("700001"))
+            {
+                Log(command.Length == 7 ? "L100 line " + (command[6] - '0' + 1) + " cleared" : "L100 lines cleared");
+                return new byte[6];
+            }
+            return null;
         }
 
         /// <summary>ACK first; the backlight kept by 2A 61 comes back at offset 5 for 2A 60; images get their status at offset 7.</summary>

@@ -25,6 +25,12 @@ namespace Reader
         /// <summary>Answers one request: the reply DATA, or null when the request is not its own.</summary>
         internal delegate byte[] Handler(Session session, byte[] data);
 
+        /// <summary>
+        /// The answer of a handler whose request is sent without waiting: no frame goes back, as
+        /// the library takes a frame that no command waits for as data the reader sent unasked.
+        /// </summary>
+        internal static readonly byte[] NoReply = new byte[0];
+
         private readonly IPAddress address;
         private readonly int port;
         private readonly Dictionary<int, Handler> handlers = new Dictionary<int, Handler>();
@@ -334,7 +340,8 @@ namespace Reader
                     events.Clear();
                     statuses.Clear();
                     byte[] reply = device.Answer(this, frame[10], frame[11], data);
-                    Write(Envelope.Build(frame[10], 0x00, reply));
+                    if (reply != Device.NoReply)
+                        Write(Envelope.Build(frame[10], 0x00, reply));
                     for (int i = 0; i < events.Count; i++)
                     {
                         Thread.Sleep(300);
