@@ -73,5 +73,17 @@ namespace Tests
                 Assert.Equal(Success, pad.lcd_displayPrompt(123, 3));
             }
         }
+
+        [Fact]
+        public void UnknownCommandGetsTheReadersError()
+        {
+            using (new FacadeReader(ReaderFixture.RandomAddress()))
+            {
+                byte[] response = null;
+                string command = Common.getHexStringFromBytes(Common.grsiP2Command(0x29, 0x00, null));
+                Assert.Equal(Success, IDT_Device.SharedController.device_sendDataCommand_ext(command, false, ref response, 3000, false, ""));
+                Assert.Equal(new byte[] { 0x0A, 0x03 }, response);
+            }
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace Reader
         internal const byte NEO2_FAILED = 0x0A;
         internal const byte CODE_BAD_DATA = 0x01;
         internal const byte CODE_NOT_FOUND = 0x02;
+        internal const byte CODE_UNKNOWN_COMMAND = 0x03;
 
         private static readonly byte[] NFC_TAG_UID = { 0x04, 0x5A, 0x21, 0x6B, 0x2C, 0x51, 0x80 };
 

@@ -15,6 +15,7 @@ namespace Reader
     /// <summary>
     /// A reader on a TCP port: one thread a client, every request answered by the handler of its
     /// (command, sub-command), RAW_DATA requests by the first raw handler that knows the content.
+    /// A request no handler knows is logged and answered with the error status NEO2_FAILED.
     /// </summary>
     public partial class Device
     {
@@ -156,10 +157,11 @@ namespace Reader
                 if (r != null)
                     return r;
             }
-            return Success(cmd, sub);
+            Log("unknown command " + cmd.ToString("X2") + "/" + sub.ToString("X2") + " with " + data.Length + " bytes of data");
+            return new byte[] { NEO2_FAILED, CODE_UNKNOWN_COMMAND };
         }
 
-        /// <summary>The plain success answer to a request not told apart: a status byte 0 among zeros.</summary>
+        /// <summary>The plain success answer: a status byte 0 among zeros.</summary>
         internal static byte[] Success(byte cmd, byte sub)
         {
             return new byte[32];
