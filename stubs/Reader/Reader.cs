@@ -15,6 +15,7 @@ namespace Reader
     /// <summary>
     /// A reader on a TCP port: one thread a client, every request answered by the handler of its
     /// (command, sub-command), RAW_DATA requests by the first raw handler that knows the content.
+    /// A request no handler knows is logged and answered with the error status NEO2_FAILED.
     /// </summary>
     public partial class Device
     {
@@ -24,6 +25,12 @@ namespace Reader
 
         /// <summary>Answers one request: the reply DATA, or null when the request is not its own.</summary>
         internal delegate byte[] Handler(Session session, byte[] data);
+
+        /// <summary>
+        /// The answer of a handler whose request is sent without waiting: no frame goes back, as
+        /// the library takes a frame that no command waits for as data the reader sent unasked.
+        /// </summary>
+        internal static readonly byte[] NoReply = new byte[0];
 
         private readonly IPAddress address;
         private readonly int port;
@@ -154,13 +161,20 @@ namespace Reader
                 if (r != null)
                     return r;
             }
-            return Success(cmd, sub);
+            Log("unknown command " + cmd.ToString("X2") + "/" + sub.ToString("X2") + " with " + data.Length + " bytes of data");
+            return new byte[] { NEO2_FAILED, CODE_UNKNOWN_COMMAND };
         }
 
-        /// <summary>The plain success answer to a request not told apart: a status byte 0 among zeros.</summary>
+        /// <summary>The plain success answer: a status byte 0 among zeros.</summary>
         internal static byte[] Success(byte cmd, byte sub)
         {
             return new byte[32];
+        }
+
+        /// <summary>A line of the reader's own log, on its console.</summary>
+        internal static void Log(string what)
+        {
+            Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + what);
         }
 
         /// <summary>Joins byte arrays, ASCII strings and single bytes into one array.</summary>
@@ -332,7 +346,8 @@ namespace Reader
                     events.Clear();
                     statuses.Clear();
                     byte[] reply = device.Answer(this, frame[10], frame[11], data);
-                    Write(Envelope.Build(frame[10], 0x00, reply));
+                    if (reply != Device.NoReply)
+                        Write(Envelope.Build(frame[10], 0x00, reply));
                     for (int i = 0; i < events.Count; i++)
                     {
                         Thread.Sleep(300);
