@@ -68,8 +68,6 @@ namespace Reader
 
             On(0x04, 0x24, (s, d) => { KeepAid(d); return new byte[12]; });
             On(0x04, 0x34, (s, d) => Cat(new byte[10], AidGroups()));
-            On(0x04, 0x20, (s, d) => { Keep("group:" + BitConverter.ToString(d), d); return new byte[10]; });
-            On(0x04, 0x2C, (s, d) => { ForgetAll("aid:", "group:"); return new byte[10]; });
             On(0x82, 0x0B, tap);
 
             On(0xDF, 0xF2, (s, d) => { Keep("bluetooth", d); return new byte[8]; });
@@ -77,15 +75,6 @@ namespace Reader
             On(0xDF, 0xF4, (s, d) => Kept("swipeAndDone", new byte[3]));
             On(0xEE, 0x08, (s, d) => { Keep("whitelist", new byte[0]); return new byte[8]; });
             On(0x02, 0x08, (s, d) => Kept("whitelist", null) is byte[] w && w.Length > 0 ? new byte[8] : new byte[] { NEO2_FAILED, 0x00, NEO2_FAILED, CODE_NOT_FOUND, 0x00 });
-        }
-
-        /// <summary>Drops what set commands kept under keys with these beginnings.</summary>
-        private void ForgetAll(params string[] beginnings)
-        {
-            lock (Store)
-                foreach (string key in new List<string>(Store.Keys))
-                    if (Array.Exists(beginnings, b => key.StartsWith(b)))
-                        Store.Remove(key);
         }
 
         /// <summary>[x, status 0, y, length (little-endian), data] as the NEO II device information reads it.</summary>
