@@ -43,7 +43,7 @@ namespace Tests
                 lcdItem item = null;
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_createScreen("pay", ref screenID, ""));
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_addText("pay", "t1", 1, 5, 5, 50, 20, 1, new byte[] { 0xFF, 0xFF, 0xFF }, "hello", ref item, ""));
-                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_addButton("pay", "b1", 1, 1, 5, 40, "OK", ref item, null, ""));
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_addButton("pay", "b1", 3, 1, 5, 40, "OK", ref item, null, ""));
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_updatePosition("pay", "t1", 1, 7, 9, ""));
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, neo2.lcd_showScreen("pay", ""));
 

@@ -25,7 +25,7 @@ namespace Tests
                 string pressed = null;
                 ManualResetEvent press = new ManualResetEvent(false);
                 Assert.Equal(Success, neo2.lcd_createScreen("pay", ref id, ""));
-                Assert.Equal(Success, neo2.lcd_addButton("pay", "ok", 3, 1, 10, 20, "OK", ref item,
+                Assert.Equal(Success, neo2.lcd_addButton("pay", "ok", 2, 1, 10, 20, "OK", ref item,
                     (type, screenID, objectID, screen, button, isLongPress, ip) => { pressed = screen + "/" + button; press.Set(); }, ""));
                 Assert.Equal(Success, neo2.lcd_showScreen("pay", ""));
                 Assert.True(press.WaitOne(3000));

@@ -561,7 +561,7 @@ namespace NEO2_lcd
 
             // The button type goes through unchanged as the item type. Whether a callback is given
             // for the type is not checked before forwarding.
-            return classDict(ip).lcd_addItem(screenName, buttonName, type, alignment, xCord, yCord, 0, 0, 0, null, label, ref returnItem, callback, ip, null, null, comm);
+            return classDict(ip).lcd_addItem(screenName, buttonName, type, alignment, xCord, yCord, 0, 0, 0, new byte[4], label, ref returnItem, callback, ip, null, null, comm);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Reader
             }
         }
 
-        private const byte LCD_TYPE_BUTTON = 0;
+        private const byte LCD_TYPE_BUTTON = 2;
         private const byte LCD_CLASS = 0xD2;
         private const byte BUTTON_EVENT = 0x01;
         /// <summary>Where lcd_getActiveScreen reads the status; the name runs from [4] to the end of the reply.</summary>
@@ -104,6 +104,21 @@ namespace Reader
                 string name = CString(d, Encoding.UTF8.GetByteCount(screen) + 1);
                 lock (screens)
                     return objects.Exists(o => o.Screen == screen && o.Name == name) ? new byte[4] : new byte[] { 0x00, 0x00, NEO2_FAILED, 0x00 };
+            });
+            On(0xD1, 0x01, (s, d) =>
+            {
+                string screen = CString(d, 0);
+                string name = CString(d, Encoding.UTF8.GetByteCount(screen) + 1);
+                int i = Encoding.UTF8.GetByteCount(screen) + Encoding.UTF8.GetByteCount(name) + 4;
+                lock (screens)
+                {
+                    ScreenObject o = objects.Find(x => x.Screen == screen && x.Name == name);
+                    if (o == null || i + 3 >= d.Length)
+                        return new byte[] { 0x00, NEO2_FAILED, CODE_NOT_FOUND, 0x00 };
+                    o.X = (ushort)(d[i] | d[i + 1] << 8);
+                    o.Y = (ushort)(d[i + 2] | d[i + 3] << 8);
+                }
+                return new byte[4];
             });
             On(0xD1, 0x02, (s, d) =>
             {
@@ -299,10 +314,10 @@ namespace Reader
             }
         }
 
-        /// <summary>The types lcd_addButton sends (1 to 4).</summary>
+        /// <summary>The object types that are buttons: generic, cancel, enter and text-only (2 to 5).</summary>
         private static bool isButton(byte type)
         {
-            return type >= 1 && type <= 4;
+            return type >= 2 && type <= 5;
         }
 
         /// <summary>The NUL-ended UTF-8 string at an offset.</summary>
