@@ -75,9 +75,11 @@ namespace Reader
             return nga;
         }
 
-        /// <summary>The swiped card with the tracks of the kept track mask (bit 0 track 1, bit 1 track 2; the card has no track 3).</summary>
+        /// <summary>The swiped card with the tracks of the kept track mask (bit 0 track 1, bit 1 track 2; the card has no track 3; 0 is all tracks).</summary>
         private static byte[] swipe(byte tracks)
         {
+            if (tracks == 0)
+                tracks = 7;
             return MsrEvent((tracks & 1) != 0 ? "%B" + MsrPan + "^TEST/CARD THREE^2909101000000000000000?" : "",
                 (tracks & 2) != 0 ? ";" + MsrPan + "=29091010000000000000?" : "");
         }
