@@ -94,6 +94,7 @@ namespace Tests
             }
             finally
             {
+                GC.KeepAlive(peer);
                 Profile.closeAllDevices();
                 listener.Stop();
             }
