@@ -781,7 +781,6 @@ namespace IDTechSDK
             waitingForData = false;
             stopTimers();
         }
-        /// <summary>Closes and reopens the connection.</summary>
         /// <summary>Reopens a USB HID connection; a serial or IP connection has no USB link to reset.</summary>
         public void resetUSB()
         {
