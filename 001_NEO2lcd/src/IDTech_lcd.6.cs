@@ -157,7 +157,7 @@ namespace NEO2_lcd
                 // req[payload 1st pair] - req[payload last pair]
                 for (int rdata_index = Constants.START_WITH_INDEX_0 + 7 + headerLen; 
                     rdata_index < Constants.NUM_OF_SCREENS_1 + limit + 7 + headerLen; 
-                    rdata_index += Constants.LENGTH_OF_1_SCREEN + 2)
+                    rdata_index += Constants.NUM_OF_SCREENS_1)
                 {
                     // Each entry needs two ID bytes, so the loop stops if fewer than two remain
                     // rather than reading past the buffer.
@@ -285,7 +285,7 @@ namespace NEO2_lcd
 
                 for (int rdata_index = Constants.START_WITH_INDEX_0 + 7 + headerLen; 
                     rdata_index < Constants.NUM_OF_SCREENS_1 + limit + 7 + headerLen; 
-                    rdata_index += Constants.LENGTH_OF_1_SCREEN + 2)
+                    rdata_index += Constants.NUM_OF_SCREENS_1)
                 {
                     if (rdata_index + 1 >= rData.Length)
                     {
