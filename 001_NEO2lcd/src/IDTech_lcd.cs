@@ -163,7 +163,7 @@ namespace NEO2_lcd
 
                 // On a failed status the pending wait for more data is cancelled before returning,
                 // so no later packet is taken as this event.
-                if (response.Length > Common.CMDRSP_OFFSET + 3 && response[Common.CMDRSP_OFFSET] != Common.SUCCESS)
+                if (response.Length > Common.CMDRSP_OFFSET + 3 && response[Common.CMDRSP_OFFSET + offset] != Common.SUCCESS)
                 {
                     IDTechComm.cancelWaitForAdditionalData("");
                     return Common.getIDGError(response[Common.RSP_OFFSET], response[Common.CMDRSP_OFFSET + offset]);
@@ -279,10 +279,10 @@ namespace NEO2_lcd
                 if (response.Length > Common.CMDRSP_OFFSET + 4)
                 {
                     // The clone ID is big-endian in the two bytes after the status byte, e.g. 0x01
-                    // 0x2C gives 1*256 + 44 = 300. It is read without the echo offset and only
+                    // 0x2C gives 1*256 + 44 = 300. It is read after the echo offset and only
                     // when more than CMDRSP_OFFSET + 4 bytes came back, otherwise cloneID keeps
                     // the caller's value.
-                    cloneID = (ushort)((response[Common.CMDRSP_OFFSET + 1] * 256) + response[Common.CMDRSP_OFFSET + 2]);
+                    cloneID = (ushort)((response[Common.CMDRSP_OFFSET + offset + 1] * 256) + response[Common.CMDRSP_OFFSET + offset + 2]);
                 }
                 rc = RETURN_CODE.EXC_SUCCESS;
                 return rc;
@@ -390,7 +390,7 @@ namespace NEO2_lcd
             System.Array.Copy(conversion, data, conversion.Length);
             // The type byte goes right after the name's terminator, in the last byte of the
             // buffer: name, 0, type.
-            data[dataLength - 2] = (byte)type;
+            data[dataLength - 1] = (byte)type;
             cmd = Common.grsiP2Command((byte)0xEF, (byte)0xA8, data);
 
             if (cmd.Length >= Common.PACKET_MIN)

@@ -163,7 +163,7 @@ namespace Reader
             });
             On(0xE9, 0x80, (s, d) => shown("line 0: " + Encoding.ASCII.GetString(d), 4));
             On(0xE9, 0xA0, (s, d) => shown("line 1: " + Encoding.ASCII.GetString(d), 4));
-            On(0xEF, 0xA8, (s, d) => shown("playing " + CString(d, 0) + ", audio type " + d[d.Length - 2], 6));
+            On(0xEF, 0xA8, (s, d) => shown("playing " + CString(d, 0) + ", audio type " + d[d.Length - 1], 6));
             On(0x02, 0x02, (s, d) => shown("audio stopped", 10));
             On(0xEF, 0xA9, (s, d) => shown("screen saver " + CString(d, 0), 6));
             On(0x0F, 0x05, (s, d) => shown("QR scan started", 10));
