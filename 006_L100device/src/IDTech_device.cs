@@ -25,12 +25,12 @@ namespace L100_device
 			// starts at byte 10.
 			if (array[3] != 1 || array.Length < 12)
 			{
-				// Short replies of 7 or 8 bytes carry a status code in bytes 7 and 8, big-endian.
+				// Short replies of 7 or 8 bytes carry a status code in their last two bytes, big-endian.
 				if (array.Length == 7 || array.Length == 8)
 				{
-					if (array[6] == 0)
+					if (array[array.Length - 3] == 0)
 					{
-						return (RETURN_CODE)((array[7] << 8) + array[8]);
+						return (RETURN_CODE)((array[array.Length - 2] << 8) + array[array.Length - 1]);
 					}
 				}
 				if (array.Length == 9 && array[7] == 1)
@@ -83,9 +83,9 @@ namespace L100_device
 			{
 				if (array.Length == 7 || array.Length == 8)
 				{
-					if (array[6] == 0)
+					if (array[array.Length - 3] == 0)
 					{
-						return (RETURN_CODE)((array[7] << 8) + array[8]);
+						return (RETURN_CODE)((array[array.Length - 2] << 8) + array[array.Length - 1]);
 					}
 				}
 				return RETURN_CODE.RETURN_CODE_UNKNOWN_ERROR;
@@ -116,15 +116,15 @@ namespace L100_device
 			string[] array2 = array;
 			foreach (string text in array2)
 			{
-				if (text.StartsWith("02"))
+				if (text.StartsWith("02") || text.StartsWith("03"))
 				{
 					num += 1;
 				}
 			}
 			flag = true;
 			num2 = 0;
-			// Lines starting with "03" are only counted when no "02" lines exist, so a file mixing
-			// both gets fewer slots than the fill loop writes into.
+			// Lines starting with "02" and "03" are both counted above, so this pass finds
+			// nothing new when either kind exists.
 			if (num == 0)
 			{
 				array2 = array;
