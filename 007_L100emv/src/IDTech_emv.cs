@@ -1257,7 +1257,10 @@ namespace L100_emv
 			byte[] packetToSend = new byte[3068];
 			byte[] packetReceived = new byte[3072];
 			if (packetToSend.Length < 3076)
+			{
+				Profile.resumeListen(currentComm);
 				return RETURN_CODE.L100_EMV_READER_ERROR;
+			}
 			Common.pause(1);
 			RETURN_CODE rtn = IDTechComm.sendCommand(packetToSend, ref packetReceived, true, "");
 
@@ -1408,7 +1411,7 @@ namespace L100_emv
 			string value;
 			if (!dicT.TryGetValue(Constants.tagAmount, out value))
 			{
-				string[] amount_parts = amount.ToString().Split(amountSeperator);
+				string[] amount_parts = amount.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(amountSeperator);
 				char[] amount_part1 = new char[0];
 				if (amount_parts.Length == 2)
 				{
@@ -1430,7 +1433,7 @@ namespace L100_emv
 					amount_part2[index] = amount_part1[index];
 				}
 
-				var amount_sendBuffer = new char[6];
+				var amount_sendBuffer = new char[12];
 				for (int index= 0; index < amount_sendBuffer.Length; index++)
 				{
 					amount_sendBuffer[index] = '0';
@@ -1438,17 +1441,17 @@ namespace L100_emv
 				int x = 0;
 				for (x = 0; x < amount_decimals.Length; x++)
 				{
-					amount_sendBuffer[x + 6 - amount_decimals.Length - amount_part2.Length] = amount_decimals[x];
+					amount_sendBuffer[x + 12 - amount_decimals.Length - amount_part2.Length] = amount_decimals[x];
 				}
 				for (x = 0; x < amount_part2.Length; x++)
 				{
-					amount_sendBuffer[x + 6 - amount_part2.Length] = amount_part2[x];
+					amount_sendBuffer[x + 12 - amount_part2.Length] = amount_part2[x];
 				}
 				dicT.Add(Constants.tagAmount, new string(amount_sendBuffer));
 			}
 			if (!dicT.TryGetValue(Constants.tagOtherAmount, out value))
 			{
-				string[] amount_parts = amtOther.ToString().Split(amountSeperator);
+				string[] amount_parts = amtOther.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(amountSeperator);
 				char[] amount_part1 = new char[0];
 				if (amount_parts.Length == 2)
 				{
@@ -1470,7 +1473,7 @@ namespace L100_emv
 					amount_part2[index] = amount_part1[index];
 				}
 
-				var amount_sendBuffer = new char[6];
+				var amount_sendBuffer = new char[12];
 				for (int index = 0; index < amount_sendBuffer.Length; index++)
 				{
 					amount_sendBuffer[index] = '0';
@@ -1478,11 +1481,11 @@ namespace L100_emv
 				int x = 0;
 				for (x = 0; x < amount_decimals.Length; x++)
 				{
-					amount_sendBuffer[x + 6 - amount_decimals.Length - amount_part2.Length] = amount_decimals[x];
+					amount_sendBuffer[x + 12 - amount_decimals.Length - amount_part2.Length] = amount_decimals[x];
 				}
 				for (x = 0; x < amount_part2.Length; x++)
 				{
-					amount_sendBuffer[x + 6 - amount_part2.Length] = amount_part2[x];
+					amount_sendBuffer[x + 12 - amount_part2.Length] = amount_part2[x];
 				}
 
 				dicT.Add(Constants.tagOtherAmount, new string(amount_sendBuffer));
@@ -1493,7 +1496,17 @@ namespace L100_emv
 			}
 			byte[] tlv = Common.encodeTags(dicT);
 			if (packetToSend.Length < 3588)
+			{
+				if (c != null)
+				{
+					c.processingEMV = false;
+				}
+				if (comm != null)
+				{
+					comm.emvEvent = false;
+				}
 				return RETURN_CODE.L100_EMV_READER_ERROR;
+			}
 			IDTechComm.waitForAdditionalData(true, "");
 			RETURN_CODE rtn = IDTechComm.sendCommand(packetToSend, ref packetReceived, true, "");
 			if (rtn != RETURN_CODE.EMV_SUCCESS)
@@ -1556,7 +1569,17 @@ namespace L100_emv
 			var amountSeperator = new char[] { '.' };
 			byte[] tlv = Common.encodeTags(dicT);
 			if (packetToSend.Length < 3660)
+			{
+				if (c != null)
+				{
+					c.processingEMV = false;
+				}
+				if (comm != null)
+				{
+					comm.emvEvent = false;
+				}
 				return RETURN_CODE.L100_EMV_READER_ERROR;
+			}
 			IDTechComm.waitForAdditionalData(true, "");
 			RETURN_CODE rtn = IDTechComm.sendCommand(packetToSend, ref packetReceived, true, "");
 			if (rtn != RETURN_CODE.EMV_SUCCESS)
@@ -1737,7 +1760,17 @@ namespace L100_emv
 			byte[] packet = Common.getByteArray(Constants.startPrefixSAFAuthenticateVP8800 
 				+ strKey + strTimeout + Common.getHexStringFromBytes(updatedTLV));
 			if (packetToSend.Length < 3848)
+			{
+				if (comm != null)
+				{
+					comm.processingEMV = false;
+				}
+				if (currentComm != null)
+				{
+					currentComm.emvEvent = false;
+				}
 				return RETURN_CODE.L100_EMV_READER_ERROR;
+			}
 			IDTechComm c = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "");
 			bool a = c.pauseEMVListen();
 			IDTechComm.waitForAdditionalData(true, "");
@@ -1747,6 +1780,10 @@ namespace L100_emv
 				if(comm != null)
 				{
 					comm.processingEMV = false;
+				}
+				if (currentComm != null)
+				{
+					currentComm.emvEvent = false;
 				}
 				Profile.resumeListen(currentComm);
 				return rtn;
