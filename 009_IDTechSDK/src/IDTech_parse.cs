@@ -3363,7 +3363,8 @@ namespace IDTechSDK {
                     cData.iccPresent = 0x01;
                     cData.captureEncryptType = CAPTURE_ENCRYPT_TYPE.ENHANCED;
                     cData.emv_encryptedTags = null;
-                    Array.Clear(cData.emv_unencryptedTags, 0, cData.emv_unencryptedTags.Length);
+                    if (cData.emv_unencryptedTags != null)
+                        Array.Clear(cData.emv_unencryptedTags, 0, cData.emv_unencryptedTags.Length);
                     cData.emv_unencryptedTags = Common.encodeTagsNoSort(dictF);
                     dictF.Clear();
                     dictUN.Clear();
