@@ -60,9 +60,9 @@ namespace L100_pin
             {
                 // These Length tests only match if sendCommand hands back an array sized to the
                 // reply. The 256-byte array allocated above never has a length of 2 to 5.
-                if ((bytes.Length == 2 || bytes.Length == 4) && (bytes[1] == 0x00))
+                if ((bytes.Length == 4) && (bytes[1] == 0x00))
                     return (RETURN_CODE)((bytes[2] << 8) + (bytes[3]) + 65536);
-                if ((bytes.Length == 3 || bytes.Length == 5) && (bytes[2] == 0x00))
+                if ((bytes.Length == 5) && (bytes[2] == 0x00))
                     return (RETURN_CODE)((bytes[3] << 8) + (bytes[4]) + 65536);
 
                 if (bytes.Length == 2 && bytes[1] == 0x0F)
@@ -103,7 +103,7 @@ namespace L100_pin
 
             // A firmware version ending in "S" selects the 16-byte signature buffer (01 to 10).
             // Any other version gets the longer buffer that runs from 01 up to FA.
-            bool isL100V2 = comm.firmwareVersion.EndsWith("S");
+            bool isL100V2 = comm.firmwareVersion != null && comm.firmwareVersion.EndsWith("S");
 
             switch (messageID)
             {
