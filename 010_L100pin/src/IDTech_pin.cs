@@ -74,17 +74,17 @@ namespace L100_pin
                 return retVal;
             }
 
-            if (result[1] != 0)
+            if (result.Length == 1 || result[1] != 0)
             {
                 if (result.Length == 2 || result.Length == 3)
                 {
-                    if (result[2] == 0x4D)
+                    if (result.Length == 3 && result[2] == 0x4D)
                         return (RETURN_CODE)((result[0] << 8) + result[1]);
                 }
                 if (result.Length == 1 && result[0] == 0x4F)
                 {
-                    // A single 0x4F status is mapped into the 0x1000 range by adding result[1].
-                    return (RETURN_CODE)((result[1] + 0x1000));
+                    // A single 0x4F status is mapped into the 0x1000 range by adding result[0].
+                    return (RETURN_CODE)((result[0] + 0x1000));
                 }
                 return RETURN_CODE.RETURN_CODE_RESPONSE_PARSING_FAILURE;
             }
