@@ -57,8 +57,8 @@ namespace NEO2_ctls
         // Builds the 9F02 digit string from the amount's decimal text only when the caller's tags
         // do not already supply it. Char 46 is '.', and 48 is '0'. For example, amount 12.5 with
         // exponent 2 splits into "12" and "5". The fraction is right-padded to "50" and cut to
-        // exponent digits, and the whole part is placed left of it, giving "001250".
-        string[] splitWhole = amount.ToString().Split(charDelimiter);
+        // exponent digits, and the whole part is placed left of it, giving "000000001250".
+        string[] splitWhole = amount.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(charDelimiter);
         char[] wholePlace = new char[0];
         if (splitWhole.Length == 2)
         {
@@ -79,7 +79,7 @@ namespace NEO2_ctls
         {
           numericCurrency[i] = wholePlace[i];
         }
-        char[] newString = new char[6];
+        char[] newString = new char[12];
         for (int i = 0; i < newString.Length; i += 1)
         {
           newString[i] = (char)48;
@@ -87,13 +87,13 @@ namespace NEO2_ctls
         int index = 0;
         // The whole part ends right where the fraction digits begin, so the two loops fill
         // newString from the right with no overlap.
-        int decIndex = 6 - decimalPlace.Length - numericCurrency.Length;
+        int decIndex = 12 - decimalPlace.Length - numericCurrency.Length;
         while (index < decimalPlace.Length)
         {
           newString[decIndex++] = decimalPlace[index++];
         }
         index = 0;
-        decIndex = 6 - numericCurrency.Length;
+        decIndex = 12 - numericCurrency.Length;
         while (index < numericCurrency.Length)
         {
           newString[decIndex++] = numericCurrency[index++];
@@ -103,7 +103,7 @@ namespace NEO2_ctls
       if (!strTags.TryGetValue("9F03", out dataType))
       {
         // Same layout as 9F02, applied to the other amount.
-        string[] splitOther = amtOther.ToString().Split(charDelimiter);
+        string[] splitOther = amtOther.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(charDelimiter);
         char[] otherPlace = new char[0];
         if (splitOther.Length == 2)
         {
@@ -124,30 +124,30 @@ namespace NEO2_ctls
         {
           numericOther[i] = otherPlace[i];
         }
-        char[] newString = new char[6];
+        char[] newString = new char[12];
         for (int i = 0; i < newString.Length; i += 1)
         {
           newString[i] = (char)48;
         }
         int index = 0;
-        int decIndex = 6 - decimalPlace.Length - numericOther.Length;
+        int decIndex = 12 - decimalPlace.Length - numericOther.Length;
         while (index < decimalPlace.Length)
         {
           newString[decIndex++] = decimalPlace[index++];
         }
         index = 0;
-        decIndex = 6 - numericOther.Length;
+        decIndex = 12 - numericOther.Length;
         while (index < numericOther.Length)
         {
           newString[decIndex++] = numericOther[index++];
         }
         strTags.Add("9F03", new string(newString));
       }
-      // A caller-supplied 9A03 tag takes precedence over the type argument, which is written as
+      // A caller-supplied 9C tag takes precedence over the type argument, which is written as
       // two hex digits.
-      if (!strTags.TryGetValue("9A03", out dataType))
+      if (!strTags.TryGetValue("9C", out dataType))
       {
-        strTags.Add("9A03", type.ToString("X2"));
+        strTags.Add("9C", type.ToString("X2"));
       }
       IDTechComm curComm;
       curComm = Profile.getComm(IDT_Device.getDeviceType(), IDT_Device.getConnectionType());
