@@ -22,10 +22,9 @@ namespace NEO2_emv
         {
             IDTechSDK.IDTechComm.setFastEMV(isFastEMV);
             IDTechSDK.IDTechComm comm = IDTechSDK.IDTechComm.currentComm();
-            comm.clearAllCallbacks();
-
             if (comm != null)
             {
+                comm.clearAllCallbacks();
                 comm.emvEvent = true;
             }
             IDTechSDK.RETURN_CODE ret;
@@ -40,7 +39,7 @@ namespace NEO2_emv
             IDTechSDK.IDT_Device._forceOnline = forceOnline;
             IDTechSDK.IDT_Device._timeout = timeout;
 
-            string forceOnlineStr = (IDTechSDK.IDT_Device._allowFallback) ? "01" : "00";
+            string forceOnlineStr = (forceOnline) ? "01" : "00";
 
             IDTechSDK.IDTechComm _comm = IDTechSDK.Profile.getComm(IDTechSDK.IDT_Device.getDeviceType(), IDTechSDK.IDT_Device.getConnectionType());
             if (_comm != null)
@@ -254,10 +253,10 @@ namespace NEO2_emv
             }
             else
             {
-                totalLength = 3 + KSN.Length + 2 + PIN.Length;
+                totalLength = 3 + (KSN ?? new byte[0]).Length + 2 + PIN.Length;
                 tagsBuilder.Append(totalLength.ToString("X2") + "00");
                 tagsBuilder.Append(temp.ToString("X2"));
-                tagsBuilder.Append(KSN.Length.ToString("X2") + "00" + IDTechSDK.Common.getHexStringFromBytes(KSN));
+                tagsBuilder.Append((KSN ?? new byte[0]).Length.ToString("X2") + "00" + IDTechSDK.Common.getHexStringFromBytes(KSN ?? new byte[0]));
                 tagsBuilder.Append(PIN.Length.ToString("X2") + "00" + IDTechSDK.Common.getHexStringFromBytes(PIN));
             }
             cmd = IDTechSDK.Common.getByteArray(StringTable.ReadInternedString(302) + tagsBuilder.ToString());
@@ -296,8 +295,8 @@ namespace NEO2_emv
             }
 
             IDTechSDK.IDTechComm _comm = IDTechSDK.Profile.getComm(IDTechSDK.IDT_Device._deviceType, IDTechSDK.IDT_Device._connectionType);
-            // If no comm is found or injection is refused, the frame is written directly while the
-            // listener is paused, and 0 is returned either way.
+            // If injection is refused, the frame is written directly while the listener is
+            // paused. If no comm is found, nothing is sent. 0 is returned either way.
             if (_comm != null)
             {
                 if (_comm.injectEMVCommand(response))
@@ -306,6 +305,10 @@ namespace NEO2_emv
                 }
             }
 
+            if (_comm == null)
+            {
+                return (IDTechSDK.RETURN_CODE)(0);
+            }
             bool b = _comm.pauseEMVListen();
             _comm.usb_com_Write(response);
             IDTechSDK.IDT_Device.sendDataSentCallback(_comm.getDeviceType(), response, _comm.IP);
