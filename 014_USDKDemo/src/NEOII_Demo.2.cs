@@ -606,7 +606,17 @@ namespace USDKDemo
             byte[] outData = null;
             // Convert.ToByte parses the text as a decimal number, so the default "01" becomes
             // index 1.
-            RETURN_CODE rc = IDT_Device.SharedController.device_getDrlReaderRiskPara(Convert.ToByte(inputNumber), ref outData);
+            byte drlIndex;
+            try
+            {
+                drlIndex = Convert.ToByte(inputNumber);
+            }
+            catch
+            {
+                tbOutput.AppendText("Invalid value specified.  " + "\r\n");
+                return;
+            }
+            RETURN_CODE rc = IDT_Device.SharedController.device_getDrlReaderRiskPara(drlIndex, ref outData);
             if (rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 tbOutput.AppendText("Get DRL Reader Risk Parameters Successful: " + Common.getHexStringFromBytes(outData) + "\r\n");
