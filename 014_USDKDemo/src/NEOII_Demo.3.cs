@@ -1291,9 +1291,8 @@ namespace USDKDemo
         /// </summary>
         private void SymmetricRKI(int type)
         {
-            // This call passes an empty string where the other handlers pass the value from
-            // getIPValue().
-            RETURN_CODE rt = IDT_NEO2.SharedController.device_SymmetricRKI(type, "");
+            // This call passes the value from getIPValue(), as the other handlers do.
+            RETURN_CODE rt = IDT_NEO2.SharedController.device_SymmetricRKI(type, getIPValue());
 
             if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
