@@ -507,9 +507,14 @@ namespace USDKDemo
                 tbOutput.AppendText("Missing Required Parameters\r\n");
                 return;
             }
-            // Convert.ToInt32 throws FormatException on non-numeric line text and
-            // OverflowException beyond the Int32 range.
-            RETURN_CODE rt = IDT_NEO2.SharedController.lcd_displayMessage(Convert.ToInt32(tblcdLine.Text), tbLCDMessage.Text);
+            // Non-numeric line text or a value beyond the Int32 range is reported and not sent.
+            int lineNumber;
+            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
+            {
+                tbOutput.AppendText("Invalid Line Number\r\n");
+                return;
+            }
+            RETURN_CODE rt = IDT_NEO2.SharedController.lcd_displayMessage(lineNumber, tbLCDMessage.Text);
             if (rt == RETURN_CODE.SUCCESS)
             {
                 tbOutput.AppendText("Display Message Successful\r\n");
