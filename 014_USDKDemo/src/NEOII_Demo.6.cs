@@ -460,6 +460,7 @@ namespace USDKDemo
             catch
             {
                 tbOutput.AppendText("Invalid value entered\r\n");
+                return;
             }
 
             RETURN_CODE rt = IDT_L100.SharedController.device_setSleepModeTime(timeInMinutes);
