@@ -548,7 +548,7 @@ namespace USDKDemo
 		   
 		   private void addEthernet()
 		   {
-      	      if ((screenIDT.Text.Length == 0 || (xt.Text.Length == 0) || (yt.Text.Length == 0)))
+      	      if ((screenIDT.Text.Length == 0 || (alignmentT.Text.Length == 0) || (xt.Text.Length == 0) || (yt.Text.Length == 0)))
       	      {
       	          tbOutput.AppendText("Parameters not valid.\r\n");
       	          return;
