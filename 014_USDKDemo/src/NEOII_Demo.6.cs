@@ -284,9 +284,14 @@ namespace USDKDemo
                 return;
             }
 
-            // tblcdLine must hold an integer; only emptiness is checked here. The message text may
-            // be empty.
-            RETURN_CODE rt = IDT_L100.SharedController.lcd_displayMessage(Convert.ToInt32(tblcdLine.Text), tbLCDMessage.Text);
+            // The message text may be empty.
+            int lineNumber;
+            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
+            {
+                tbOutput.AppendText("Invalid Line Number\r\n");
+                return;
+            }
+            RETURN_CODE rt = IDT_L100.SharedController.lcd_displayMessage(lineNumber, tbLCDMessage.Text);
             if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 tbOutput.AppendText("Display Message Successful\r\n");
@@ -307,9 +312,15 @@ namespace USDKDemo
                 return;
             }
 
+            int lineNumber;
+            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
+            {
+                tbOutput.AppendText("Invalid Line Number\r\n");
+                return;
+            }
             // The prompt number goes first and the line number second, the reverse of the order
             // the boxes are checked in.
-            RETURN_CODE rt = IDT_L100.SharedController.lcd_displayPrompt(Convert.ToInt32(tbLCDPrompt.Text), Convert.ToInt32(tblcdLine.Text));
+            RETURN_CODE rt = IDT_L100.SharedController.lcd_displayPrompt(Convert.ToInt32(tbLCDPrompt.Text), lineNumber);
             if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 tbOutput.AppendText("Save Prompt Successful\r\n");
@@ -351,7 +362,13 @@ namespace USDKDemo
                 return;
             }
 
-            RETURN_CODE rt = IDT_L100.SharedController.lcd_clearDisplay(Convert.ToInt32(tblcdLine.Text));
+            int lineNumber;
+            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
+            {
+                tbOutput.AppendText("Invalid Line Number\r\n");
+                return;
+            }
+            RETURN_CODE rt = IDT_L100.SharedController.lcd_clearDisplay(lineNumber);
             if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 tbOutput.AppendText("Clear Line Number Successful\r\n");
