@@ -1672,10 +1672,10 @@ namespace L100_emv
 			}
 			else
 			{
-				dataLen = Constants.packetHeaderCPRExtraPINLen + KSN.Length + Constants.packetHeaderCPRExtraPINLen + PIN.Length;
+				dataLen = Constants.packetHeaderCPRExtraPINLen + (KSN ?? new byte[0]).Length + Constants.packetHeaderCPRExtraPINLen + PIN.Length;
 				send.Append(dataLen.ToString("X2") + Constants.cprParamDelimiter);
 				send.Append(iPinType.ToString("X2"));
-				send.Append(KSN.Length.ToString("X2") + Constants.cprParamDelimiter + Common.getHexStringFromBytes(KSN));
+				send.Append((KSN ?? new byte[0]).Length.ToString("X2") + Constants.cprParamDelimiter + Common.getHexStringFromBytes(KSN));
 				send.Append(PIN.Length.ToString("X2") + Constants.cprParamDelimiter + Common.getHexStringFromBytes(PIN));
 			}
 
