@@ -56,6 +56,21 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData("Start CTLS Transaction Successful", "ctlsAmt", "10000.00", "Start CTLS Trans")]
+        [InlineData("Invalid Line Number", "tblcdLine", "one", "Display Message")]
+        public void TextOfABoxIsTakenOrRefusedWithoutFailingTheCommand(string expected, string box, string text, string label)
+        {
+            using (NEOII_Demo form = new NEOII_Demo())
+            {
+                ((TextBox)field(form, box)).Text = text;
+                typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
+                typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(find(((TreeView)field(form, "tvCommands")).Nodes, label)) });
+                typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Contains(expected, ((TextBox)field(form, "tbOutput")).Text);
+            }
+        }
+
         [Fact]
         public void EmvTransactionIsAuthenticatedOnceThenCompleted()
         {
