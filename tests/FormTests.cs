@@ -34,11 +34,11 @@ namespace Tests
         static List<string> DispatchedLabels()
         {
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "USDKDemo", "src", "NEOII_Demo.3.cs")))
+            while (!File.Exists(Path.Combine(dir.FullName, "USDKDemo", "src", "NEOII_Demo.CommandDispatch.cs")))
             {
                 dir = dir.Parent;
             }
-            string source = File.ReadAllText(Path.Combine(dir.FullName, "USDKDemo", "src", "NEOII_Demo.3.cs"));
+            string source = File.ReadAllText(Path.Combine(dir.FullName, "USDKDemo", "src", "NEOII_Demo.CommandDispatch.cs"));
             source = source.Substring(source.IndexOf("void btnExecuteCommand_Click"));
             source = source.Substring(0, source.IndexOf("void RKIPKI"));
             return Regex.Matches(source, "command\\.Equals\\(\"([^\"]*)\"\\)").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
