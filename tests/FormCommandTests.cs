@@ -15,31 +15,31 @@ namespace Tests
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         [Theory]
-        [InlineData("Get White List Executed Successful", "Get White List ")]              // J01
-        [InlineData("Start EMV Transaction Successful", "Start EMV Trans")]                 // J02
-        [InlineData("Enable Passthrough Successful", "Enable ICC Passthrough")]            // J03
-        [InlineData("Get ICC Reader Status Successful: card seated, powered", "Power On ICC", "Get ICC Reader Status")] // J03
-        [InlineData("Cancel CTLS Transaction Successful", "Cancel CTLS Trans")]             // J04
-        [InlineData("Burst Mode On Successful", "Burst Mode On")]                           // J04
-        [InlineData("Retrieve CTLS AID Successful", "Retrieve AID ")]                       // J05a
-        [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]          // J05b
-        [InlineData("Reset Config Group Successful", "Reset Config Group")]                 // J05c
-        [InlineData("Save CAPK Successful", "Save CAPK")]                                   // J05d
-        [InlineData("Get Terminal Config Successful: 3C", "Set Config #3", "Get Terminal Config")] // J05b
-        [InlineData("Kernel Version Successful: ", "Kernel Version")]                      // J02
-        [InlineData("Cancel PIN Entry  successful", "Cancel PIN Entry")]                    // J06
-        [InlineData("Get Active Screen Successful.", "Get Active Screen")]                  // J07
-        [InlineData("Stop Audio Success", "Stop Audio")]                                    // J08
-        [InlineData("Firmware Version Successful: ", "Firmware Version")]                  // J09
-        [InlineData("Get RT1050 Firmware Version Successful: RT1050", "Get RT1050 Firmware Version")] // J09
-        [InlineData("Turn Off Yellow LED Successful", "Turn Off Yellow LED")]               // J10
-        [InlineData("Get Wireless Work Mode Successful", "Get Wireless Work Mode")]         // J11
-        [InlineData("Send NEO Command Response Successful", "Send NEO Command")]            // J12
-        [InlineData("Interface Control Successful: 010102010301", "Interface Control")]     // J12
-        [InlineData("Backlight Enabled Successful", "Enable L100 Passthrough", "Enable Backlight", "Disable L100 Passthrough")] // J13
-        [InlineData("List directory successful", "List Directory")]                         // J14
-        [InlineData("Clear Log Successful-", "Clear Log")]                                  // J15
-        [InlineData("Get TransArmor ID Successful.", "Get TransArmor ID")]                  // J17
+        [InlineData("Get White List Executed Successful", "Get White List ")]
+        [InlineData("Start EMV Transaction Successful", "Start EMV Trans")]
+        [InlineData("Enable Passthrough Successful", "Enable ICC Passthrough")]
+        [InlineData("Get ICC Reader Status Successful: card seated, powered", "Power On ICC", "Get ICC Reader Status")]
+        [InlineData("Cancel CTLS Transaction Successful", "Cancel CTLS Trans")]
+        [InlineData("Burst Mode On Successful", "Burst Mode On")]
+        [InlineData("Retrieve CTLS AID Successful", "Retrieve AID ")]
+        [InlineData("Get Device Terminal Data Successful", "Get Terminal Data  ")]
+        [InlineData("Reset Config Group Successful", "Reset Config Group")]
+        [InlineData("Save CAPK Successful", "Save CAPK")]
+        [InlineData("Get Terminal Config Successful: 3C", "Set Config #3", "Get Terminal Config")]
+        [InlineData("Kernel Version Successful: ", "Kernel Version")]
+        [InlineData("Cancel PIN Entry  successful", "Cancel PIN Entry")]
+        [InlineData("Get Active Screen Successful.", "Get Active Screen")]
+        [InlineData("Stop Audio Success", "Stop Audio")]
+        [InlineData("Firmware Version Successful: ", "Firmware Version")]
+        [InlineData("Get RT1050 Firmware Version Successful: RT1050", "Get RT1050 Firmware Version")]
+        [InlineData("Turn Off Yellow LED Successful", "Turn Off Yellow LED")]
+        [InlineData("Get Wireless Work Mode Successful", "Get Wireless Work Mode")]
+        [InlineData("Send NEO Command Response Successful", "Send NEO Command")]
+        [InlineData("Interface Control Successful: 010102010301", "Interface Control")]
+        [InlineData("Backlight Enabled Successful", "Enable L100 Passthrough", "Enable Backlight", "Disable L100 Passthrough")]
+        [InlineData("List directory successful", "List Directory")]
+        [InlineData("Clear Log Successful-", "Clear Log")]
+        [InlineData("Get TransArmor ID Successful.", "Get TransArmor ID")]
         public void CommandOfEachJobShowsItsResult(string expected, params string[] labels)
         {
             using (NEOII_Demo form = new NEOII_Demo())

@@ -20,7 +20,6 @@ namespace IDTechSDK
         public static readonly int TIMES_OF_0X100 = 0x100;
         public static readonly int START_WITH_INDEX_0 = 0;
         public static readonly int NUM_OF_SCREENS_1 = 1;
-        public static readonly int LENGTH_OF_1_SCREEN = -1;
         public static readonly int BYTE_COPY_START_WITH_0 = 0;
         public static readonly int tagAIDList = 0xFFE4;
         public static readonly string dataIndicatorTag = "01";
