@@ -1202,26 +1202,26 @@ namespace L100_config
                     // 07 gives a 3-byte key and a 2-byte value.
                     if (tempQuerResp[offset] == 0xff)
                     {
-                        int array1_length = tempQuerResp[offset + 1];
-                        int array2_length = tempQuerResp[offset + 2] - 2 - array1_length;
+                        int keyLength = tempQuerResp[offset + 1];
+                        int valueLength = tempQuerResp[offset + 2] - 2 - keyLength;
 
-                        byte[] array1 = new byte[array1_length];
-                        byte[] array2 = new byte[array2_length];
+                        byte[] keyBytes = new byte[keyLength];
+                        byte[] valueBytes = new byte[valueLength];
 
-                        Array.Copy(tempQuerResp, offset + 3, array1, 0, array1_length);
-                        Array.Copy(tempQuerResp, offset + 3 + array1_length, array2, 0, array2_length);
+                        Array.Copy(tempQuerResp, offset + 3, keyBytes, 0, keyLength);
+                        Array.Copy(tempQuerResp, offset + 3 + keyLength, valueBytes, 0, valueLength);
 
-                        string key = Common.getHexStringFromBytes(array1);
+                        string key = Common.getHexStringFromBytes(keyBytes);
                         // If a key appears twice, the first value is kept.
                         if (!blob.ContainsKey(key))
-                            blob.Add(key, Common.getHexStringFromBytes(array2));
+                            blob.Add(key, Common.getHexStringFromBytes(valueBytes));
                     }
                     else
                     {
-                        int array1_length = tempQuerResp[offset + 1];
-                        byte[] array1 = new byte[array1_length];
-                        Array.Copy(tempQuerResp, offset + 2, array1, 0, array1_length);
-                        string key = Common.getHexStringFromBytes(array1);
+                        int keyLength = tempQuerResp[offset + 1];
+                        byte[] keyBytes = new byte[keyLength];
+                        Array.Copy(tempQuerResp, offset + 2, keyBytes, 0, keyLength);
+                        string key = Common.getHexStringFromBytes(keyBytes);
                         if (!blob.ContainsKey(key))
                             blob.Add(key, "");
                     }

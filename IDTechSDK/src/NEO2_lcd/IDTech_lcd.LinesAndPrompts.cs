@@ -53,14 +53,14 @@ namespace NEO2_lcd
             {
                 return (RETURN_CODE)ConstantTable.Get(4404);
             }
-            byte[] array = new byte[ConstantTable.Get(4408)];
-            byte[] array2 = new byte[ConstantTable.Get(4412)];
-            if(array2.Length < ConstantTable.Get(4416))
+            byte[] reply = new byte[ConstantTable.Get(4408)];
+            byte[] command = new byte[ConstantTable.Get(4412)];
+            if(command.Length < ConstantTable.Get(4416))
             {
                 return (RETURN_CODE)ConstantTable.Get(4420);
             }
             // The reply comes back through the ref buffer, replacing the array allocated above.
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4424) != 0, ConstantTable.Get(4428), "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4424) != 0, ConstantTable.Get(4428), "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
@@ -68,28 +68,28 @@ namespace NEO2_lcd
             // Replies come in two layouts. When the header byte matches either marker, the status
             // byte sits further along, so each status read adds startIndex.
             int startIndex = ConstantTable.Get(4432);
-            if(array.Length > ConstantTable.Get(4436) && (array[ConstantTable.Get(4440)] == ConstantTable.Get(4444) || array[ConstantTable.Get(4448)] == ConstantTable.Get(4452)))
+            if(reply.Length > ConstantTable.Get(4436) && (reply[ConstantTable.Get(4440)] == ConstantTable.Get(4444) || reply[ConstantTable.Get(4448)] == ConstantTable.Get(4452)))
             {
                 startIndex = ConstantTable.Get(4456);
             }
             // A nonzero status byte is a device error. Only the second argument passed to
             // getIDGError is shifted by startIndex.
-            if(array != null && array.Length > ConstantTable.Get(4460) && array[ConstantTable.Get(4464) + startIndex] != 0)
+            if(reply != null && reply.Length > ConstantTable.Get(4460) && reply[ConstantTable.Get(4464) + startIndex] != 0)
             {
-                return Common.getIDGError(array[ConstantTable.Get(4468)], array[ConstantTable.Get(4472) + startIndex]);
+                return Common.getIDGError(reply[ConstantTable.Get(4468)], reply[ConstantTable.Get(4472) + startIndex]);
             }
             rc = (RETURN_CODE)ConstantTable.Get(4476);
             // The identifier is taken only when the reply is long enough and the marker byte
             // matches.
-            if(array.Length > ConstantTable.Get(4480) && array[ConstantTable.Get(4484)] == ConstantTable.Get(4488))
+            if(reply.Length > ConstantTable.Get(4480) && reply[ConstantTable.Get(4484)] == ConstantTable.Get(4488))
             {
                 // Bytes go into a fresh array that is then assigned to identifier, so the array
                 // the caller passed in is never written to.
                 byte[] newIdentifier = new byte[ConstantTable.Get(4492)];
-                newIdentifier[ConstantTable.Get(4496)] = array[ConstantTable.Get(4500)];
-                newIdentifier[ConstantTable.Get(4504)] = array[ConstantTable.Get(4508)];
-                newIdentifier[ConstantTable.Get(4512)] = array[ConstantTable.Get(4516)];
-                newIdentifier[ConstantTable.Get(4520)] = array[ConstantTable.Get(4524)];
+                newIdentifier[ConstantTable.Get(4496)] = reply[ConstantTable.Get(4500)];
+                newIdentifier[ConstantTable.Get(4504)] = reply[ConstantTable.Get(4508)];
+                newIdentifier[ConstantTable.Get(4512)] = reply[ConstantTable.Get(4516)];
+                newIdentifier[ConstantTable.Get(4520)] = reply[ConstantTable.Get(4524)];
                 identifier = newIdentifier;
             }
             return rc;
@@ -101,25 +101,25 @@ namespace NEO2_lcd
         /// </summary>
         public static RETURN_CODE lcd_setForeBackColor(byte[] foreRGB, byte[] backRGB)
         {
-            byte[] array = new byte[ConstantTable.Get(4528)];
-            byte[] array2 = new byte[ConstantTable.Get(4532)];
-            if(array2.Length < ConstantTable.Get(4536))
+            byte[] reply = new byte[ConstantTable.Get(4528)];
+            byte[] command = new byte[ConstantTable.Get(4532)];
+            if(command.Length < ConstantTable.Get(4536))
             {
                 return (RETURN_CODE)ConstantTable.Get(4540);
             }
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4544) != 0, ConstantTable.Get(4548), "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4544) != 0, ConstantTable.Get(4548), "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
             }
             int startIndex = ConstantTable.Get(4552);
-            if(array.Length > ConstantTable.Get(4556) && (array[ConstantTable.Get(4560)] == ConstantTable.Get(4564) || array[ConstantTable.Get(4568)] == ConstantTable.Get(4572)))
+            if(reply.Length > ConstantTable.Get(4556) && (reply[ConstantTable.Get(4560)] == ConstantTable.Get(4564) || reply[ConstantTable.Get(4568)] == ConstantTable.Get(4572)))
             {
                 startIndex = ConstantTable.Get(4576);
             }
-            if(array != null && array.Length > ConstantTable.Get(4580) && array[ConstantTable.Get(4584) + startIndex] != 0)
+            if(reply != null && reply.Length > ConstantTable.Get(4580) && reply[ConstantTable.Get(4584) + startIndex] != 0)
             {
-                return Common.getIDGError(array[ConstantTable.Get(4588)], array[ConstantTable.Get(4592) + startIndex]);
+                return Common.getIDGError(reply[ConstantTable.Get(4588)], reply[ConstantTable.Get(4592) + startIndex]);
             }
             rc = (RETURN_CODE)ConstantTable.Get(4596);
             RETURN_CODE rc2 = lcd_clearDisplay(ConstantTable.Get(4600));
@@ -128,25 +128,25 @@ namespace NEO2_lcd
 
         public static RETURN_CODE lcd_resetInitialState()
         {
-            byte[] array = new byte[ConstantTable.Get(4604)];
-            byte[] array2 = new byte[ConstantTable.Get(4608)];
-            if(array2.Length < ConstantTable.Get(4612))
+            byte[] reply = new byte[ConstantTable.Get(4604)];
+            byte[] command = new byte[ConstantTable.Get(4608)];
+            if(command.Length < ConstantTable.Get(4612))
             {
                 return (RETURN_CODE)ConstantTable.Get(4616);
             }
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4620) != 0, ConstantTable.Get(4624), "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4620) != 0, ConstantTable.Get(4624), "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
             }
             int startIndex = ConstantTable.Get(4628);
-            if(array.Length > ConstantTable.Get(4632) && (array[ConstantTable.Get(4636)] == ConstantTable.Get(4640) || array[ConstantTable.Get(4644)] == ConstantTable.Get(4648)))
+            if(reply.Length > ConstantTable.Get(4632) && (reply[ConstantTable.Get(4636)] == ConstantTable.Get(4640) || reply[ConstantTable.Get(4644)] == ConstantTable.Get(4648)))
             {
                 startIndex = ConstantTable.Get(4652);
             }
-            if(array != null && array.Length > ConstantTable.Get(4656) && array[ConstantTable.Get(4660) + startIndex] != 0)
+            if(reply != null && reply.Length > ConstantTable.Get(4656) && reply[ConstantTable.Get(4660) + startIndex] != 0)
             {
-                return Common.getIDGError(array[ConstantTable.Get(4664)], array[ConstantTable.Get(4668) + startIndex]);
+                return Common.getIDGError(reply[ConstantTable.Get(4664)], reply[ConstantTable.Get(4668) + startIndex]);
             }
             rc = (RETURN_CODE)ConstantTable.Get(4672);
             return rc;
@@ -159,31 +159,31 @@ namespace NEO2_lcd
         /// </summary>
         public static RETURN_CODE lcd_clearDisplay(int lineNumber)
         {
-            byte[] array = new byte[ConstantTable.Get(4676)];
-            byte[] array2 = new byte[ConstantTable.Get(4680)];
+            byte[] reply = new byte[ConstantTable.Get(4676)];
+            byte[] command = new byte[ConstantTable.Get(4680)];
             // Raised before sending so the follow-up calls below run.
             IDTech_lcd.clearFlag = (ConstantTable.Get(4684) != 0);
-            array2 = Common.grsiP2Command((byte)ConstantTable.Get(4688), (byte)ConstantTable.Get(4692));
-            if(array2.Length < ConstantTable.Get(4696))
+            command = Common.grsiP2Command((byte)ConstantTable.Get(4688), (byte)ConstantTable.Get(4692));
+            if(command.Length < ConstantTable.Get(4696))
             {
                 return (RETURN_CODE)ConstantTable.Get(4700);
             }
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4704) != 0, "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4704) != 0, "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS && IDTech_lcd.clearFlag)
             {
-                rc = IDTechComm.sendCommand((byte[])null, ref array, ConstantTable.Get(4708) != 0, "");
+                rc = IDTechComm.sendCommand((byte[])null, ref reply, ConstantTable.Get(4708) != 0, "");
             }
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS && IDTech_lcd.clearFlag)
             {
-                rc = IDTechComm.sendCommand((byte[])null, ref array, ConstantTable.Get(4712) != 0, "");
+                rc = IDTechComm.sendCommand((byte[])null, ref reply, ConstantTable.Get(4712) != 0, "");
             }
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS && IDTech_lcd.clearFlag)
             {
-                rc = IDTechComm.sendCommand((byte[])null, ref array, ConstantTable.Get(4716) != 0, "");
+                rc = IDTechComm.sendCommand((byte[])null, ref reply, ConstantTable.Get(4716) != 0, "");
             }
-            if(rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS && array[ConstantTable.Get(4720)] != 0 && IDTech_lcd.clearFlag)
+            if(rc == RETURN_CODE.RETURN_CODE_DO_SUCCESS && reply[ConstantTable.Get(4720)] != 0 && IDTech_lcd.clearFlag)
             {
-                rc = IDTechComm.sendCommand((byte[])null, ref array, ConstantTable.Get(4724) != 0, "");
+                rc = IDTechComm.sendCommand((byte[])null, ref reply, ConstantTable.Get(4724) != 0, "");
             }
             // Lowered once the sends are done, so the parse-stage returns below leave the flag
             // down.
@@ -193,13 +193,13 @@ namespace NEO2_lcd
                 return rc;
             }
             int startIndex = ConstantTable.Get(4732);
-            if(array.Length > ConstantTable.Get(4736) && (array[ConstantTable.Get(4740)] == ConstantTable.Get(4744) || array[ConstantTable.Get(4748)] == ConstantTable.Get(4752)))
+            if(reply.Length > ConstantTable.Get(4736) && (reply[ConstantTable.Get(4740)] == ConstantTable.Get(4744) || reply[ConstantTable.Get(4748)] == ConstantTable.Get(4752)))
             {
                 startIndex = ConstantTable.Get(4756);
             }
-            if(array[ConstantTable.Get(4760) + startIndex] != 0)
+            if(reply[ConstantTable.Get(4760) + startIndex] != 0)
             {
-                return Common.getIDGError(array[ConstantTable.Get(4764)], array[ConstantTable.Get(4768) + startIndex]);
+                return Common.getIDGError(reply[ConstantTable.Get(4764)], reply[ConstantTable.Get(4768) + startIndex]);
             }
             // SDK status is reset only after the device reported success.
             IDT_Device.resetSDKStatus("");
@@ -208,26 +208,26 @@ namespace NEO2_lcd
 
         public static RETURN_CODE lcd_clearAllLines()
         {
-            byte[] array = new byte[ConstantTable.Get(4772)];
-            byte[] array2 = new byte[ConstantTable.Get(4776)];
-            array2 = Common.grsiP2Command((byte)ConstantTable.Get(4780), (byte)ConstantTable.Get(4784));
-            if(array2.Length < ConstantTable.Get(4788))
+            byte[] reply = new byte[ConstantTable.Get(4772)];
+            byte[] command = new byte[ConstantTable.Get(4776)];
+            command = Common.grsiP2Command((byte)ConstantTable.Get(4780), (byte)ConstantTable.Get(4784));
+            if(command.Length < ConstantTable.Get(4788))
             {
                 return (RETURN_CODE)ConstantTable.Get(4792);
             }
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4796) != 0, "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4796) != 0, "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
             }
             int startIndex = ConstantTable.Get(4800);
-            if(array.Length > ConstantTable.Get(4804) && (array[ConstantTable.Get(4808)] == ConstantTable.Get(4812) || array[ConstantTable.Get(4816)] == ConstantTable.Get(4820)))
+            if(reply.Length > ConstantTable.Get(4804) && (reply[ConstantTable.Get(4808)] == ConstantTable.Get(4812) || reply[ConstantTable.Get(4816)] == ConstantTable.Get(4820)))
             {
                 startIndex = ConstantTable.Get(4824);
             }
-            if(array != null && array.Length > ConstantTable.Get(4828) && array[ConstantTable.Get(4832) + startIndex] != 0)
+            if(reply != null && reply.Length > ConstantTable.Get(4828) && reply[ConstantTable.Get(4832) + startIndex] != 0)
             {
-                return Common.getIDGError(array[ConstantTable.Get(4836)], array[ConstantTable.Get(4840) + startIndex]);
+                return Common.getIDGError(reply[ConstantTable.Get(4836)], reply[ConstantTable.Get(4840) + startIndex]);
             }
             rc = (RETURN_CODE)ConstantTable.Get(4844);
             return rc;
@@ -240,24 +240,24 @@ namespace NEO2_lcd
         /// </summary>
         public static RETURN_CODE lcd_savePrompt(int promptNumber, string prompt)
         {
-            byte[] array = new byte[ConstantTable.Get(4848)];
-            byte[] array2 = new byte[ConstantTable.Get(4852)];
-            if(array2.Length < ConstantTable.Get(4856))
+            byte[] reply = new byte[ConstantTable.Get(4848)];
+            byte[] command = new byte[ConstantTable.Get(4852)];
+            if(command.Length < ConstantTable.Get(4856))
             {
                 return (RETURN_CODE)ConstantTable.Get(4860);
             }
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4864) != 0, "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4864) != 0, "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
             }
-            if(array[ConstantTable.Get(4868)] != ConstantTable.Get(4872))
+            if(reply[ConstantTable.Get(4868)] != ConstantTable.Get(4872))
             {
-                if((array.Length == ConstantTable.Get(4876) || array.Length == ConstantTable.Get(4880)) && array[ConstantTable.Get(4884)] == ConstantTable.Get(4888))
+                if((reply.Length == ConstantTable.Get(4876) || reply.Length == ConstantTable.Get(4880)) && reply[ConstantTable.Get(4884)] == ConstantTable.Get(4888))
                 {
                     // The code is built from two reply bytes as (first << shift) + second, giving
                     // a device-defined RETURN_CODE.
-                    return (RETURN_CODE)((array[ConstantTable.Get(4892)] << ConstantTable.Get(4896)) + array[ConstantTable.Get(4900)]);
+                    return (RETURN_CODE)((reply[ConstantTable.Get(4892)] << ConstantTable.Get(4896)) + reply[ConstantTable.Get(4900)]);
                 }
                 // Any other failing reply maps to the fixed code from the table.
                 return (RETURN_CODE)ConstantTable.Get(4904);
@@ -270,22 +270,22 @@ namespace NEO2_lcd
         /// </summary>
         public static RETURN_CODE lcd_displayPrompt(int promptNumber, int lineNumber)
         {
-            byte[] array = new byte[ConstantTable.Get(4908)];
-            byte[] array2 = new byte[ConstantTable.Get(4912)];
-            if(array2.Length < ConstantTable.Get(4916))
+            byte[] reply = new byte[ConstantTable.Get(4908)];
+            byte[] command = new byte[ConstantTable.Get(4912)];
+            if(command.Length < ConstantTable.Get(4916))
             {
                 return (RETURN_CODE)ConstantTable.Get(4920);
             }
-            RETURN_CODE rc = IDTechComm.sendCommand(array2, ref array, ConstantTable.Get(4924) != 0, "");
+            RETURN_CODE rc = IDTechComm.sendCommand(command, ref reply, ConstantTable.Get(4924) != 0, "");
             if(rc != RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
                 return rc;
             }
-            if(array[ConstantTable.Get(4928)] != ConstantTable.Get(4932))
+            if(reply[ConstantTable.Get(4928)] != ConstantTable.Get(4932))
             {
-                if((array.Length == ConstantTable.Get(4936) || array.Length == ConstantTable.Get(4940)) && array[ConstantTable.Get(4944)] == ConstantTable.Get(4948))
+                if((reply.Length == ConstantTable.Get(4936) || reply.Length == ConstantTable.Get(4940)) && reply[ConstantTable.Get(4944)] == ConstantTable.Get(4948))
                 {
-                    return (RETURN_CODE)((array[ConstantTable.Get(4952)] << ConstantTable.Get(4956)) + array[ConstantTable.Get(4960)]);
+                    return (RETURN_CODE)((reply[ConstantTable.Get(4952)] << ConstantTable.Get(4956)) + reply[ConstantTable.Get(4960)]);
                 }
                 return (RETURN_CODE)ConstantTable.Get(4964);
             }
