@@ -1634,8 +1634,8 @@ namespace L100_emv
 			}
 			if (packetToSend2.Length < 15)
 				return RETURN_CODE.L100_EMV_READER_ERROR;
-			bool iii = comm.pauseEMVListen();
-			uint iiii = comm.usb_com_Write(packetToSend2);
+			comm.pauseEMVListen();
+			comm.usb_com_Write(packetToSend2);
 			IDT_Device.sendDataSentCallback(comm.getDeviceType(), packetToSend2, comm.IP);
 			comm.resumeEMVListen();
 			return RETURN_CODE.EMV_SUCCESS;
@@ -1685,8 +1685,8 @@ namespace L100_emv
 
 			IDTechComm comm = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "");
 
-			bool iii = comm.pauseEMVListen();
-			uint iiii = comm.usb_com_Write(packetToSend);
+			comm.pauseEMVListen();
+			comm.usb_com_Write(packetToSend);
 			IDT_Device.sendDataSentCallback(comm.getDeviceType(), packetToSend, comm.IP);
 			comm.resumeEMVListen();
 			return RETURN_CODE.EMV_SUCCESS;
@@ -1772,7 +1772,7 @@ namespace L100_emv
 				return RETURN_CODE.L100_EMV_READER_ERROR;
 			}
 			IDTechComm c = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "");
-			bool a = c.pauseEMVListen();
+			c.pauseEMVListen();
 			IDTechComm.waitForAdditionalData(true, "");
 			RETURN_CODE rtn = IDTechComm.sendCommand(packetToSend, ref packetReceived, true, "");
 			if (rtn != RETURN_CODE.EMV_SUCCESS)

@@ -33,16 +33,10 @@ namespace NEO2_ctls
 
       // The listen window is two seconds shorter than the reader timeout. For example, 30 becomes
       // 28000 ms.
-      IDTechComm.setListenTimeout(((int)timeout - 2) * 1000);
+      IDTechComm.setListenTimeout((timeout - 2) * 1000);
 
       IDT_Device._forceOnline = forceOnline;
       IDT_Device._timeout = timeout;
-      bool allowFallback = IDT_Device._allowFallback;
-      // Neither value is used below. The timeout goes into the command as its own first byte at
-      // line 151.
-      byte testing = (byte)timeout;
-      string fff1 = testing.ToString("X2");
-      string sss = Common.getDataLength(timeout + 2);
       if (tags == null)
       {
         tags = new byte[0];
@@ -148,13 +142,6 @@ namespace NEO2_ctls
       if (!strTags.TryGetValue("9C", out dataType))
       {
         strTags.Add("9C", type.ToString("X2"));
-      }
-      IDTechComm curComm;
-      curComm = Profile.getComm(IDT_Device.getDeviceType(), IDT_Device.getConnectionType());
-      if (curComm != null)
-      {
-        bool prevValue = curComm.burstMode;
-        bool prevAuto = curComm.autoPoll;
       }
 
       IDTechComm.possibleResponse();

@@ -203,7 +203,7 @@ namespace NEO2_emv
             {
                 // Don't wait for any responses as we have probably been canceled or timed-out.
                 // We're simply sending this just to clear the screen
-                bool b = _comm.pauseEMVListen();
+                _comm.pauseEMVListen();
                 uint return_code = _comm.usb_com_Write(cmd);
                 IDTechSDK.IDT_Device.sendDataSentCallback(_comm.getDeviceType(), cmd, _comm.IP);
                 _comm.resumeEMVListen();
@@ -309,7 +309,7 @@ namespace NEO2_emv
             {
                 return (IDTechSDK.RETURN_CODE)(0);
             }
-            bool b = _comm.pauseEMVListen();
+            _comm.pauseEMVListen();
             _comm.usb_com_Write(response);
             IDTechSDK.IDT_Device.sendDataSentCallback(_comm.getDeviceType(), response, _comm.IP);
             _comm.resumeEMVListen();
