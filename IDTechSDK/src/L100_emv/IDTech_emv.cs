@@ -1720,10 +1720,10 @@ namespace L100_emv
 					eventPacket[27] = (byte)0x27;
 				}
 			}
-			Data_In_ProcessPacketDelegate pp = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "").parseData;
-			pp(eventPacket);
-			Data_In_ProcessPacketDelegate ppe = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "").parserEMVCallback;
-			ppe(Common.getByteArray(Constants.emvStartCMS));
+			Data_In_ProcessPacketDelegate parseData = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "").parseData;
+			parseData(eventPacket);
+			Data_In_ProcessPacketDelegate parseEMVCallback = Profile.getComm(IDT_Device._deviceType, IDT_Device._connectionType, "").parserEMVCallback;
+			parseEMVCallback(Common.getByteArray(Constants.emvStartCMS));
 			return rtn;
 		}
 

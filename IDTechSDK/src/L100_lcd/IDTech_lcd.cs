@@ -35,7 +35,7 @@ namespace L100_lcd
 			{
 				return err;
 			}
-			int def = 0;
+			int statusOffset = 0;
 			// When byte 1 of the response is 0x00 or 0x01, the status byte moves two places, from
 			// index 2 to index 4. Any non-zero status is turned into a return code by getIDGError,
 			// using byte 1 as well.
@@ -43,11 +43,11 @@ namespace L100_lcd
 			{
 				if (respBuffer[1] == 0x01 || respBuffer[1] == 0x00)
 				{
-					def += 2;
+					statusOffset += 2;
 				}
 			}			
-			if (respBuffer != null && respBuffer.Length > (2+def) && respBuffer[2 + def] != 0x00)
-				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + def]);
+			if (respBuffer != null && respBuffer.Length > (2+statusOffset) && respBuffer[2 + statusOffset] != 0x00)
+				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + statusOffset]);
 			err = IDTechSDK.RETURN_CODE.OK;
 			// The identifier is replaced only when byte 4 of the response is 0x04, and then it
 			// takes bytes 5 to 8. Otherwise the caller's array is left as it was, even though the
@@ -110,16 +110,16 @@ namespace L100_lcd
 			{
 				return err;
 			}
-			int def = 0;
+			int statusOffset = 0;
 			if (respBuffer.Length > 1)
 			{
 				if (respBuffer[1] == 0x01 || respBuffer[1] == 0x00)
 				{
-					def += 2;
+					statusOffset += 2;
 				}
 			}			
-			if (respBuffer != null && respBuffer.Length > (2+def) && respBuffer[2 + def] != 0x00)
-				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + def]);
+			if (respBuffer != null && respBuffer.Length > (2+statusOffset) && respBuffer[2 + statusOffset] != 0x00)
+				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + statusOffset]);
 			err = IDTechSDK.RETURN_CODE.OK;
 			if(respBuffer.Length>4 && respBuffer[4]==0x04)
 			{
@@ -139,16 +139,16 @@ namespace L100_lcd
 			{
 				return err;
 			}
-			int def = 0;
+			int statusOffset = 0;
 			if (respBuffer.Length > 1)
 			{
 				if (respBuffer[1] == 0x01 || respBuffer[1] == 0x00)
 				{
-					def += 2;
+					statusOffset += 2;
 				}
 			}			
-			if (respBuffer != null && respBuffer.Length > (2+def) && respBuffer[2 + def] != 0x00)
-				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + def]);
+			if (respBuffer != null && respBuffer.Length > (2+statusOffset) && respBuffer[2 + statusOffset] != 0x00)
+				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + statusOffset]);
 			err = IDTechSDK.RETURN_CODE.OK;
 			// Clears the display after the colour command succeeds. The result of the clear is
 			// ignored, so the return value reflects only the colour command.
@@ -167,16 +167,16 @@ namespace L100_lcd
 			{
 				return err;
 			}
-			int def = 0;
+			int statusOffset = 0;
 			if (respBuffer.Length > 1)
 			{
 				if (respBuffer[1] == 0x01 || respBuffer[1] == 0x00)
 				{
-					def += 2;
+					statusOffset += 2;
 				}
 			}			
-			if (respBuffer != null && respBuffer.Length > (2+def) && respBuffer[2 + def] != 0x00)
-				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + def]);
+			if (respBuffer != null && respBuffer.Length > (2+statusOffset) && respBuffer[2 + statusOffset] != 0x00)
+				return IDTechSDK.Common.getIDGError(respBuffer[1],respBuffer[2 + statusOffset]);
 			err = IDTechSDK.RETURN_CODE.OK;			
 			return err;
 		}

@@ -45,12 +45,12 @@ namespace NEO2_lcd
 	        }
 	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
 	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
-			IDTechComm u1 = Profile.getComm(type, connType, ip);
+			IDTechComm comm = Profile.getComm(type, connType, ip);
 			// With no communication channel for this device type, connection type and address, the
 			// method returns BAD_PARAMETER without sending anything.
-			if(u1 == null)
+			if(comm == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
-			return classDict(ip).lcd_startScanQR(timeout, ip, u1);
+			return classDict(ip).lcd_startScanQR(timeout, ip, comm);
 		}
 		private RETURN_CODE lcd_startScanQR(UInt16 timeout, string ip, IDTechComm comm)
 		{
@@ -106,10 +106,10 @@ namespace NEO2_lcd
 	        }
 	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
 	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
-			IDTechComm u1 = Profile.getComm(type, connType, ip);
-			if(u1 == null)
+			IDTechComm comm = Profile.getComm(type, connType, ip);
+			if(comm == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
-			return classDict(ip).lcd_stopScanQR(ip, u1);
+			return classDict(ip).lcd_stopScanQR(ip, comm);
 		}
 		private RETURN_CODE lcd_stopScanQR(string ip, IDTechComm comm)
 		{
@@ -147,10 +147,10 @@ namespace NEO2_lcd
 	        }
 	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
 	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
-			IDTechComm u1 = Profile.getComm(type, connType, ip);
-			if(u1 == null)
+			IDTechComm comm = Profile.getComm(type, connType, ip);
+			if(comm == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
-			return classDict(ip).lcd_startCameraCapture(timeout, ip, u1);
+			return classDict(ip).lcd_startCameraCapture(timeout, ip, comm);
 		}
 		private RETURN_CODE lcd_startCameraCapture(UInt16 timeout, string ip, IDTechComm comm)
 		{
@@ -197,10 +197,10 @@ namespace NEO2_lcd
 	        }
 	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
 	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
-			IDTechComm u1 = Profile.getComm(type, connType, ip);
-			if(u1 == null)
+			IDTechComm comm = Profile.getComm(type, connType, ip);
+			if(comm == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
-			return classDict(ip).lcd_stopCameraCapture(ip, u1);
+			return classDict(ip).lcd_stopCameraCapture(ip, comm);
 		}
 		private RETURN_CODE lcd_stopCameraCapture(string ip, IDTechComm comm)
 		{
@@ -248,10 +248,10 @@ namespace NEO2_lcd
 	        }
 	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
 	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
-			IDTechComm u1 = Profile.getComm(type, connType, ip);
-			if(u1 == null)
+			IDTechComm comm = Profile.getComm(type, connType, ip);
+			if(comm == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
-			return classDict(ip).lcd_createScreen(screenName, ref screenID, ip, u1);
+			return classDict(ip).lcd_createScreen(screenName, ref screenID, ip, comm);
 		}
 		/// <summary>
 		/// This method sends the screen name as a zero-terminated string and returns the ID the
@@ -299,10 +299,10 @@ namespace NEO2_lcd
 	        }
 	        IDT_DEVICE_Types type = IDT_Device.getDeviceType();
 	        DEVICE_INTERFACE_Types connType = IDT_Device.getConnectionType();
-			IDTechComm u1 = Profile.getComm(type, connType, ip);
-			if(u1 == null)
+			IDTechComm comm = Profile.getComm(type, connType, ip);
+			if(comm == null)
 				return RETURN_CODE.RETURN_CODE_BAD_PARAMETER;
-			return classDict(ip).lcd_destroyScreen(screenName, ip, u1);
+			return classDict(ip).lcd_destroyScreen(screenName, ip, comm);
 		}
 		/// <summary>
 		/// This method removes a screen by name. The name is encoded the same way as in
