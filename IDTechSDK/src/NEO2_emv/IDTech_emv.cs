@@ -161,7 +161,7 @@ namespace NEO2_emv
                 _comm.writeARResponsePacket();
                 IDTechSDK.IDT_Device.sendDataSentCallback(_comm.getDeviceType(), IDTechSDK.Common.getByteArray("FF810064"), _comm.IP);
                 _comm.resumeEMVListen();
-                return (IDTechSDK.RETURN_CODE)(0);
+                return IDTechSDK.RETURN_CODE.EMV_SUCCESS;
             }
 
             // Before the LCD answer is built, the callback always returns 0 unless building the
@@ -208,7 +208,7 @@ namespace NEO2_emv
                 IDTechSDK.IDT_Device.sendDataSentCallback(_comm.getDeviceType(), cmd, _comm.IP);
                 _comm.resumeEMVListen();
             }
-            return (IDTechSDK.RETURN_CODE)(0);
+            return IDTechSDK.RETURN_CODE.EMV_SUCCESS;
         }
 
         /// <summary>
@@ -301,19 +301,19 @@ namespace NEO2_emv
             {
                 if (_comm.injectEMVCommand(response))
                 {
-                    return (IDTechSDK.RETURN_CODE)(0);
+                    return IDTechSDK.RETURN_CODE.EMV_SUCCESS;
                 }
             }
 
             if (_comm == null)
             {
-                return (IDTechSDK.RETURN_CODE)(0);
+                return IDTechSDK.RETURN_CODE.EMV_SUCCESS;
             }
             _comm.pauseEMVListen();
             _comm.usb_com_Write(response);
             IDTechSDK.IDT_Device.sendDataSentCallback(_comm.getDeviceType(), response, _comm.IP);
             _comm.resumeEMVListen();
-            return (IDTechSDK.RETURN_CODE)(0);
+            return IDTechSDK.RETURN_CODE.EMV_SUCCESS;
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace NEO2_emv
             {
                 if (_comm.injectEMVCommand(response))
                 {
-                    return (IDTechSDK.RETURN_CODE)(0);
+                    return IDTechSDK.RETURN_CODE.EMV_SUCCESS;
                 }
             }
             // When injection is not possible, the command is sent and the reply is read into cmd.
@@ -361,7 +361,7 @@ namespace NEO2_emv
                 return _return_code;
             }
 
-            _return_code = (IDTechSDK.RETURN_CODE)(0);
+            _return_code = IDTechSDK.RETURN_CODE.EMV_SUCCESS;
             byte[] _cmd = IDTechSDK.Common.makeCommand(cmd);
 
             // A leading 0xFE is rewritten to 0xFF so the parser handles the reply like an ordinary
