@@ -286,11 +286,8 @@ namespace USDKDemo
 
             // The message text may be empty.
             int lineNumber;
-            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
-            {
-                tbOutput.AppendText("Invalid Line Number\r\n");
+            if (!readLineNumber(out lineNumber))
                 return;
-            }
             RETURN_CODE rt = IDT_L100.SharedController.lcd_displayMessage(lineNumber, tbLCDMessage.Text);
             if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {
@@ -313,11 +310,8 @@ namespace USDKDemo
             }
 
             int lineNumber;
-            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
-            {
-                tbOutput.AppendText("Invalid Line Number\r\n");
+            if (!readLineNumber(out lineNumber))
                 return;
-            }
             // The prompt number goes first and the line number second, the reverse of the order
             // the boxes are checked in.
             RETURN_CODE rt = IDT_L100.SharedController.lcd_displayPrompt(Convert.ToInt32(tbLCDPrompt.Text), lineNumber);
@@ -363,11 +357,8 @@ namespace USDKDemo
             }
 
             int lineNumber;
-            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
-            {
-                tbOutput.AppendText("Invalid Line Number\r\n");
+            if (!readLineNumber(out lineNumber))
                 return;
-            }
             RETURN_CODE rt = IDT_L100.SharedController.lcd_clearDisplay(lineNumber);
             if (rt == RETURN_CODE.RETURN_CODE_DO_SUCCESS)
             {

@@ -509,11 +509,8 @@ namespace USDKDemo
             }
             // Non-numeric line text or a value beyond the Int32 range is reported and not sent.
             int lineNumber;
-            if (!Int32.TryParse(tblcdLine.Text, out lineNumber))
-            {
-                tbOutput.AppendText("Invalid Line Number\r\n");
+            if (!readLineNumber(out lineNumber))
                 return;
-            }
             RETURN_CODE rt = IDT_NEO2.SharedController.lcd_displayMessage(lineNumber, tbLCDMessage.Text);
             if (rt == RETURN_CODE.SUCCESS)
             {

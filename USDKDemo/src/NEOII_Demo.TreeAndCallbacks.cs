@@ -218,6 +218,17 @@ namespace USDKDemo
         }
 
         /// <summary>
+        /// The LCD line box as a number; text that is not one is reported and gives false.
+        /// </summary>
+        private bool readLineNumber(out int lineNumber)
+        {
+            if (Int32.TryParse(tblcdLine.Text, out lineNumber))
+                return true;
+            tbOutput.AppendText("Invalid Line Number\r\n");
+            return false;
+        }
+
+        /// <summary>
         /// The two-letter language code of the user's interface language, as two ASCII bytes
         /// ("EN" gives 0x45, 0x4E).
         /// </summary>
