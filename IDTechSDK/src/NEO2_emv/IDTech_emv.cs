@@ -256,7 +256,7 @@ namespace NEO2_emv
                 totalLength = 3 + (KSN ?? new byte[0]).Length + 2 + PIN.Length;
                 tagsBuilder.Append(totalLength.ToString("X2") + "00");
                 tagsBuilder.Append(temp.ToString("X2"));
-                tagsBuilder.Append((KSN ?? new byte[0]).Length.ToString("X2") + "00" + IDTechSDK.Common.getHexStringFromBytes(KSN ?? new byte[0]));
+                tagsBuilder.Append((KSN ?? new byte[0]).Length.ToString("X2") + "00" + IDTechSDK.Common.getHexStringFromBytes(KSN));
                 tagsBuilder.Append(PIN.Length.ToString("X2") + "00" + IDTechSDK.Common.getHexStringFromBytes(PIN));
             }
             cmd = IDTechSDK.Common.getByteArray(StringTable.ReadInternedString(302) + tagsBuilder.ToString());
