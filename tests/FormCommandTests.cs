@@ -45,13 +45,7 @@ namespace Tests
             using (NEOII_Demo form = new NEOII_Demo())
             {
                 foreach (string label in labels)
-                {
-                    typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
-                    TreeNode node = find(((TreeView)field(form, "tvCommands")).Nodes, label);
-                    Assert.NotNull(node);
-                    typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(node) });
-                    typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
-                }
+                    execute(form, label);
                 Assert.Contains(expected, ((TextBox)field(form, "tbOutput")).Text);
             }
         }
@@ -64,9 +58,7 @@ namespace Tests
             using (NEOII_Demo form = new NEOII_Demo())
             {
                 ((TextBox)field(form, box)).Text = text;
-                typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
-                typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(find(((TreeView)field(form, "tvCommands")).Nodes, label)) });
-                typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                execute(form, label);
                 Assert.Contains(expected, ((TextBox)field(form, "tbOutput")).Text);
             }
         }
@@ -76,9 +68,7 @@ namespace Tests
         {
             using (NEOII_Demo form = new NEOII_Demo())
             {
-                typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
-                typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(find(((TreeView)field(form, "tvCommands")).Nodes, "Start EMV Trans")) });
-                typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
+                execute(form, "Start EMV Trans");
                 TextBox output = (TextBox)field(form, "tbOutput");
                 for (int i = 0; i < 50 && !output.Text.Contains("EMV_RESULT_CODE_TC"); i++)
                     System.Threading.Thread.Sleep(100);
@@ -86,6 +76,18 @@ namespace Tests
                 Assert.Contains("Auto Complete: 0x0", output.Text);
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.Text, "Auto Authenticate"));
             }
+        }
+
+        /// <summary>
+        /// Chooses the label in the tree as the form builds it and presses Execute.
+        /// </summary>
+        static void execute(NEOII_Demo form, string label)
+        {
+            typeof(NEOII_Demo).GetMethod("buildNEOTree", Private).Invoke(form, null);
+            TreeNode node = find(((TreeView)field(form, "tvCommands")).Nodes, label);
+            Assert.NotNull(node);
+            typeof(NEOII_Demo).GetMethod("tvCommands_AfterSelect", Private).Invoke(form, new object[] { null, new TreeViewEventArgs(node) });
+            typeof(NEOII_Demo).GetMethod("btnExecuteCommand_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         static object field(NEOII_Demo form, string name)
