@@ -32,8 +32,6 @@ namespace Reader
         private const byte LCD_TYPE_BUTTON = 2;
         private const byte LCD_CLASS = 0xD2;
         private const byte BUTTON_EVENT = 0x01;
-        /// <summary>Where lcd_getActiveScreen reads the status; the name runs from [4] to the end of the reply.</summary>
-        private const int ACTIVE_STATUS = 17;
 
         private readonly Dictionary<string, ushort> screens = new Dictionary<string, ushort>();
         private readonly List<ScreenObject> objects = new List<ScreenObject>();
@@ -67,7 +65,7 @@ namespace Reader
                 byte[] name;
                 lock (screens)
                     name = Encoding.UTF8.GetBytes(activeScreen);
-                return Cat(new byte[4], name, new byte[Math.Max(1, ACTIVE_STATUS + 1 - 4 - name.Length)]);
+                return Cat(new byte[4], name);
             });
             On(0x17, 0x02, (s, d) =>
             {

@@ -81,14 +81,14 @@ namespace NEO2_lcd
             }
 
 
-            // With no shift the status byte is at header+17. With the shift it is at header+21.
+            // With no shift the status byte is at header+2. With the shift it is at header+6.
             // Any non-zero status ends the call with a device error.
-            if ((rBuffer != null) && (rBuffer.Length > 4) && (rBuffer[Common.IDGP2R_HEADER_LEGNTH + 17 + shiftForOldDevices] != 0))
+            if ((rBuffer != null) && (rBuffer.Length > 4) && (rBuffer[Common.IDGP2R_HEADER_LEGNTH + 2 + shiftForOldDevices] != 0))
             {
-                // The error code is built from the byte at header+15 and the byte at
+                // The error code is built from the byte at the header and the byte at
                 // IDGP2R_RESULT_BYTE_2 plus the shift. With the shift, the second byte is read
                 // from IDGP2R_RESULT_BYTE_2+4.
-                return Common.getIDGError(rBuffer[Common.IDGP2R_HEADER_LEGNTH + 15], rBuffer[Common.IDGP2R_RESULT_BYTE_2 + shiftForOldDevices]);
+                return Common.getIDGError(rBuffer[Common.IDGP2R_HEADER_LEGNTH], rBuffer[Common.IDGP2R_RESULT_BYTE_2 + shiftForOldDevices]);
             }
 
             // The name is taken only when the reply is longer than IDGP2R_RESULT_BYTE_2.
