@@ -277,7 +277,7 @@ namespace NEO2_lcd
                         nullIndex += 1;
                     }
                     byte[] snBuffer = new byte[nullIndex - 12];
-                    Array.Copy(IU_out, 12 + offset, snBuffer, 0, snBuffer.Length);
+                    Array.Copy(IU_out, 12, snBuffer, 0, snBuffer.Length);
                     screenName = Encoding.UTF8.GetString(snBuffer);
 
                     // snag object name
