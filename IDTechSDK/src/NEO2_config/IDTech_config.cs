@@ -64,14 +64,14 @@ namespace NEO2_config {
         }
         public static RETURN_CODE config_setPINKeySlot(int slot)
         {
-            byte[] outData = new byte[1];
+            byte[] inData = new byte[1];
             // Slot must be 0 to 3.
             if (slot < 0 || slot > 3)
             {
                 return RETURN_CODE.RETURN_CODE_INVALID_PARAMETERS;
             }
 
-            byte[] inData = new byte[] { (byte)slot };
+            byte[] outData = new byte[] { (byte)slot };
             if (outData.Length < 1)
             {
                 return RETURN_CODE.RETURN_CODE_DO_FAIL;
@@ -144,13 +144,13 @@ namespace NEO2_config {
         }
         public static RETURN_CODE config_setDataKeySlot(int slot)
         {
-            byte[] inData = new byte[1];
+            byte[] outData = new byte[1];
             if (slot < 0 || slot > 3)
             {
                 return RETURN_CODE.RETURN_CODE_INVALID_PARAMETERS;
             }
 
-            byte[] outData = new byte[] { (byte)slot };
+            byte[] inData = new byte[] { (byte)slot };
             if (inData.Length < 1)
             {
                 return RETURN_CODE.RETURN_CODE_DO_FAIL;
@@ -288,8 +288,8 @@ namespace NEO2_config {
                 }
             }
 
-            byte[] inData = new byte[] { (byte)index, (byte)slot };
-            byte[] outData = new byte[2];
+            byte[] outData = new byte[] { (byte)index, (byte)slot };
+            byte[] inData = new byte[2];
             if (outData.Length < 2)
             {
                 return RETURN_CODE.RETURN_CODE_DO_FAIL;
