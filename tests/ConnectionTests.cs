@@ -54,6 +54,8 @@ namespace Tests
                     string version = "";
                     Assert.Equal(RETURN_CODE.DEVICE_SUCCESS, IDT_Device.SharedController.device_getFirmwareVersion(ref version, ""));
                     Assert.StartsWith("NEO", version);
+                    Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.config_setBaudRate(3));
+                    Assert.Equal(4800, IDT_Device.getBaudChoice());
                 }
                 finally
                 {

@@ -86,6 +86,7 @@ namespace IDTechSDK
         {
             return pinCancelPurgeTime;
         }
+        public static readonly int BAUD_RATE_4800 = 4800;
         public static readonly int BAUD_RATE_9600 = 9600;
         public static readonly int BAUD_RATE_14400 = 14400;
         public static readonly int BAUD_RATE_19200 = 19200;

@@ -1755,7 +1755,7 @@ namespace L100_config
                 switch (baud)
                 {
                     case 4800:
-                        nbaud = IDT_Device.BAUD_RATE_9600;
+                        nbaud = IDT_Device.BAUD_RATE_4800;
                         break;
                     case 9600:
                         nbaud = IDT_Device.BAUD_RATE_9600;
