@@ -93,6 +93,7 @@ namespace Tests
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDTechComm.sendCommand(Common.grsiP2Command(0x05, 0x02), ref response, true, Common.PARSE_OPTIONS.RESPONSE_NO_WAIT, ""));
                 Assert.InRange(watch.ElapsedMilliseconds, 0, 500);
                 Assert.Equal(new byte[] { 7 }, response);
+                Assert.Equal(RETURN_CODE.RETURN_CODE_ERR_TIMEOUT, IDT_L100.SharedController.pin_getFunctionKey());
             }
             finally
             {

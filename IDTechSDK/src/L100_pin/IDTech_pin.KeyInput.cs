@@ -183,7 +183,7 @@ namespace L100_pin
                 }
             }
 
-            return RETURN_CODE.RETURN_CODE_DO_SUCCESS;
+            return retCode;
         }
 
         public static RETURN_CODE pin_setKeypressCapture(bool showKeyValue)
