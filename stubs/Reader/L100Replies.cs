@@ -136,29 +136,24 @@ namespace Reader
             return r;
         }
 
-        /// <summary>
-        /// The hex digits an L100 LCD command was built from: the code builds each as one hex
-        /// string, and a string of an odd length arrives with a 0 digit put before it, which is
-        /// dropped here.
-        /// </summary>
+        /// <summary>The hex digits an L100 LCD command was built from.</summary>
         private static string lcdCommand(byte[] d)
         {
-            string hex = BitConverter.ToString(d).Replace("-", "");
-            return hex.StartsWith("0012A") || hex.StartsWith("0700001") ? hex.Substring(1) : hex;
+            return BitConverter.ToString(d).Replace("-", "");
         }
 
         /// <summary>
-        /// The text lines: 2A 7B line and text shows a message, 2A 49 prompt number and text saves
-        /// a prompt, 2A 69 line, 0 and prompt number shows a saved one (NAK when none was saved
-        /// under that number), 70 00 01 and a line clears it (05: all lines). Lines are sent from
-        /// 0. ACK first when done; null for any other command.
+        /// The text lines: 2A 7B, a line byte and text shows a message, 2A 49 prompt number and text
+        /// saves a prompt, 2A 69, the line digit, 0 and prompt number shows a saved one (NAK when
+        /// none was saved under that number), 70 00 01 and a line byte clears it (05: all lines).
+        /// Lines are sent from 0. ACK first when done; null for any other command.
         /// </summary>
         private byte[] lcdLines(string command)
         {
             byte[] done = { ACK, 0x00, 0x00, 0x00, 0x00, 0x00 };
-            if (command.StartsWith("012A7B") && command.Length > 7)
+            if (command.StartsWith("012A7B") && command.Length > 8)
             {
-                Log("L100 line " + (command[6] - '0' + 1) + ": " + Encoding.ASCII.GetString(Hex(command.Substring(7))));
+                Log("L100 line " + (command[7] - '0' + 1) + ": " + Encoding.ASCII.GetString(Hex(command.Substring(8))));
                 return done;
             }
             if (command.StartsWith("012A49") && command.Length > 7)
@@ -178,9 +173,9 @@ namespace Reader
                 Log("L100 line " + (command[6] - '0' + 1) + ": " + Encoding.ASCII.GetString(Hex(saved.Substring(number.Length))));
                 return done;
             }
-            if (command.StartsWith("700001"))
+            if (command.StartsWith("700001") && command.Length == 8)
             {
-                Log(command.Length == 7 ? "L100 line " + (command[6] - '0' + 1) + " cleared" : "L100 lines cleared");
+                Log(command != "70000105" ? "L100 line " + (command[7] - '0' + 1) + " cleared" : "L100 lines cleared");
                 return new byte[6];
             }
             return null;

@@ -27,9 +27,9 @@ namespace L100_lcd
             }
 
 
-            // promptNumber is written as decimal digits with no padding, so its length changes
-            // with its value: 7 adds "7", while 1234 adds "1234".
-            cmd = Common.getByteArray("012A49" + promptNumber.ToString() + Common.stringToHexString(prompt));
+            // promptNumber is written as decimal digits padded with a zero to a whole number of
+            // bytes: 7 adds "07", 15 adds "15" and 123 adds "0123".
+            cmd = Common.getByteArray("012A49" + promptNumber.ToString(promptNumber > 99 ? "D4" : "D2") + Common.stringToHexString(prompt));
 
             if (cmd.Length < 1)
             {
@@ -77,9 +77,9 @@ namespace L100_lcd
 
 
 
-            // A literal "0" is placed between the line index and the prompt number, so line 2 with
-            // prompt 15 encodes "012A69" + "1" + "0" + "15".
-            cmd = Common.getByteArray("012A69" + lineNumber.ToString() + "0" + promptNumber.ToString());
+            // A literal "0" is placed between the line index and the prompt number, which is padded
+            // as lcd_savePrompt pads it, so line 2 with prompt 15 encodes "012A69" + "1" + "0" + "15".
+            cmd = Common.getByteArray("012A69" + lineNumber.ToString() + "0" + promptNumber.ToString(promptNumber > 99 ? "D4" : "D2"));
 
 
             if (cmd.Length < 1)
@@ -130,7 +130,7 @@ namespace L100_lcd
                 return RETURN_CODE.RETURN_CODE_SEND_FAIL;
             }
 
-            cmd = Common.getByteArray("012A7B" + lineNumber.ToString() + Common.stringToHexString(message));
+            cmd = Common.getByteArray("012A7B" + lineNumber.ToString("D2") + Common.stringToHexString(message));
 
             if (cmd.Length < 1)
             {

@@ -194,7 +194,7 @@ namespace L100_lcd
 				return IDTechSDK.RETURN_CODE.FAILED;
 			}
 			lineNumber = lineNumber-1;
-			sendBuffer = IDTechSDK.Common.getByteArray("700001"+lineNumber);
+			sendBuffer = IDTechSDK.Common.getByteArray("700001"+lineNumber.ToString("D2"));
 			if(sendBuffer.Length<1)
 				return IDTechSDK.RETURN_CODE.FAILED;
 			IDTechSDK.RETURN_CODE err = IDTechSDK.IDTechComm.sendCommand(sendBuffer, ref respBuffer, false, "");
