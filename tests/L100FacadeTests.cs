@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using IDTechSDK;
 using Xunit;
 
@@ -45,6 +47,20 @@ namespace Tests
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_promptForAmountInput(1, 2, 1, 9));
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_promptForKeyInput(3, 0, true, 4, 12));
                 Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_cancelPINEntry());
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, L100_pin.IDTech_pin.pin_getManualPanEntry(true, false, true));
+
+                StringWriter log = new StringWriter();
+                TextWriter console = Console.Out;
+                Console.SetOut(log);
+                try
+                {
+                    Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_getEncryptedPIN(1, "4111111111111111", "ENTER PIN", 30));
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Contains("L100 PIN entry started: ENTER PIN", log.ToString());
             }
         }
     }

@@ -15,7 +15,6 @@ namespace Reader
         private const byte NO_TIMEOUT = 0x7F;
         private const byte BEEP = 0x38;
         private const int VERSION_REQUEST_LENGTH = 2932;
-        private const int PIN_ENTRY_REQUEST_LENGTH = 1024;
         private static readonly byte[] CancelPinEntry = { 0x00, 0x00, 0x03, 0x03 };
 
         /// <summary>Each saved prompt as its command carried it: the prompt number's digits, then the text in hex.</summary>
@@ -69,10 +68,10 @@ namespace Reader
                 return Cat(new byte[] { 0x00, 0x00, 0x00, 0x01 }, "L100 GUID ", Fill(new byte[16], 5));
             if (d.Length == VERSION_REQUEST_LENGTH && Array.TrueForAll(d, b => b == 0))
                 return Cat(new byte[] { 0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }, "L100 FW v2.01.004", new byte[1]);
-            if (d.Length == PIN_ENTRY_REQUEST_LENGTH && Array.TrueForAll(d, b => b == 0))
+            if (isPinEntry(d))
             {
                 Keep("pinEntry", new byte[] { 1 });
-                Log("L100 PIN entry started");
+                Log("L100 PIN entry started: " + Encoding.ASCII.GetString(d, 5 + d[1], d[4 + d[1]]));
                 return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
             }
             if (d.Length < 2)
@@ -119,6 +118,13 @@ namespace Reader
                 return new byte[] { 0x00, 0x00, 0x00 };
             }
             return null;
+        }
+
+        /// <summary>A PIN entry request: type, PAN length, PAN, maximum and minimum PIN length, message length, message.</summary>
+        private static bool isPinEntry(byte[] d)
+        {
+            int message = d.Length > 1 ? 4 + d[1] : d.Length;
+            return d.Length > message && d.Length == message + 1 + d[message];
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace L100_pin
             {
                 return RETURN_CODE.RETURN_CODE_INVALID_PARM_VALUES_ERR;
             }
-            RETURN_CODE retCode = currentComm.executeCommand(commandBuffer, ref commandData, false, 0);
+            RETURN_CODE retCode = currentComm.executeCommand(commandData, ref commandBuffer, false, 0);
 
             // Set event & timeout after executing the command
             if (retCode == RETURN_CODE.RETURN_CODE_DO_SUCCESS && currentComm != null)
@@ -236,7 +236,7 @@ namespace L100_pin
             byte[] commandBytes = new byte[3];
             IDTechComm currentComm = IDTechComm.currentComm("");
             IDTechComm.waitForAdditionalData(false, "");
-            commandBytes = Common.getByteArray("0302");
+            commandBytes = Common.getByteArray("030200");
             // Each true flag adds one to the third command byte, e.g. all three raise it by 3.
             if (csc)
             {
