@@ -27,9 +27,7 @@ namespace L100_lcd
             }
 
 
-            // promptNumber is written as decimal digits padded with a zero to a whole number of
-            // bytes: 7 adds "07", 15 adds "15" and 123 adds "0123".
-            cmd = Common.getByteArray("012A49" + promptNumber.ToString(promptNumber > 99 ? "D4" : "D2") + Common.stringToHexString(prompt));
+            cmd = Common.getByteArray("012A49" + promptDigits(promptNumber) + Common.stringToHexString(prompt));
 
             if (cmd.Length < 1)
             {
@@ -60,6 +58,14 @@ namespace L100_lcd
             }
             return ret;
         }
+        /// <summary>
+        /// The prompt number as decimal digits padded with a zero to a whole number of bytes: 7
+        /// gives "07", 15 gives "15" and 123 gives "0123".
+        /// </summary>
+        private static string promptDigits(int promptNumber)
+        {
+            return promptNumber.ToString(promptNumber > 99 ? "D4" : "D2");
+        }
         public static RETURN_CODE lcd_displayPrompt(int promptNumber, int lineNumber)
         {
             byte[] response = new byte[100];
@@ -77,9 +83,9 @@ namespace L100_lcd
 
 
 
-            // A literal "0" is placed between the line index and the prompt number, which is padded
-            // as lcd_savePrompt pads it, so line 2 with prompt 15 encodes "012A69" + "1" + "0" + "15".
-            cmd = Common.getByteArray("012A69" + lineNumber.ToString() + "0" + promptNumber.ToString(promptNumber > 99 ? "D4" : "D2"));
+            // A literal "0" is placed between the line index and the prompt number, so line 2 with
+            // prompt 15 encodes "012A69" + "1" + "0" + "15".
+            cmd = Common.getByteArray("012A69" + lineNumber.ToString() + "0" + promptDigits(promptNumber));
 
 
             if (cmd.Length < 1)
