@@ -86,7 +86,7 @@ namespace L100_config
                 {
                     if (RspBuf[0] == ErrorConst.COMM_ERROR)
                     {
-                        return (RETURN_CODE)((RspBuf[5] << 8) + RspBuf[6]);
+                        return (RETURN_CODE)((RspBuf[4] << 8) + RspBuf[5]);
                     }
                 }
                 return RETURN_CODE.RETURN_CODE_DO_FAIL;

@@ -98,7 +98,7 @@ namespace NEO2_config {
             // A nonzero status byte at offset 4 (6 when shifted) means the device refused. The
             // byte after it is passed with byte 2 to Common.getIDGError to build the code that is
             // returned.
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -132,7 +132,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 2 && inData[2 + index] != 0)
+            if (inData != null && inData.Length > 2 + index && inData[2 + index] != 0)
             {
                 return Common.getIDGError(inData[0], inData[3 + index]);
             }
@@ -172,7 +172,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (outData != null && outData.Length > 4 && outData[4 + index] != 0)
+            if (outData != null && outData.Length > 4 + index && outData[4 + index] != 0)
             {
                 return Common.getIDGError(outData[2], outData[5 + index]);
             }
@@ -206,7 +206,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 3 && inData[3 + index] != 0)
+            if (inData != null && inData.Length > 3 + index && inData[3 + index] != 0)
             {
                 return Common.getIDGError(inData[0], inData[4 + index]);
             }
@@ -244,7 +244,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 3 && inData[3 + index] != 0)
+            if (inData != null && inData.Length > 3 + index && inData[3 + index] != 0)
             {
                 return Common.getIDGError(inData[0], inData[4 + index]);
             }
@@ -311,7 +311,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 3 && inData[3 + j] != 0)
+            if (inData != null && inData.Length > 3 + j && inData[3 + j] != 0)
             {
                 return Common.getIDGError(inData[0], inData[4 + j]);
             }
@@ -360,7 +360,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -452,7 +452,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -575,7 +575,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -638,7 +638,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -706,7 +706,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -813,7 +813,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -847,7 +847,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
@@ -892,7 +892,7 @@ namespace NEO2_config {
                 }
             }
 
-            if (inData != null && inData.Length > 4 && inData[4 + index] != 0)
+            if (inData != null && inData.Length > 4 + index && inData[4 + index] != 0)
             {
                 return Common.getIDGError(inData[2], inData[5 + index]);
             }
