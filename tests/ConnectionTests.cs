@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using IDTechSDK;
 using Xunit;
 
@@ -77,6 +78,59 @@ namespace Tests
             return accepted.Result.GetStream();
         }
 
+        /// <summary>A peer on the core's port that answers each command it reads with the next of the replies.</summary>
+        private static NetworkStream AnsweringPeer(out TcpListener listener, params byte[][] replies)
+        {
+            string address;
+            NetworkStream peer = SilentPeer(out listener, out address);
+            Task.Run(() =>
+            {
+                foreach (byte[] reply in replies)
+                {
+                    byte[] header = new byte[14];
+                    readFully(peer, header);
+                    readFully(peer, new byte[header[12] * 256 + header[13] + 2]);
+                    byte[] frame = Common.grsiP2Command(header[10], 0x00, reply);
+                    peer.Write(frame, 0, frame.Length);
+                }
+            });
+            return peer;
+        }
+
+        private static void readFully(NetworkStream stream, byte[] buffer)
+        {
+            int got = 0;
+            while (got < buffer.Length)
+            {
+                got += stream.Read(buffer, got, buffer.Length - got);
+            }
+        }
+
+        [Fact]
+        public void ShortRepliesGiveTheirCodeWithoutReadingPastTheirEnd()
+        {
+            TcpListener listener;
+            byte[] code = { 0x01, 0x00, 0x05 };
+            NetworkStream peer = AnsweringPeer(out listener, code, code, code, new byte[] { 0x15, 0x00, 0x00, 0x00, 0x01, 0x02 }, new byte[] { 0xDF, 0x03, 0x00 });
+            try
+            {
+                Assert.Equal((RETURN_CODE)5, L100_pin.IDTech_pin.pin_setKeypressCapture(false));
+                Assert.Equal((RETURN_CODE)5, L100_pin.IDTech_pin.pin_getManualPanEntry(false, false, false));
+                Assert.Equal((RETURN_CODE)5, IDT_L100.SharedController.pin_promptForAmountInput(1, 2, 1, 9));
+                string model = "";
+                Assert.Equal((RETURN_CODE)0x0102, IDT_L100.SharedController.config_getModelNumber(ref model));
+                int slot = 0;
+                Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, NEO2_config.IDTech_config.config_getPINKeySlot(ref slot));
+                Assert.Equal(3, slot);
+            }
+            finally
+            {
+                GC.KeepAlive(peer);
+                Profile.closeAllDevices();
+                listener.Stop();
+            }
+        }
+
         [Fact]
         public void UnansweredCommandTimesOutAndANoWaitCommandReturnsAtOnce()
         {
@@ -145,11 +199,7 @@ namespace Tests
                 IDTechComm.sendCommand(new byte[] { 0x41 }, ref response, false, Common.PARSE_OPTIONS.RESPONSE_NO_WAIT, "");
                 IDTechComm.calcNextITP = false;
                 byte[] sent = new byte[20];
-                int got = 0;
-                while (got < sent.Length)
-                {
-                    got += peer.Read(sent, got, sent.Length - got);
-                }
+                readFully(peer, sent);
                 Assert.Equal(Common.grsiP2Command(0xC5, 0x00, new byte[] { 0x02, 0x41, 0x03, 0x40 }), sent);
             }
             finally

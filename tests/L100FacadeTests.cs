@@ -55,12 +55,14 @@ namespace Tests
                 try
                 {
                     Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, IDT_L100.SharedController.pin_getEncryptedPIN(1, "4111111111111111", "ENTER PIN", 30));
+                    Assert.Equal(RETURN_CODE.RETURN_CODE_DO_SUCCESS, L100_pin.IDTech_pin.pin_setKeypressCapture(true));
                 }
                 finally
                 {
                     Console.SetOut(console);
                 }
                 Assert.Contains("L100 PIN entry started: ENTER PIN", log.ToString());
+                Assert.Contains("L100 keypress capture, key values shown", log.ToString());
             }
         }
     }

@@ -100,7 +100,12 @@ namespace Reader
                 s.Event(KeyEvent("5"));
                 return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
             }
-            if (d[0] == 0x03 && (d[1] == 0x01 || d[1] == 0x02))
+            if (d[0] == 0x03 && d[1] == 0x01)
+            {
+                Log("L100 keypress capture" + (d.Length > 2 && d[2] == 0x02 ? ", key values shown" : ""));
+                return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
+            }
+            if (d[0] == 0x03 && d[1] == 0x02)
                 return new byte[] { NO_TIMEOUT, 0x00, 0x00 };
             if (d[0] == 0x03 && d[1] == 0x09)
             {

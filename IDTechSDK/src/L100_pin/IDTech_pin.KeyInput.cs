@@ -194,7 +194,7 @@ namespace L100_pin
             commandBytes = Common.getByteArray("0301");
             if (showKeyValue)
             {
-                commandBytes[1] = 0x02; // Show key value
+                commandBytes = Common.getByteArray("030102"); // Show key value
             }
             if (commandBytes.Length < 2)
             {
@@ -206,8 +206,8 @@ namespace L100_pin
                 return retCode;
             }
             // Response rules: a first byte of 0x7F returns the send result unchanged. A 3- or
-            // 4-byte reply with 0x00 second returns bytes 2 and 3 as a big-endian code, e.g. 0x01,
-            // 0x02 gives 0x0102 = 258. A 2-byte reply ending 0x13 gives an extended error.
+            // 4-byte reply with 0x00 second returns its last two bytes as a big-endian code, e.g.
+            // 0x01, 0x02 gives 0x0102 = 258. A 2-byte reply ending 0x13 gives an extended error.
             // Anything else is an invalid response.
             if (commandBuffer[0] != 0x7F) // No timeout
             {
@@ -215,7 +215,7 @@ namespace L100_pin
                 {
                     if (commandBuffer[1] == 0x00) // Success
                     {
-                        return (RETURN_CODE)((commandBuffer[2] << 8) + commandBuffer[3]);
+                        return (RETURN_CODE)((commandBuffer[commandBuffer.Length - 2] << 8) + commandBuffer[commandBuffer.Length - 1]);
                     }
                 }
                 if (commandBuffer.Length == 2 && commandBuffer[1] == 0x13) // Extended error code
@@ -265,7 +265,7 @@ namespace L100_pin
                 {
                     if (commandBuffer[1] == 0x00) // Success
                     {
-                        return (RETURN_CODE)((commandBuffer[2] << 8) + commandBuffer[3]);
+                        return (RETURN_CODE)((commandBuffer[commandBuffer.Length - 2] << 8) + commandBuffer[commandBuffer.Length - 1]);
                     }
                 }
                 if (commandBuffer.Length == 2 && commandBuffer[1] == 0x13) // Extended error code
@@ -348,7 +348,7 @@ namespace L100_pin
                 {
                     if (commandBuffer[1] == 0x00) // Success
                     {
-                        return (RETURN_CODE)((commandBuffer[2] << 8) + commandBuffer[3]);
+                        return (RETURN_CODE)((commandBuffer[commandBuffer.Length - 2] << 8) + commandBuffer[commandBuffer.Length - 1]);
                     }
                 }
                 if (commandBuffer.Length == 2 && commandBuffer[1] == 0x13) // Extended error code
