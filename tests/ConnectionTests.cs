@@ -102,7 +102,12 @@ namespace Tests
             int got = 0;
             while (got < buffer.Length)
             {
-                got += stream.Read(buffer, got, buffer.Length - got);
+                int read = stream.Read(buffer, got, buffer.Length - got);
+                if (read == 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                got += read;
             }
         }
 
